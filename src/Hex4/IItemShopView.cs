@@ -1,0 +1,16 @@
+using System;
+using Alsanor.Unity;
+using Alsanor.Unity.UI;
+using UnityEngine;
+
+namespace Alsanor.Hex4
+{
+	/// <summary>
+	/// Item shop dialog contract with only cancel and select events.
+	/// </summary>
+	public interface IItemShopView : IWireableView, Strange.Mediators.IMediatableView
+	{
+		event Action onCancel;
+		event Action onSelectItem;
+	}
+}

@@ -1,0 +1,11 @@
+using strange.extensions.command.impl;
+
+namespace Alsanor.Hex4
+{
+    /// <summary>
+    /// Adds nothing; it only counts down the remaining moves.
+    /// </summary>
+    class PostSwapDefaultCompanion : PostSwapCompanion
+    {
+    }
+}

@@ -1,0 +1,49 @@
+using UnityEngine;
+
+public class PuzzleCatalog : MonoBehaviour {
+
+    public GameObject normalNode;
+    public GameObject clearNode;
+    public UILabel goalLabel;
+    public UISprite cornerSprite;
+    public int pageIndex;
+    public UILabel themeTitle;
+    public GameObject newNode;
+    int currBook = -1;
+    public void SetCurrLevel(bool isLock, int minLevel, int currBook, ILocalizationService localizationService, bool hasNew)
+    {
+        newNode.SetActive(hasNew);
+        // Sprite and title are rebuilt only when the book changes, but a lock replaces the title
+        // and it is not restored for the same book.
+        if (this.currBook != currBook)
+        {    
+            this.currBook = currBook;
+            cornerSprite.spriteName = "corner_" + (currBook * 10 + pageIndex);
+            themeTitle.text = localizationService.GetText(string.Format("mapcorner{0}_{1}", currBook, pageIndex));
+        }
+        if (isLock)
+        {
+            themeTitle.text = localizationService.GetText("puzzle_mission_page_unlock_label", minLevel);
+        }
+    }
+
+    public void SetGoal(int currGet, int total = 4)
+    {
+        if (clearNode == null || goalLabel == null)
+        {
+            return;
+        }
+        // Uses >= so counts over the total still show as cleared.
+        if (currGet >= total)
+        {
+            clearNode.SetActive(true);
+            goalLabel.gameObject.SetActive(false);
+        }
+        else
+        {
+            clearNode.SetActive(false);
+            goalLabel.gameObject.SetActive(true);
+            goalLabel.text = currGet.ToString();
+        }
+    }
+}
