@@ -1,0 +1,2 @@
+// Stand-in for the Unity engine (UnityEngine): placeholder until the engine stand-in lands.
+namespace UnityEngine { }
