@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Alsanor.UnityFramework;
 
 /// <summary>
 /// One avatar slot: portrait, theme background, collected-item dots and selection highlight.

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Alsanor.UnityFramework;
 
 /// <summary>
 /// One collection cell: the coloured texture when the item is owned, otherwise the shadow texture

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using Alsanor.Tracking;
 using Alsanor.Services;
 using Alsanor.Services.ErrorAnalytics;
+using Alsanor.Hex4.Services;
 using Alsanor.Hex4;
 using Promises;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using GAF.Common;
 using System.Collections.Generic;
 using System;
 using Alsanor.Hex4;

@@ -1,7 +1,5 @@
-using MiniJSON;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
-using Alsanor.UnityFramework;
 using System.Collections.Generic;
 using System;
 using System.IO;
@@ -114,7 +112,7 @@ namespace Alsanor.Hex4
 				};
 
 				IfLoggedIn (() => {
-					Social.ReportProgress(id, 100.0, onFinish);
+					UnityEngine.Social.ReportProgress(id, 100.0, onFinish);
 				});
 			}
 		}

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Substance.Game;
 using UnityEngine;
 using Alsanor.Utils;
 

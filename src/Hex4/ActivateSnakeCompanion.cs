@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Alsanor.Utils;
-using Substance.Game;
 using UnityEngine;
 
 using Entitas;

@@ -1,6 +1,3 @@
-using Alsanor.UnityFramework;
-using GameLogic;
-using Alsanor.Signals;
 using UnityEngine;
 using Alsanor.ThreadSafe;
 using System;

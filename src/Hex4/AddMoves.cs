@@ -1,9 +1,5 @@
-using Substance.Game;
-using Entitas.Unity.VisualDebugging;
-using Entitas.Extensions;
 using Alsanor.Utils;
 using strange.extensions.command.impl;
-using Substance.UI;
 
 namespace Alsanor.Hex4
 {

@@ -5,8 +5,7 @@ using UnityEngine.SceneManagement;
 using Alsanor.Lambda.Control.Monad;
 using Alsanor.Services.Identity;
 using Alsanor.Services.SBS;
-using Alsanor.UnityFramework;
-using Alsanor.Coroutine;
+using Alsanor.Hex4.Services;
 using strange.extensions.command.impl;
 using Alsanor.Foundation.Json;
 

@@ -1,6 +1,4 @@
 using System;
-using Alsanor.Signals;
-using Alsanor.UnityFramework;
 using Alsanor.ThreadSafe;
 
 namespace Alsanor.Hex4 {

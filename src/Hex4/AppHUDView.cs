@@ -1,6 +1,5 @@
 using System;
 using Alsanor.Foundation;
-using Alsanor.UnityFramework;
 using UnityEngine;
 
 namespace Alsanor.Hex4 {

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Alsanor.UnityFramework;
 using Alsanor.Utils;
-using Alsanor.Coroutines;
 
 namespace Alsanor.Hex4
 {

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Alsanor.Signals;
-using Alsanor.Hex4.Network;
-using Alsanor.Utilities;
 using Alsanor.Foundation.Json;
 
 namespace Alsanor.Hex4

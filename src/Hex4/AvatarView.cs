@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Alsanor.Hex4.Network;
-using Alsanor.Utilities;
 using UnityDebug = UnityEngine.Debug;
 
 namespace Alsanor.Hex4

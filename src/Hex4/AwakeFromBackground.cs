@@ -1,11 +1,8 @@
 using UnityEngine;
-using strange.framework.api;
 using strange.extensions.command.api;
 using strange.extensions.command.impl;
 using strange.extensions.context.api;
 using strange.extensions.context.impl;
-using strange.extensions.mediation.api;
-using strange.extensions.mediation.impl;
 using strange.extensions.signal.impl;
 using strange.extensions.injector.api;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Entitas;
 using System;
 using UnityEngine;
-using Alsanor.Unity;
 
 namespace Alsanor.Hex4
 {

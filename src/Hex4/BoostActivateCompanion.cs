@@ -1,4 +1,3 @@
-using Alsanor.AppConfig;
 using strange.extensions.command.impl;
 
 namespace Alsanor.Hex4

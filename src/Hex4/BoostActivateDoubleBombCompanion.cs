@@ -1,5 +1,4 @@
 using Entitas;
-using Substance.Collections.Immutable;
 using UnityEngine;
 
 namespace Alsanor.Hex4

@@ -1,5 +1,4 @@
 using strange.extensions.command.impl;
-using Alsanor.Hex4.Notification;
 
 namespace Alsanor.Hex4
 {

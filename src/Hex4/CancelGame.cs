@@ -1,10 +1,5 @@
-using Substance.Game;
-using Substance.UI;
-using Alsanor.Events;
 using Entitas;
 using Alsanor.Utils;
-using Alsanor.Animations;
-using Alsanor.Movement;
 using strange.extensions.command.impl;
 
 namespace Alsanor.Hex4

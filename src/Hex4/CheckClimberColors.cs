@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Entitas;
 using strange.extensions.command.impl;
 using UnityEngine;
-using Alsanor.Hex4.shared;
 
 namespace Alsanor.Hex4 {
     public class CheckClimberColors : Command {

@@ -1,4 +1,3 @@
-using Substance.Game;
 using Alsanor.Foundation.Json;
 using Alsanor.Foundation.Json.Mutable;
 using Alsanor.Services.Core.Data;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Alsanor.Foundation.Json;
 using Alsanor.Foundation.Json.Mutable;
 using Alsanor.Lambda;
-using Alsanor.Lambda.Storage;
 using Alsanor.ThreadSafe;
 
 namespace Alsanor.Hex4

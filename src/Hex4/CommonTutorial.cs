@@ -5,7 +5,6 @@ using Alsanor.Utils;
 using System.Collections.Generic;
 
 using System.Collections;
-using Model.List;
 
 namespace Alsanor.Hex4
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace Alsanor.Hex4
 {
-    using Alsanor.UnityFramework;
 
     /// <summary>
     /// Generic dialog whose layout is picked by state. The string and number properties must be set

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Entitas;
 using Alsanor.Hex4;
-using Alsanor.UnityFramework;
 
 namespace Alsanor.Hex4
 {

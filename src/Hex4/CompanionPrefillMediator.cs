@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using GAF;
-using Substance.Game;
-using strange.extensions.mediation.impl;
 using UnityEngine;
 using Alsanor.Strange.Mediators;
 

@@ -4,8 +4,6 @@ using Alsanor.Strange.Mediators;
 using UnityEngine;
 using GAF;
 using GAF.Core;
-using GAF.IComponent;
-using Hex4.UI.Animation;
 
 namespace Alsanor.Hex4
 {

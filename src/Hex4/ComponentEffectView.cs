@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
-using SpriteAssets;
 using EasingId = Alsanor.Utils.Tween.EasingId;
 
 

@@ -1,5 +1,4 @@
 using Entitas;
-using Substance.Game;
 using strange.extensions.injector.api;
 
 namespace Alsanor.Hex4

@@ -48,15 +48,6 @@ namespace Alsanor.Hex4
 
 
 	/// <summary>
-	/// Item id and the count granted for a level.
-	/// </summary>
-	public struct Custem_Level_Item
-	{
-		public int id;
-		public int num;
-	}
-
-	/// <summary>
 	/// Level settings keyed by level number.
 	/// </summary>
 	public interface ICustomLevelDic : IUpdateable

@@ -1,6 +1,5 @@
 using strange.extensions.command.impl;
 using System.Collections.Generic;
-using Alsanor.Hex4.Notification;
 
 namespace Alsanor.Hex4
 {

@@ -3,13 +3,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Alsanor.Lambda;
-using Alsanor.Lambda.Storage;
 using Alsanor.Foundation.Json;
-using Alsanor.Lambda.Network;
 using Alsanor.Utils;
 using Pitaya;
 using Pitaya.Services;
-using Alsanor.Hex4.Tracking;
 
 namespace Alsanor.Hex4
 {

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Alsanor.Strange.Mediators;
-using Alsanor.UI.UIFlow;
 
 
 namespace Alsanor.Hex4

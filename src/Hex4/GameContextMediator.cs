@@ -1,14 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Alsanor.Hex4.View;
-using Alsanor.Patterns.ResourceLoading.Configs;
 using Alsanor.Strange.Mediators;
-using Alsanor.Strange.Patterns.ResourceLoading.Signals;
-using Alsanor.HG.Dialog.Code.V2;
-using Alsanor.HG.Dialog.Models;
-using Alsanor.UnityFramework;
-using Alsanor.UI.UIFlow;
-using Alsanor.HG.Dialog.Code.V2.View;
 
 namespace Alsanor.Hex4
 {

@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Alsanor.Hex4;
-using Alsanor.HG.Dialog.Code.V2;
 using Alsanor.Strange.Mediators;
-using Alsanor.UnityFramework;
 using SceneId = Alsanor.Patterns.SceneTransition.SceneId;
 
 namespace Alsanor.Hex4

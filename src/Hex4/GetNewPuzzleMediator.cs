@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UniRx;
 
 namespace Alsanor.Hex4 {
     public class GetNewPuzzleMediator : ManagedMediator<IGetNewPuzzleView> {

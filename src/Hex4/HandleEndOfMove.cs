@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using Substance.Game;
 using UnityEngine;
-using Alsanor.Events;
 using Entitas;
 using strange.extensions.command.impl;
 using Alsanor;

@@ -1,7 +1,3 @@
-using Substance.Game;
-using Substance.UI;
-using Alsanor.Animations;
-using Alsanor.Movement;
 using Alsanor.Utils;
 using UnityEngine;
 

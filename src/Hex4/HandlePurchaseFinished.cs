@@ -1,6 +1,5 @@
 using Alsanor.Foundation.Json;
 using Alsanor.Hex4;
-using Alsanor.Localization;
 
 namespace Alsanor.Hex4
 {

@@ -1,4 +1,3 @@
-using Substance.Game;
 using strange.extensions.command.impl;
 
 namespace Alsanor.Hex4

@@ -1,4 +1,3 @@
-using Substance.Game;
 
 namespace Alsanor.Hex4
 {

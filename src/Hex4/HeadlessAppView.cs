@@ -1,5 +1,4 @@
 using UnityEngine;
-using strange.framework.api;
 using strange.extensions.context.api;
 using Alsanor.Strange.Mediators;
 

@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using strange.extensions.mediation.api;
-using strange.extensions.mediation.impl;
 using UnityEngine;
 using strange.extensions.context.impl;
 using strange.extensions.context.api;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System;
 using Alsanor.Foundation.Json;
-using Alsanor.Lambda.Storage;
 
 namespace Alsanor.Hex4
 {

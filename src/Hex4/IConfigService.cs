@@ -1,9 +1,6 @@
 using System.Collections.Generic;
-using Alsanor.Coroutines;
-using Alsanor.Foundation.Unity;
 using Alsanor.Lambda;
 
-using Alsanor.Lambda.Storage;
 
 namespace Alsanor.Hex4
 {

@@ -1,4 +1,3 @@
-using Alsanor.Coordinates;
 
 namespace Alsanor.Hex4
 {

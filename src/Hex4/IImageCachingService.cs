@@ -1,6 +1,5 @@
 using UnityEngine;
 using Alsanor.Lambda;
-using Alsanor.Foundation.Unity;
 
 namespace Alsanor.Hex4
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Alsanor.Foundation.Unity;
 using UnityEngine;
 
 namespace Alsanor.Hex4

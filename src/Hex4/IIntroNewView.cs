@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Alsanor.Unity;
-using Alsanor.Unity.UI;
 
 namespace Alsanor.Hex4
 {

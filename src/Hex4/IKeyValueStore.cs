@@ -1,10 +1,5 @@
 using System;
-using Alsanor.Foundation.Activity;
 using Alsanor.Foundation.Json;
-using Alsanor.Foundation.JsonCrypto;
-using Alsanor.Foundation.Security;
-using Alsanor.HGX.ContentSynchronization;
-using Alsanor.Pitaya;
 using Alsanor.Services.Core;
 
 namespace Alsanor.Hex4

@@ -1,6 +1,4 @@
 using System;
-using Alsanor.Unity;
-using Alsanor.Unity.UI;
 using UnityEngine;
 
 namespace Alsanor.Hex4

@@ -1,10 +1,5 @@
-using Alsanor.Coroutines;
-using Alsanor.Signals;
-using Alsanor.UnityFramework;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Alsanor.Pitaya;
-using Alsanor.Foundation.Logging;
 
 namespace Alsanor.Hex4
 {

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Alsanor.UnityFramework;
-using Alsanor.Pitaya;
 
 namespace Alsanor.Hex4
 {

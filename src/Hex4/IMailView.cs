@@ -1,7 +1,4 @@
-using Alsanor.Unity.UI;
 using System;
-using Alsanor.Pitaya;
-using Alsanor.Unity;
 using UnityEngine;
 
 

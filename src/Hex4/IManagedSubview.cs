@@ -1,5 +1,3 @@
-using Alsanor.Unity;
-using Alsanor.Unity.UI;
 using UnityEngine;
 
 namespace Alsanor.Hex4

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Alsanor.Unity;
-using Alsanor.Unity.UI;
-using Alsanor.Unity.UI.Collections;
 
 namespace Alsanor.Hex4
 {

@@ -1,7 +1,4 @@
 using System;
-using Alsanor.Pitaya;
-using Alsanor.Unity;
-using Alsanor.Unity.UI;
 using UnityEngine;
 
 namespace Alsanor.Hex4

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Alsanor.Unity;
-using Alsanor.Unity.UI;
 using UnityEngine;
 
 namespace Alsanor.Hex4

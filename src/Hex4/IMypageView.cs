@@ -1,11 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Alsanor.Unity;
-using Alsanor.Unity.UI;
-using Alsanor.Unity.UI.Collections;
-using Alsanor.Pitaya;
-using Alsanor.Pitaya.Services;
 
 namespace Alsanor.Hex4
 {

@@ -1,5 +1,4 @@
 using System;
-using AssemblyCSharp.Alsanor.Hex4.Settings;
 
 namespace Alsanor.Hex4
 {

@@ -1,7 +1,5 @@
 using System;
-using Alsanor.Unity.DevTools;
 using UnityEngine;
-using Alsanor.Unity.NotificationService;
 
 namespace Alsanor.Hex4
 {

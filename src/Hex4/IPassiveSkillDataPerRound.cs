@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using AssemblyCSharp.Alsanor.Hex4;
 
 namespace Alsanor.Hex4
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using AssemblyCSharp.Alsanor.Hex4.Settings;
-using AssemblyCSharp.Alsanor.Hex4;
 using Alsanor.Strange.Mediators;
 
 namespace Alsanor.Hex4

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using AssemblyCSharp.Alsanor.Hex4.Settings;
-using AssemblyCSharp.Alsanor.Hex4;
 using Alsanor.Strange.Mediators;
 using Pitaya.Services;
 

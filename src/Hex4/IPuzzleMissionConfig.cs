@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using AssemblyCSharp.Alsanor.Hex4.Settings;
 
 namespace Alsanor.Hex4
 {

@@ -1,5 +1,4 @@
 using System;
-using AssemblyCSharp.Alsanor.Hex4;
 using Alsanor.Strange.Mediators;
 
 namespace Alsanor.Hex4

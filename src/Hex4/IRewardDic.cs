@@ -1,4 +1,3 @@
-using AssemblyCSharp.Alsanor.Hex4.Settings;
 using System.Collections.Generic;
 
 namespace Alsanor.Hex4

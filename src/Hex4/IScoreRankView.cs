@@ -4,7 +4,6 @@ using Alsanor.Strange.Mediators;
 using Alsanor.Hex4;
 using UnityEngine;
 using Pitaya.Services;
-using AssemblyCSharp.Alsanor.Hex4;
 
 namespace Alsanor.Hex4
 {

@@ -1,4 +1,3 @@
-using AssemblyCSharp.Alsanor.Hex4;
 using System;
 using UnityEngine;
 using Alsanor.Strange.Mediators;

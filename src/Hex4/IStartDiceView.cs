@@ -1,6 +1,5 @@
 using System;
 using Alsanor.Strange.Mediators;
-using Alsanor.Strange.Utils;
 
 namespace Alsanor.Hex4
 {

@@ -1,5 +1,4 @@
 using Pitaya;
-using Alsanor.Strange.Utils;
 
 namespace Alsanor.Hex4
 {

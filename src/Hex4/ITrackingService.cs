@@ -1,4 +1,3 @@
-using Alsanor.Strange.Utils;
 using Alsanor.Utils;
 using System.Collections.Generic;
 using Pitaya.Services;

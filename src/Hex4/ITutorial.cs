@@ -1,5 +1,3 @@
-using GameData;
-using Alsanor.Hex4.GameData;
 using UnityEngine;
 
 namespace Alsanor.Hex4

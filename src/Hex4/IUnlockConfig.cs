@@ -1,6 +1,5 @@
 using Alsanor.Foundation.Json;
 using System.Collections.Generic;
-using Alsanor.Hex4.Client;
 
 namespace Alsanor.Hex4
 {

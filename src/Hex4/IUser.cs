@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Pitaya.Services;
-using Alsanor.Utils.Json;
 using Alsanor.Foundation.Json;
 
 namespace Alsanor.Hex4

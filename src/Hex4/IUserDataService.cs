@@ -1,7 +1,4 @@
 using Alsanor.Foundation.Json;
-using Alsanor.Strange.Utils;
-using Strange.Extensions.Signal.Impl;
-using Alsanor.Services.Player;
 
 namespace Alsanor.Hex4
 {

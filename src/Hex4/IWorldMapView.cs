@@ -1,6 +1,5 @@
 using Alsanor.Strange.Mediators;
 using System;
-using Alsanor.Utils.Json;
 using System.Collections.Generic;
 
 namespace Alsanor.Hex4

@@ -4,9 +4,6 @@ using Alsanor.Services.SBS;
 using Alsanor.Hex4;
 using Alsanor.Strange.Mediators;
 using Alsanor.Lambda.Control.Monad;
-using Alsanor.Lambda.Storage;
-using Alsanor.Patterns.Register;
-using Alsanor.Lambda.Network;
 
 namespace Alsanor.Hex4
 {

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Specialized;
 using Alsanor.Foundation.Json;
-using Pelnevio;
 using GAF.Core;
-using Alsanor.Coroutines;
 using Alsanor.Services.SBS;
 using UnityEngine;
 using Facebook.Unity;

@@ -1,5 +1,4 @@
 using System;
-using Pelnevio;
 using Alsanor.Foundation.Json;
 
 namespace Alsanor.Hex4

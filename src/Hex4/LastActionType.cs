@@ -7,6 +7,7 @@ namespace Alsanor.Hex4
 	{
 		Swap = 0,
 		UseCompanion = 1,
-		UseBoost = 2
+		UseBoost = 2,
+		ActivateItem = 3
 	}
 }

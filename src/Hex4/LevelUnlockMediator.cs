@@ -1,4 +1,3 @@
-using Alsanor.Hex4.Interface;
 using Alsanor.Hex4;
 using Pitaya.Services;
 using UnityEngine;

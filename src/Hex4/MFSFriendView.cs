@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Alsanor.Hex4.Interface;
 using System;
 using Alsanor.Utils;
 using Alsanor.Foundation.Json;

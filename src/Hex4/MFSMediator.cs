@@ -239,7 +239,7 @@ namespace Alsanor.Hex4
                 }
                 index++;
             }
-            var t = pitaya.sendMail("ask_heart", friendIds, 1, null);
+            pitaya.sendMail("ask_heart", friendIds, 1, null);
 
             OnClose();
             UnityLogHandler.Log("OnSend = " + friendIds);

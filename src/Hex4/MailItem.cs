@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Alsanor.Surge;
 
 namespace Alsanor.Hex4
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Pitaya;
 using strange.extensions.context.impl;
-using strange.extensions.mediation.impl;
 using UnityEngine;
 using Alsanor.Foundation.Json;
 using Alsanor.Hex4;

@@ -1,13 +1,9 @@
 using System;
-using Blueprints;
 using UnityEngine;
 using Alsanor.Hex4;
 using System.Collections.Generic;
 using Alsanor.Foundation.Json;
-using Alsanor.Hex.Service.Social.Facebook;
 using Alsanor.NumberUtils;
-using Substance.Collections.Immutable;
-using Alsanor.Hex4.DeviceProviders;
 using Alsanor.Hex4.Services;
 using Alsanor.Utils;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using Boomlagoon.JSON;
 
 using Alsanor.Foundation.Json;
 namespace Alsanor.Hex4

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Alsanor.Coroutines;
 
 namespace Alsanor.Hex4
 {

@@ -2,15 +2,11 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Alsanor.Foundation.Json;
-using Alsanor.HGN;
-using Alsanor.HGN.Proxies.Requests;
 using Alsanor.Strange.Mediators;
 using Alsanor.Utils;
 using Alsanor.Services.SBS;
-using Alsanor.Wiring.EventLogging;
 
 // Pitaya Package
-using Pitaya.Network;
 using Pitaya.Services;
 
 namespace Alsanor.Hex4

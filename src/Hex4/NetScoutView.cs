@@ -1,13 +1,11 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using Alsanor.HGN;
 using Alsanor.Services.SBS;
 using Alsanor.Strange.Mediators;
 using Alsanor.Utils;
 using Pitaya.Services;
 
-using Alsanor.UnityFramework.Audio;
 using Alsanor.Hex4;
 
 namespace Alsanor.Hex4

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Alsanor.Foundation.Localization;
 
 namespace Alsanor.Hex4{
 	/// <summary>

@@ -81,7 +81,7 @@ namespace Alsanor.Hex4
 
         public void RequestProductInfo(List<ProductInfo> productInfos)
         {
-            if (_store.queryState == ProductQueryState.Pending)
+            if (_store.queryState == ProductQueryState.InProgress)
             {
                 Log.Warning("PAYMENT : DID REQUEST PRODUCT INFO WHILE QUERY IN PROGRESS");
                 return;
@@ -345,7 +345,7 @@ namespace Alsanor.Hex4
             trackingDict["price_usd"] = GetPriceUSDollars(transaction.productId).ToString();
             trackingDict["device"] = Alsanor.Tracking.Parameters.DeviceType.type;
             trackingDict["osversion"] = Alsanor.Tracking.Parameters.OperatingSystem.version;
-            trackingDict["language"] = Language.SystemLanguageISOCode(Application.systemLanguage);
+            trackingDict["language"] = Alsanor.Utils.Language.SystemLanguageISOCode(Application.systemLanguage);
             trackingDict["tscreated"] = Alsanor.ThreadSafe.Time.EpochTime().ToString();
             trackingDict["mid"] = DeviceId.uniqueIdentifier;
             trackingDict["version"] = Bundle.version;

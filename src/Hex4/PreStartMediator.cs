@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Alsanor.NumberUtils;
-using Alsanor.Signals;
 using Alsanor;
 using Alsanor.Hex4;
 using Alsanor.Utils;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Alsanor.UI;
 using Alsanor.NumberUtils;
-using Alsanor.Signals;
 using Alsanor;
 using Alsanor.Hex4;
 

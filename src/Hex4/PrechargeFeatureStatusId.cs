@@ -9,6 +9,9 @@ namespace Alsanor.Hex4
     {
         Disabled,
         Enabled,
-        PrefilledWithAFriend
+        PrefilledWithAFriend,
+        FriendWithThisLevel,
+        NotOfferedAnywhere,
+        FriendNotPresent
     }
 }

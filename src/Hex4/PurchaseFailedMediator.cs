@@ -1,5 +1,4 @@
 using UnityEngine;
-using UniRx;
 
 namespace Alsanor.Hex4 {
 	public class PurchaseFailedMediator : ManagedMediator<IPurchaseFailedView> {

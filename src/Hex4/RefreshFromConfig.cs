@@ -1,6 +1,5 @@
 using System;
 using Alsanor.Foundation.Json;
-using Alsanor.Localization;
 using strange.extensions.command.impl;
 using UnityEngine;
 using System.Collections.Generic;

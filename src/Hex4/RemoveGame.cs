@@ -1,9 +1,6 @@
 using UnityEngine;
 using strange.extensions.command.impl;
 using Alsanor.Strange.Mediators;
-using Alsanor.Strange.extensions.context.impl;
-using Alsanor.Hex4.shared;
-using Alsanor.IOC;
 
 namespace Alsanor.Hex4 {
 	public class RemoveGame : Command {

@@ -1,4 +1,3 @@
-using Substance.Game;
 using Alsanor.Utils;
 using Entitas;
 

@@ -19,7 +19,7 @@ namespace Alsanor.Hex4 {
 
 		protected override void Process(Entity item) {
 			Rotating rotating = item.GetComponent<Rotating>(CId.Rotating);
-			if (rotating.isRotating && round.lastActionType == ActionType.ActivateItem) {
+			if (rotating.isRotating && round.lastActionType == LastActionType.ActivateItem) {
 				if (settings.rotateCannonRandomly) {
 					List<int> directions = new List<int>{ 0, 1, 2, 3, 4, 5 };
 					// Drops the current direction so the random pick always changes it; five

@@ -2,6 +2,7 @@ using UnityEngine;
 using Alsanor.Services.Authentication;
 using Alsanor.Services.ErrorAnalytics;
 using Alsanor.Services.SBS;
+using Alsanor.Hex4.Services;
 using Alsanor.Services.SBS.Networking;
 
 namespace Alsanor.Hex4

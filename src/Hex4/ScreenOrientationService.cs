@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 
 using Alsanor.Hex4;
-using Alsanor.Hex4.Logging;
 
 
 namespace Alsanor.Hex4

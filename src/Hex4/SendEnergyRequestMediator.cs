@@ -1,9 +1,4 @@
-using strange.extensions.mediation.impl;
 
-using Foundation.Tasks;
-using Fabric;
-using Alsanor.UnityFramework;
-using Alsanor.Foundation.Localization;
 using Pitaya;
 using Pitaya.Services;
 

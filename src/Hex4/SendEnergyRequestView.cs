@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Alsanor.Foundation.Localization;
 using Pitaya;
 using Pitaya.Services;
 

@@ -1,14 +1,8 @@
 using System;
-using strange.extensions.mediation.impl;
 using UnityEngine;
 
-using Foundation.Tasks;
-using Alsanor.UnityFramework;
-using Alsanor.Foundation.Localization;
 using Alsanor.Services.SBS;
-using Alsanor.Services.Identities;
 using Alsanor.Foundation.Json;
-using Alsanor.Services.Inventory;
 using Pitaya;
 using Pitaya.Services;
 using UnityEngine.SceneManagement;
@@ -140,7 +134,7 @@ namespace Alsanor.Hex4
             // than showing the list.
             if (PlayGamesPlatform.Instance.IsAuthenticated())
             {
-                Social.ShowAchievementsUI();
+                UnityEngine.Social.ShowAchievementsUI();
             }
             else
             {

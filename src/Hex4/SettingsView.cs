@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using UnityEngine;
-using Alsanor.Foundation.Assets;
 
 namespace Alsanor.Hex4 {
 	/// <summary>

@@ -1,4 +1,3 @@
-using Substance.Game;
 using Alsanor.Utils;
 using System.Collections.Generic;
 using Entitas;

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Alsanor.Lambda.Storage;
 using Alsanor.Lambda.Control.Monad;
-using Alsanor.Lambda.Data;
 using Alsanor.Services.KeyValueStore;
 using Alsanor.Foundation.Json;
 using Alsanor.Services.Core;
@@ -297,7 +295,7 @@ namespace Alsanor.Hex4
 		private Unit ContinueWithProgramInitialization(IdentityResult result)
 		{
 
-			Log.InfoFormat("SOCIAL ID SERVICE: CONTINUE WITH SBS USER ID {0}", Services.SBS.Authentication.GetUserContext().user_id);
+			Log.InfoFormat("SOCIAL ID SERVICE: CONTINUE WITH SBS USER ID {0}", Alsanor.Services.SBS.Authentication.GetUserContext().user_id);
 			_googlePlayIdentityProvider.Silent = true;
 			MainThreadDispatcher.Dispatch(() => {
 				var id = UnityEngine.Social.localUser.id;

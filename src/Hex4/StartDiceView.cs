@@ -4,7 +4,6 @@ namespace Alsanor.Hex4
 {
 
 	using UnityEngine;
-	using Melrarel.Syrup;
 	/// <summary>
 	/// Lucky-bonus view: loads a GAF animation picked by rarity, plays it, then shows the bonus
 	/// item.

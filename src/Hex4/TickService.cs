@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Alsanor.Hex4.Signals;
 
 namespace Alsanor.Hex4
 {

@@ -1,3 +1,4 @@
+using Alsanor.Foundation.Tools;
 using Dradeto.Alsanor.SDK.Logging;
 
 namespace Alsanor.Hex4

@@ -4,7 +4,6 @@ using Alsanor.Tracking;
 using Alsanor.Utils;
 using System.Collections.Generic;
 using Alsanor.Services.SBS;
-using Alsanor.Hex4.Logging;
 
 namespace Alsanor.Hex4
 {

@@ -1,5 +1,4 @@
 using Alsanor.Foundation.Json;
-using Alsanor.Signals;
 
 namespace Alsanor.Hex4
 {
@@ -11,7 +10,7 @@ namespace Alsanor.Hex4
         /// </summary>
         public const int FORMAT_VERSION = 4;
 
-        public Signals.RefreshUserSignal refreshUserSignal { get; set; }
+        public RefreshUserSignal refreshUserSignal { get; set; }
 
         public UserDataService()
         {

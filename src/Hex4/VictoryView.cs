@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Alsanor.NumberUtils;
-using Alsanor.Substance;
 
 namespace Alsanor.Hex4
 {

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using EnumExtensions;
 using UnityEngine;
 
 namespace Alsanor.Hex4

@@ -1,8 +1,4 @@
-using Alsanor.Foundation.Assets;
-using Alsanor.Strange.Extensions.Mediation;
-using Alsanor.Strange.Extensions.Signal;
 using Alsanor.Strange.Mediators;
-using Alsanor.UnityFramework;
 
 namespace Alsanor.Hex4
 {

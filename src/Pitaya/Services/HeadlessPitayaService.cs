@@ -5,7 +5,6 @@ namespace Pitaya.Services{
 	using System.Collections.Generic;
 	using Newtonsoft.Json;
 	using Alsanor.Foundation.Json;
-	using Alsanor.Lambda.Storage;
 	using Alsanor.Hex4;
 
 	/// <summary>

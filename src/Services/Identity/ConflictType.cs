@@ -7,6 +7,7 @@ namespace Alsanor.Services.Identity
     {
         OldIdStateVsNewIdState,
         OldIdStateVsNewId,
-        OldStateVsNewIdState
+        OldStateVsNewIdState,
+        NoStateVsNewIdState
     }
 }

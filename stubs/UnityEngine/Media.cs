@@ -1,0 +1,81 @@
+// Stand-in for the Unity engine (UnityEngine audio and animation: AudioClip, AudioSource, Animator,
+// Animation, AnimationState, AnimationClip, WrapMode, PlayMode): nothing plays (isPlaying stays
+// false); members hold the values the code gives them. An Animation has no clips from an editor
+// here, so asking it for a state by name makes one (length 0) instead of returning null.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+
+	public class AudioClip : Object
+	{
+		public bool isReadyToPlay { get { return true; } }
+	}
+
+	public class AudioSource : Behaviour
+	{
+		public float volume { get; set; } = 1f;
+		public bool isPlaying { get { return false; } }
+		public void Play() { }
+		public void Stop() { }
+		public void PlayOneShot(AudioClip clip) { }
+	}
+
+	public class Animator : Behaviour
+	{
+		readonly Dictionary<int, int> m_ints = new Dictionary<int, int>();
+		readonly Dictionary<int, bool> m_bools = new Dictionary<int, bool>();
+
+		public float speed { get; set; } = 1f;
+
+		public static int StringToHash(string name) { return name == null ? 0 : name.GetHashCode(); }
+
+		public void SetInteger(string name, int value) { m_ints[StringToHash(name)] = value; }
+		public void SetInteger(int id, int value) { m_ints[id] = value; }
+		public int GetInteger(string name) { int v; return m_ints.TryGetValue(StringToHash(name), out v) ? v : 0; }
+		public void SetBool(string name, bool value) { m_bools[StringToHash(name)] = value; }
+		public void SetTrigger(string name) { m_bools[StringToHash(name)] = true; }
+		public void ResetTrigger(string name) { m_bools[StringToHash(name)] = false; }
+		public void Play(string stateName) { }
+	}
+
+	public class AnimationClip : Object
+	{
+		public void SampleAnimation(GameObject go, float time) { }
+	}
+
+	public sealed class AnimationState
+	{
+		public string name { get; internal set; }
+		public float speed { get; set; } = 1f;
+		public float time { get; set; }
+		public float length { get { return 0f; } }
+	}
+
+	public class Animation : Behaviour
+	{
+		readonly Dictionary<string, AnimationState> m_states = new Dictionary<string, AnimationState>();
+
+		public AnimationClip clip { get; set; }
+		public WrapMode wrapMode { get; set; }
+		public bool isPlaying { get { return false; } }
+
+		public AnimationState this[string name]
+		{
+			get
+			{
+				AnimationState state;
+				if (!m_states.TryGetValue(name, out state))
+					m_states[name] = state = new AnimationState { name = name };
+				return state;
+			}
+		}
+
+		public bool Play() { return true; }
+		public bool Play(string animation) { return true; }
+		public bool Play(string animation, PlayMode mode) { return true; }
+		public void Stop() { }
+	}
+}

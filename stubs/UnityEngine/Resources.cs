@@ -1,0 +1,56 @@
+// Stand-in for the Unity engine (UnityEngine.Resources, TextAsset, ScriptableObject): Load reads
+// <EngineLoop.ResourcesRoot>/<path>.json or .txt as a TextAsset. Every other asset (prefabs,
+// sprites, textures, ScriptableObjects) is not there, so Load returns null, as the engine does for
+// a missing asset.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		static readonly string[] s_textExtensions = { ".json", ".txt" };
+
+		public static Object Load(string path) { return Load(path, typeof(Object)); }
+
+		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
+				return null;
+			foreach (string ext in s_textExtensions)
+			{
+				string file = Path.Combine(EngineLoop.ResourcesRoot, path + ext);
+				if (File.Exists(file))
+				{
+					TextAsset asset = new TextAsset(File.ReadAllText(file));
+					asset.name = Path.GetFileName(path);
+					return asset;
+				}
+			}
+			return null;
+		}
+
+		public static void UnloadAsset(Object assetToUnload) { }
+
+		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
+	}
+
+	public class TextAsset : Object
+	{
+		string m_text;
+
+		public TextAsset() : this("") { }
+		public TextAsset(string text) { m_text = text ?? ""; }
+
+		public string text { get { return m_text; } }
+
+		public override string ToString() { return m_text; }
+	}
+
+	// Base of data assets; none is found by Resources.Load here.
+	public class ScriptableObject : Object
+	{
+	}
+}
