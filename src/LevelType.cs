@@ -6,7 +6,9 @@ public class LevelType
     {
         Normal,
         Mini,
-        Activity
+        Activity,
+        // The main levels, which tell the story: the same levels as Normal.
+        Story = Normal
     }
 
     public static TypeID GetLevelType(int levelIndex)

@@ -10,7 +10,7 @@ public class PuzzleCatalog : MonoBehaviour {
     public UILabel themeTitle;
     public GameObject newNode;
     int currBook = -1;
-    public void SetCurrLevel(bool isLock, int minLevel, int currBook, ILocalizationService localizationService, bool hasNew)
+    public void SetCurrLevel(bool isLock, int minLevel, int currBook, Alsanor.Hex4.ILocalizationService localizationService, bool hasNew)
     {
         newNode.SetActive(hasNew);
         // Sprite and title are rebuilt only when the book changes, but a lock replaces the title

@@ -191,7 +191,7 @@ namespace Alsanor.Hex4
 
         private void OnPaymentServiceStatusChange(PaymentService.ProductStatusUpdate statusUpdate)
         {
-            if (PaymentService.ProductStatusUpdate.FinishedRetrieving == statusUpdate)
+            if (PaymentService.ProductStatusUpdate.NewDataAvailable == statusUpdate)
             {
                 this.view.CleanUp();
                 this.DisplayProducts();

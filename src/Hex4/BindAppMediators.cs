@@ -20,11 +20,14 @@ namespace Alsanor.Hex4
 			mediatorMap.Register<IGameContainerView, GameContainerMediator>();
 			mediatorMap.Register<ISurrenderView, SurrenderMediator>();
 			mediatorMap.Register<IAddLivesView, AddLivesMediator>();
+			mediatorMap.Register<ILivesAddedView, LivesAddedMediator>();
 			mediatorMap.Register<IClimberContinueView, ClimberContinueMediator>();
 			mediatorMap.Register<IConnectButtonView, ConnectButtonMediator>();
 			mediatorMap.Register<IFacebookContainerView, FacebookContainerMediator>();
 			mediatorMap.Register<IPurchaseInProgressView, PurchaseInProgressMediator>();
 			mediatorMap.Register<IBoostPurchaseView, BoostPurchaseMediator>();
+			mediatorMap.Register<IBoostShopView, BoostShopMediator>();
+			mediatorMap.Register<IBoostPurchaseSuccessfulView, BoostPurchaseSuccessfulMediator>();
 			mediatorMap.Register<IWonBannerView, WonBannerMediator>();
 			mediatorMap.Register<ISettingsView, SettingsMediator>();
 			mediatorMap.Register<IPopupNoticeView, PopupNoticeMediator>();
@@ -37,9 +40,12 @@ namespace Alsanor.Hex4
 			mediatorMap.Register<IAppView, AppMediator>();
 			mediatorMap.Register<IIntroView, IntroMediator>();
 			mediatorMap.Register<IIntroNewView, IntroNewMediator>();
+			mediatorMap.Register<IUpdateView, UpdateMediator>();
 			mediatorMap.Register<IWorldMapView, WorldMapMediator>();
 			mediatorMap.Register<IStartView, StartMediator>();
 			mediatorMap.Register<IPreStartView, PreStartMediator>();
+			mediatorMap.Register<ICompanionPrefillView, CompanionPrefillMediator>();
+			mediatorMap.Register<IHighscoreView, HighscoreMediator>();
 			mediatorMap.Register<IMiniPreStartView, MiniPreStartMediator>();
 			mediatorMap.Register<IPauseView, PauseMediator>();
 			mediatorMap.Register<IDefeatView, DefeatMediator>();
@@ -47,6 +53,7 @@ namespace Alsanor.Hex4
 			mediatorMap.Register<IMiniVictoryView, MiniVictoryMediator>();
 			mediatorMap.Register <IAppHUDView, AppHUDMediator>();
 			mediatorMap.Register<IGameHUDView, GameHUDMediator>();
+			mediatorMap.Register<IObjectivesBannerView, ObjectivesBannerMediator>();
 			mediatorMap.Register<IExtraMovesView, ExtraMovesMediator>();
 			mediatorMap.Register<IAddCurrencyView, AddCurrencyMediator>();
 			mediatorMap.Register<IBottomAppHUDView, BottomAppHUDMediator>();
@@ -65,10 +72,12 @@ namespace Alsanor.Hex4
 			mediatorMap.Register<IMissionAwardView, MissionAwardMediator>();
 			mediatorMap.Register<IRankView, RankMediator>();
 			mediatorMap.Register<IMailView, MailMediator>();
+			mediatorMap.Register<IInboxView, InboxMediator>();
 			mediatorMap.Register<INoticeView, NoticeMediator>();
 			mediatorMap.Register<IShareView, ShareMediator>();
 			mediatorMap.Register<IGetEnergyView, GetEnergyViewMediator>();
 			mediatorMap.Register<ISendEnergyRequestView, SendEnergyRequestMediator>();
+			mediatorMap.Register<IHeartRequestView, HeartRequestViewMediator>();
 			mediatorMap.Register<IConfirmDeleteFriendView, ConfirmDeleteFriendMediator>();
 			mediatorMap.Register<IConfirmFriendAddView, ConfirmFriendAddMediator>();
 			mediatorMap.Register<ISearchView, SearchMediator>();
@@ -88,6 +97,9 @@ namespace Alsanor.Hex4
 			mediatorMap.Register<ILevelUnlockView,LevelUnlockMediator>();
 			mediatorMap.Register<IInviteCodeView,InviteCodeMediator>();
 			mediatorMap.Register<ISNSSelectView,SNSSelectMediator>();
+			mediatorMap.Register<IEditorHUDView, EditorHUDMediator>();
+			mediatorMap.Register<ILevelListView, LevelListMediator>();
+			mediatorMap.Register<ISelectBrushView, SelectBrushMediator>();
 		}
 	}
 }

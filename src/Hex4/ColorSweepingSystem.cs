@@ -44,7 +44,7 @@ namespace Alsanor.Hex4
             foreach (var boardIndex in board.allIndices)
             {
                 // hit all indices
-                hitCollateral.Dispatch(boardIndex);
+                hitCollateral.Dispatch(boardIndex, false);
 
                 // Only coloured pieces on the Items layer count toward the number passed to the
                 // boss hit.

@@ -30,5 +30,14 @@ namespace Alsanor.Hex4
 		/// Clear state so the next dialog does not reuse old labels or callbacks.
 		/// </summary>
 		void Reset();
+
+		/// <summary>
+		/// Button layouts for state, as CommonView's states: one button, or two.
+		/// </summary>
+		public static class State
+		{
+			public const int BUTTON1 = CommonView.STATE_MESSAGE_ONE_BT;
+			public const int BUTTON2_BUTTON1 = CommonView.STATE_MESSAGE;
+		}
 	}
 }

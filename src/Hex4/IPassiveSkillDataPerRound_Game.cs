@@ -23,7 +23,7 @@ namespace Alsanor.Hex4
 		/// <summary>
 		/// affectedIndices lists the board fields that the update touched for this item.
 		/// </summary>
-		void UpdateItemComponent (Entitas.Entity item, List<int> affectedIndices);
+		void UpdateItemComponent (Entitas.Entity item, List<int> affectedIndices = null);
 
 		void UpdateCombo (Combo combo);
 

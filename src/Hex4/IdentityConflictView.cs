@@ -7,7 +7,7 @@ namespace Alsanor.Hex4
 	/// Dialog with three panes (conflict, first-verified, wait); only one is active at a time, and
 	/// the Show methods switch between them.
 	/// </summary>
-	public class IdentityConflictView : MediatableView, IIdentityConflictView
+	public class IdentityConflictView : Alsanor.Strange.Mediators.MediatableView, IIdentityConflictView
 	{
 		public GameObject chooseNewBtn_C2S;
 		public GameObject continueWithOldBtn;

@@ -8,7 +8,7 @@ namespace Alsanor.Hex4
     /// <summary>
     /// Lists the rewards claimed by a collect-all action and raises a grant event for each one.
     /// </summary>
-    public class MissionAwardView : MediatableView, IMissionAwardView
+    public class MissionAwardView : Alsanor.Strange.Mediators.MediatableView, IMissionAwardView
     {
         #region ViewObject
         public GameObject rewardPrefab;

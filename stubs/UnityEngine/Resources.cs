@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.Resources, TextAsset, ScriptableObject): Load reads
-// <EngineLoop.ResourcesRoot>/<path>.json or .txt as a TextAsset. Every other asset (prefabs,
-// sprites, textures, ScriptableObjects) is not there, so Load returns null, as the engine does for
-// a missing asset.
+// <EngineLoop.ResourcesRoot>/<path>.json or .txt as a TextAsset, and a ScriptableObject asset from
+// <path>.json (its serialized fields, as the engine keeps them). Every other asset (prefabs,
+// sprites, textures) is not there, so Load returns null, as the engine does for a missing asset.
 using System;
 using System.IO;
 
@@ -17,6 +17,8 @@ namespace UnityEngine
 
 		public static Object Load(string path, Type systemTypeInstance)
 		{
+			if (typeof(ScriptableObject).IsAssignableFrom(systemTypeInstance))
+				return LoadScriptableObject(path, systemTypeInstance);
 			if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
 				return null;
 			foreach (string ext in s_textExtensions)
@@ -30,6 +32,17 @@ namespace UnityEngine
 				}
 			}
 			return null;
+		}
+
+		static Object LoadScriptableObject(string path, Type type)
+		{
+			string file = Path.Combine(EngineLoop.ResourcesRoot, path + ".json");
+			if (!File.Exists(file))
+				return null;
+			var asset = (ScriptableObject)Activator.CreateInstance(type);
+			Newtonsoft.Json.JsonConvert.PopulateObject(File.ReadAllText(file), asset);
+			asset.name = Path.GetFileName(path);
+			return asset;
 		}
 
 		public static void UnloadAsset(Object assetToUnload) { }
@@ -49,7 +62,7 @@ namespace UnityEngine
 		public override string ToString() { return m_text; }
 	}
 
-	// Base of data assets; none is found by Resources.Load here.
+	// Base of data assets, read from their .json file by Resources.Load.
 	public class ScriptableObject : Object
 	{
 	}
