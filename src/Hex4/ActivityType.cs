@@ -35,6 +35,8 @@ namespace Alsanor.Hex4 {
 
         FirstCoinDouble = 14,
 
+        NormalDigest = 15,
+
         /// <summary>
         /// A second block starting at 101, apart from the 1 to 14 range, so plain types can grow
         /// below 101 without colliding.

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Alsanor.Hex4.World;
 using Alsanor.Foundation.Json;
 using Alsanor.Utils;
 

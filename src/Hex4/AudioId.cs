@@ -128,5 +128,7 @@ namespace Alsanor.Hex4 {
         GachaStar = 75,
         Pity = 76,
         Fireworks = 77,
+        BombActivation = 78,
+        BombSpawned = 79,
     }
 }

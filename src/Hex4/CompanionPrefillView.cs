@@ -7,7 +7,7 @@ using GAF.Core;
 
 namespace Alsanor.Hex4
 {
-	public interface ICompanionPrefillView
+	public interface ICompanionPrefillView : IMediatableView
 	{
 		Action onShow { get; set; }
 

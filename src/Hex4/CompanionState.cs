@@ -4,6 +4,6 @@ namespace Alsanor.Hex4 {
     /// numbers of the members that move.
     /// </summary>
     public enum CompanionState {
-        None, Charging, Ready, Activated, Running
+        None, Charging, Ready, Activated, Running, Receiving
     }
 }

@@ -32,7 +32,8 @@ namespace Alsanor.Hex4
 			int target = -1;
 			// TryGetValue writes 0 into target on a miss, so target must be reset afterwards to
 			// return -1.
-			_connectionMap[layerId].TryGetValue(index, out target);
+			if (!_connectionMap[layerId].TryGetValue(index, out target))
+				target = -1;
 			return target;
 		}
 	}

@@ -149,7 +149,7 @@ namespace Alsanor.Hex4
 
 			var type = LevelType.GetLevelType(levelList.currentLevelIndex);
 			// Only regular levels dispatch "!Quit". Every other level type dispatches "!MiniQuit".
-			if (type == LevelType.TypeID.Regular)
+			if (type == LevelType.TypeID.Normal)
 				managedViewEvent.Dispatch (_screenId + "!Quit");
 			else
 				managedViewEvent.Dispatch (_screenId + "!MiniQuit");

@@ -177,7 +177,7 @@ namespace Alsanor.Hex4
 			}
 
 			if (success) {
-				commandBucketService.MarkAsProcessed (command.id);
+				commandBucketService.MarkAsProcessed (command.id, success);
 			}
 		}
 		#endregion

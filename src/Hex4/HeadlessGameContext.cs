@@ -32,6 +32,7 @@ namespace Alsanor.Hex4
                 To<InitAllBoardItems>().
                 To<InitRandomColors>().
                 To<InitConnections>().
+                To<InitBoostInfo>().
                 To<InitGame>();
         }
 

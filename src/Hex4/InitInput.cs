@@ -19,7 +19,7 @@ public class InitInput : Command {
 	/// later run advances the tutorial instead.
 	/// </summary>
 	public override void Execute() {
-		if (round.gameMode == GameMode.None) {
+		if (round.gameMode == GameMode.Init) {
 			round.gameMode = GameMode.Running;
 		} else {
 			advanceTutorial.Dispatch();

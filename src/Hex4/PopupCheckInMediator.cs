@@ -48,7 +48,7 @@ namespace Alsanor.Hex4
         /// </summary>
         public override void RefreshView()
         {
-			IActivity activity = activityConfig.GetActivity(ActivityType.NormalDigest);
+			IActivity activity = activityConfig.GetActivity((int)ActivityType.NormalDigest);
             if (activity != null)
             {
                 view.SetTimeLimit(activity.start_time, activity.over_time);

@@ -31,7 +31,7 @@ namespace Alsanor.Hex4
 
             LevelType.TypeID levelType = LevelType.GetLevelType(levelList.currentLevelIndex);
 
-            if ( levelType == LevelType.TypeID.Klotski )
+            if ( levelType == LevelType.TypeID.Normal )
             {
                 // Cleanup is scoped to the calling screen and goes first, so the restart starts on
                 // a cleared screen.

@@ -314,7 +314,7 @@ namespace Alsanor.Hex4
             var currentLevelIndex = levelList.currentLevelIndex;
             var customLevelConfig = customLevelDic.GetItemByLevel(currentLevelIndex);
             if (customLevelConfig == null) {
-                view.SetAward (0, 0, 0);
+                view.SetAward (0, 0, 0, 0);
                 return;
             }
             var coinAward = customLevelConfig.coin_award;

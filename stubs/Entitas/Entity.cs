@@ -108,6 +108,14 @@ namespace Entitas
             }
         }
 
+        /// <summary>Empties the slot and returns the component it held (null when there was none).</summary>
+        public T RemoveComponent<T>(int index) where T : class, IComponent
+        {
+            T component = GetComponent<T>(index);
+            RemoveComponent(index);
+            return component;
+        }
+
         /// <summary>
         /// Makes sure the entity does not have the component, whether or not it had it: the counterpart
         /// of EnsureComponent. The callers use it to clear one-frame markers (UpdateLayer, Damage, ...).

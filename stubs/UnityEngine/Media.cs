@@ -36,7 +36,8 @@ namespace UnityEngine
 		public void SetInteger(int id, int value) { m_ints[id] = value; }
 		public int GetInteger(string name) { int v; return m_ints.TryGetValue(StringToHash(name), out v) ? v : 0; }
 		public void SetBool(string name, bool value) { m_bools[StringToHash(name)] = value; }
-		public void SetTrigger(string name) { m_bools[StringToHash(name)] = true; }
+		public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
+		public void SetTrigger(int id) { m_bools[id] = true; }
 		public void ResetTrigger(string name) { m_bools[StringToHash(name)] = false; }
 		public void Play(string stateName) { }
 	}
@@ -77,5 +78,6 @@ namespace UnityEngine
 		public bool Play(string animation) { return true; }
 		public bool Play(string animation, PlayMode mode) { return true; }
 		public void Stop() { }
+		public void Stop(string name) { }
 	}
 }
