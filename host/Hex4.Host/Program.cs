@@ -1,15 +1,42 @@
 using System;
+using System.IO;
 
 namespace Hex4.Host
 {
     /// <summary>
-    /// The start: does the engine's part for the headless app.
+    /// The start: runs the headless app, then takes typed commands on standard input and hands them
+    /// to the code as the engine and the player would. "help" lists them.
     /// </summary>
     public static class Program
     {
         public static int Main(string[] args)
         {
-            Console.WriteLine("Hex4 host: the engine stand-in is not in the build yet.");
+            string hostFolder = HeadlessHost.FindHostFolder();
+            var host = HeadlessHost.Start(hostFolder, Path.Combine(hostFolder, "save"));
+            host.Frames(10);
+            var commands = new Commands(host, Console.Out);
+            commands.Print("ui");
+
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0)
+                {
+                    continue;
+                }
+                if (line == "quit" || line == "exit")
+                {
+                    break;
+                }
+                Console.WriteLine("> " + line);
+                commands.Run(line);
+                if (UnityEngine.EngineLoop.QuitRequested)
+                {
+                    break;
+                }
+            }
+            host.Stop();
             return 0;
         }
     }

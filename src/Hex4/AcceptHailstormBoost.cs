@@ -109,7 +109,7 @@ namespace Alsanor.Hex4
                         indices.Shuffle();
                         // If the goal is already met or exceeded this is zero or negative, so the
                         // loop below adds nothing.
-                        int items = colorCond.amount - objectiveColors[color];
+                        int items = colorCond.amount - objectives.GetColorCount(color);
                         int itemsCount = Math.Min(indices.Count, items);
                         for (int k = 0; k < itemsCount; k++)
                         {

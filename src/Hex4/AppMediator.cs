@@ -6,8 +6,8 @@ namespace Alsanor.Hex4
 	/// Mediates the app's root view. When the root is mediated (InitApp, StartHeadlessApp) it
 	/// passes the root's own sub views on to the context (the background, the uGUI animation
 	/// layer, the gacha debug panel) and puts the app's tutorial overlay on the NGUI root. While
-	/// the app runs it saves the player and schedules the reminders each time the app goes to the
-	/// background.
+	/// the app runs it saves the player each time the app goes to the background (the
+	/// notification service schedules the reminders then).
 	/// </summary>
 	public class AppMediator : Mediator<IAppView>
 	{
@@ -16,9 +16,6 @@ namespace Alsanor.Hex4
 
 		[Inject]
 		public SaveUserSignal saveUser { get; set; }
-
-		[Inject]
-		public SetNotificationsSignal setNotifications { get; set; }
 
 		private IMediatableView _commonTutorialView;
 
@@ -63,7 +60,6 @@ namespace Alsanor.Hex4
 		private void OnGoToBackground()
 		{
 			saveUser.Dispatch(false);
-			setNotifications.Dispatch();
 		}
 	}
 }

@@ -20,6 +20,7 @@ namespace Alsanor.Hex4
 			Bind<IGeneral, General>().CrossContext();
 			Bind<ISettings, Settings>().CrossContext();
 			Bind<ILevelList, LevelList>().CrossContext();
+			Bind<ILevelEditor, LevelEditor>().CrossContext();
 			Bind<IWorlds, Worlds>().CrossContext();
 			Bind<IUIFlow, UIFlow>().CrossContext();
 			Bind<IGameConfig, GameConfig>().CrossContext();

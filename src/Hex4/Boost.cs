@@ -28,7 +28,7 @@ namespace Alsanor.Hex4
 
         public BoostType type { get { return _currentType; } }
 
-        private Action _onSelectionChange;
+        private Action _onSelectionChange = delegate { };
         private IList<int> _selectedIndices = new List<int>();
         private BoostType _currentType = BoostType.None;
 

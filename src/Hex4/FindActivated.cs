@@ -6,9 +6,10 @@ namespace Alsanor.Hex4
 {
 	/// <summary>
 	/// Fills the list with the items that are still to go off (FindActivatedSignal): the
-	/// Triggered ones and the Activated ones whose effect has not run yet (they still hold
-	/// their shooting, exploding or colour component). While there are any, the items are not
-	/// all handled.
+	/// Triggered ones and the Activated ones whose effect has not run yet, that is the ones a
+	/// system of the phase that handles the items still takes (a board position, the Activated
+	/// mark and a shooting, exploding or colour component; a cannon also its Rotating). While
+	/// there are any, the items are not all handled.
 	/// </summary>
 	public class FindActivated : Command
 	{
@@ -34,11 +35,11 @@ namespace Alsanor.Hex4
 			{
 				Add(item);
 			}
-			foreach (Entity item in entityCache.GetCollection(new[] { CId.Activated }).GetEntities())
+			foreach (Entity item in entityCache.GetCollection(new[] { CId.Activated, CId.BoardPosition }).GetEntities())
 			{
 				foreach (int effect in EFFECTS)
 				{
-					if (item.HasComponent(effect))
+					if (item.HasComponent(effect) && (effect != CId.CannonShooting || item.HasComponent(CId.Rotating)))
 					{
 						Add(item);
 						break;

@@ -269,10 +269,11 @@ namespace Alsanor.Hex4
 			Entity item = board.GetItemAt(LayerId.Items, index);
 			refillGem.Dispatch(item);
 
-			Vector2 topPosition = board.GetScreenPos(top);
+			// count rows above the top of the column.
+			int x = board.GetGridX(top);
 			ScreenPosition screenPosition = item.EnsureComponent<ScreenPosition>(CId.ScreenPosition);
-			screenPosition.x = topPosition.x;
-			screenPosition.y = topPosition.y + count * Board.ROW_SPACING;
+			screenPosition.x = board.GetScreenX(x);
+			screenPosition.y = board.GetScreenY(board.GetGridY(top) - count, x);
 
 			float cells = count + Distance(top, index);
 			var moveTime = new MoveTime
@@ -283,10 +284,11 @@ namespace Alsanor.Hex4
 			delayMoveItemTo.Dispatch(item, index, moveTime, false);
 		}
 
-		/// <summary>Distance of the cells in cell heights.</summary>
+		/// <summary>Distance of the cells in rows (screen distance over the height of a row).</summary>
 		private float Distance(int from, int to)
 		{
-			return board.GetDistance(from, to) / Board.ROW_SPACING;
+			float rowHeight = Mathf.Abs(board.GetScreenY(0f, 0f) - board.GetScreenY(1f, 0f));
+			return rowHeight > 0f ? board.GetDistance(from, to) / rowHeight : 1f;
 		}
 	}
 }

@@ -63,6 +63,7 @@ namespace Alsanor.Hex4
             LoadConfig("en");
             LoadConfig("jp");
             LoadConfig("zh_hant");
+            LoadConfig("animation");
        }
 
         public void LoadBundleConfig()

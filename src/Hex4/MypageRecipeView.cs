@@ -35,7 +35,7 @@ namespace Alsanor.Hex4
 		}
 
 		/// <summary>
-		/// The first recipe after Remove (the screen closed) starts a new list.
+		/// Rows are added until Reposition lays them out; the next recipe starts a new list.
 		/// </summary>
 		public void AddRecipe(int recipeID, List<string> itemIcons, bool isRecipOK, int avatarID, List<int> items, int miniID, IAvatarAnimation animation, string desc)
 		{
@@ -76,6 +76,7 @@ namespace Alsanor.Hex4
 
 		public void Reposition()
 		{
+			_cleared = true;
 			if (grid != null)
 			{
 				grid.Reposition();
@@ -84,12 +85,6 @@ namespace Alsanor.Hex4
 			{
 				scrollView.ResetPosition();
 			}
-		}
-
-		public override void Remove()
-		{
-			_cleared = true;
-			base.Remove();
 		}
 
 		public void OnClickRecipe(MyPage_Recipe_Item row)

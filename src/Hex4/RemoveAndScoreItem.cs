@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Entitas;
 using strange.extensions.command.impl;
 
@@ -65,10 +66,11 @@ namespace Alsanor.Hex4
 			Options opts = options ?? new Options();
 
 			BoardPosition position = item.GetComponent<BoardPosition>(CId.BoardPosition);
-			if (position != null && board.GetItemAt(position.layerId, position.index) == item)
+			LayerId layerId;
+			if (position != null && FindLayer(position.index, out layerId))
 			{
 				bool spawn = opts.spawnItem && item.HasComponent(CId.SpawnItem);
-				Replace(position.layerId, position.index, spawn);
+				Replace(layerId, position.index, spawn);
 				if (item.HasComponent(CId.Creator))
 				{
 					OpenWindow(position.index);
@@ -92,6 +94,21 @@ namespace Alsanor.Hex4
 				RemoveView(item);
 			}
 			item.EnsureComponent(CId.ToBeRemoved);
+		}
+
+		/// <summary>The layer of the cell that holds the item (a few items sit in another layer than their BoardPosition names).</summary>
+		private bool FindLayer(int index, out LayerId layerId)
+		{
+			foreach (KeyValuePair<LayerId, Entity> pair in board.GetItemLayerMap(index))
+			{
+				if (pair.Value == item)
+				{
+					layerId = pair.Key;
+					return true;
+				}
+			}
+			layerId = LayerId.Items;
+			return false;
 		}
 
 		/// <summary>Puts the fresh entity of the layer in the cell.</summary>

@@ -6,8 +6,8 @@ namespace Alsanor.Hex4
 	/// <summary>
 	/// Swaps back a swap that made nothing (RevertSwappingSignal): the two items of the move
 	/// (ICurrentMove) return to their cells over the settings' snapBackDuration, the round counts
-	/// an illegal move, and the board shows the way back (RenderSnappingBack) before it takes
-	/// input again. No move is used.
+	/// an illegal move, the hint that the swap cleared is prepared again, and the board shows the
+	/// way back (RenderSnappingBack) before it takes input again. No move is used.
 	/// </summary>
 	public class RevertSwapping : Command
 	{
@@ -29,6 +29,9 @@ namespace Alsanor.Hex4
 		[Inject]
 		public MoveItemToSignal moveItemTo { get; set; }
 
+		[Inject]
+		public PrepareHintSignal prepareHint { get; set; }
+
 		public override void Execute()
 		{
 			int origin = move.origin;
@@ -42,6 +45,7 @@ namespace Alsanor.Hex4
 			moveItemTo.Dispatch(targetItem, target, settings.snapBackDuration, false);
 
 			round.illegalMoves += 1;
+			prepareHint.Dispatch();
 			phases.Enter(PhaseType.RenderSnappingBack);
 		}
 

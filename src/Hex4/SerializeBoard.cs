@@ -8,7 +8,8 @@ namespace Alsanor.Hex4
 	/// <summary>
 	/// Writes the board as the level config writes a level (SerializeBoardSignal): for each layer
 	/// (fields, items, covers) its "types", "colors" and "hitpoints" matrices, one string a row,
-	/// one character a cell, from the codes the items saved (Serialization; a plain field is "O")
+	/// one character a cell, from the codes the items saved (Serialization; a plain field is "O", a background
+	/// field "X")
 	/// and their colours and hitpoints now; "-" where a cell has none. The filled dictionary is the caller's.
 	/// </summary>
 	public class SerializeBoard : Command
@@ -84,19 +85,27 @@ namespace Alsanor.Hex4
 				{
 					serialization.data.TryGetValue(key, out code);
 				}
-				if (code == null && layerId == LayerId.Fields && !IsEmptyField(item))
+				if (code == null && layerId == LayerId.Fields)
 				{
-					code = ConfigFieldType.NORMAL;
+					code = FieldCode(item);
 				}
 			}
 			return string.IsNullOrEmpty(code) ? NONE : code[code.Length - 1];
 		}
 
-		/// <summary>A plain field saves no code; the empty field outside the playing area is its ItemType.</summary>
-		private static bool IsEmptyField(Entity item)
+		/// <summary>The fields that save no code: plain, background and the empty field outside the playing area.</summary>
+		private static string FieldCode(Entity item)
 		{
 			ItemType type = item.GetComponent<ItemType>(CId.ItemType);
-			return type != null && type.id == ItemTypeId.Empty;
+			if (type == null)
+			{
+				return ConfigFieldType.NORMAL;
+			}
+			if (type.id == ItemTypeId.BackgroundField)
+			{
+				return ConfigFieldType.BACKGROUND;
+			}
+			return type.id == ItemTypeId.Empty ? ConfigFieldType.EMPTY : ConfigFieldType.NORMAL;
 		}
 	}
 }

@@ -43,6 +43,12 @@ namespace Entitas
         }
 
         /// <summary>The component in the slot, or null when the entity does not have it.</summary>
+        public IComponent GetComponent(int index)
+        {
+            return _components[CheckIndex(index)];
+        }
+
+        /// <summary>The component in the slot, or null when the entity does not have it.</summary>
         public T GetComponent<T>(int index) where T : class, IComponent
         {
             IComponent component = _components[CheckIndex(index)];

@@ -1,0 +1,104 @@
+using System;
+using System.IO;
+using Alsanor.Hex4;
+using strange.extensions.context.impl;
+using strange.extensions.injector.api;
+using UnityEngine;
+
+namespace Hex4.Host
+{
+    /// <summary>
+    /// Does the engine's part for the headless app and no more: lays out the root object with
+    /// HeadlessAppView on it (the engine runs its Awake, which builds the app context and starts the
+    /// app), pumps frames (the engine's Update, coroutines and invokes, then the headless tick
+    /// service's FrameUpdateSignal, as TickService does on a device) and hands the user's input on.
+    /// </summary>
+    public class HeadlessHost
+    {
+        public const float FrameTime = 1f / 30f;
+
+        public HeadlessAppView appView { get; private set; }
+
+        /// <summary>
+        /// The app context's injector, through which the start reaches the app's signals and models.
+        /// </summary>
+        public IInjectionBinder app
+        {
+            get { return ((Context)appView.context).injectionBinder; }
+        }
+
+        /// <summary>
+        /// Starts the headless app in the given folder (the code reads ../../configs from the working
+        /// directory, so that is host/Hex4.Host), keeping its save in saveFolder.
+        /// </summary>
+        public static HeadlessHost Start(string hostFolder, string saveFolder)
+        {
+            Directory.SetCurrentDirectory(hostFolder);
+            EngineLoop.ResourcesRoot = Path.GetFullPath(Path.Combine(hostFolder, "../../Resources"));
+            EngineLoop.SaveFolder = saveFolder;
+
+            var host = new HeadlessHost();
+            var root = new GameObject("App");
+            host.appView = root.AddComponent<HeadlessAppView>();
+            host.Frames(1);
+            return host;
+        }
+
+        public void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                EngineLoop.Frame(FrameTime);
+                var tick = app.GetInstance<ITickService>();
+                if (tick.frameUpdateSignal != null)
+                {
+                    tick.frameUpdateSignal.Dispatch(Time.deltaTime);
+                }
+            }
+        }
+
+        /// <summary>
+        /// A managed view event, as a view sends it ("!LoadingMap", "Game!Won").
+        /// </summary>
+        public void Event(string managedViewEvent)
+        {
+            app.GetInstance<ManagedViewEventSignal>().Dispatch(managedViewEvent);
+            Frames(1);
+        }
+
+        public IUIFlow uiFlow
+        {
+            get { return app.GetInstance<IUIFlow>(); }
+        }
+
+        /// <summary>
+        /// Ends the app: destroys every object and the contexts, so that another start begins anew.
+        /// </summary>
+        public void Stop()
+        {
+            EngineLoop.Reset();
+            if (Context.firstContext != null)
+            {
+                Context.firstContext.RemoveContext(Context.firstContext);
+            }
+        }
+
+        /// <summary>
+        /// The folder of the start, found from the working directory or the program's folder.
+        /// </summary>
+        public static string FindHostFolder()
+        {
+            foreach (var start in new[] { Directory.GetCurrentDirectory(), System.AppContext.BaseDirectory })
+            {
+                for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+                {
+                    if (File.Exists(Path.Combine(dir.FullName, "Hex4.slnx")))
+                    {
+                        return Path.Combine(dir.FullName, "host", "Hex4.Host");
+                    }
+                }
+            }
+            throw new DirectoryNotFoundException("Hex4.slnx not found above " + Directory.GetCurrentDirectory());
+        }
+    }
+}
