@@ -66,6 +66,81 @@ namespace Hex4.Host
             Frames(1);
         }
 
+        public HeadlessGameView gameView { get; private set; }
+
+        /// <summary>
+        /// The game context's injector, once a level was started.
+        /// </summary>
+        public IInjectionBinder game
+        {
+            get { return ((Context)gameView.context).injectionBinder; }
+        }
+
+        /// <summary>
+        /// Starts a level as the app does: the chosen level set in the level list, the game's root
+        /// view awakened under the app's context (it builds the game context and the board), then
+        /// StartGameSignal; then frames until the board waits for input.
+        /// </summary>
+        public void StartLevel(int levelIndex)
+        {
+            if (gameView != null)
+            {
+                EndLevel();
+            }
+            app.GetInstance<Alsanor.Hex4.ILevelList>().currentLevelIndex = levelIndex;
+            gameView = new GameObject("Game").AddComponent<HeadlessGameView>();
+            game.GetInstance<StartGameSignal>().Dispatch();
+            FramesUntilInput();
+        }
+
+        /// <summary>
+        /// Removes the game as the app does when it leaves a level.
+        /// </summary>
+        public void EndLevel()
+        {
+            game.GetInstance<RemoveGameSignal>().Dispatch();
+            UnityEngine.Object.Destroy(gameView.gameObject);
+            gameView = null;
+            Frames(1);
+        }
+
+        public PhaseType phase
+        {
+            get { return game.GetInstance<IGamePhases>().currentType; }
+        }
+
+        /// <summary>
+        /// Pumps frames until the game waits for the player's input, or at most maxFrames.
+        /// </summary>
+        public int FramesUntilInput(int maxFrames = 3000)
+        {
+            int frames = 0;
+            do
+            {
+                Frames(1);
+                frames++;
+            } while (phase != PhaseType.ReceivingInput && frames < maxFrames);
+            return frames;
+        }
+
+        /// <summary>
+        /// A drag from one cell to its neighbour, as the board view hands it on.
+        /// </summary>
+        public void Drag(int fromIndex, int toIndex)
+        {
+            game.GetInstance<HandleDragInputSignal>().Dispatch(new PairData(fromIndex, toIndex));
+            FramesUntilInput();
+        }
+
+        /// <summary>
+        /// A tap on a cell, as the board view hands it on.
+        /// </summary>
+        public void Tap(int index)
+        {
+            game.GetInstance<HandleTapInputSignal>().Dispatch(index);
+            FramesUntilInput();
+        }
+
         public IUIFlow uiFlow
         {
             get { return app.GetInstance<IUIFlow>(); }

@@ -23,6 +23,8 @@ namespace Alsanor.Hex4
 		private const string FISH_CAN = "=";
 		private const string DIRT = "d";
 
+		private static readonly int[] MOVEMENT_IDS = { CId.ScreenPosition, CId.Moving, CId.MovePath };
+
 		[Inject]
 		public ILevel level { get; set; }
 
@@ -94,7 +96,7 @@ namespace Alsanor.Hex4
 				return;
 			}
 
-			Movement movement = Movement.Take(item);
+			Dictionary<int, IComponent> movement = TakeMovement(item);
 			switch (spawn.type)
 			{
 			case FISH_CAN:
@@ -108,7 +110,7 @@ namespace Alsanor.Hex4
 				initItem.Dispatch(item, spawn.type, index, new InitItemOptionsVO { initFromLevelData = false });
 				break;
 			}
-			movement.PutBack(item);
+			PutBackMovement(item, movement);
 		}
 
 		private static bool IsPlainGem(Entity item)
@@ -117,33 +119,26 @@ namespace Alsanor.Hex4
 			return type != null && type.id == ItemTypeId.Normal && !item.HasComponent(CId.ToBeRemoved);
 		}
 
-		/// <summary>The fall of a refilled gem (where it starts and how it moves), kept over its new setup.</summary>
-		private class Movement
+		/// <summary>The fall of a refilled gem: where it starts and how it moves.</summary>
+		private static Dictionary<int, IComponent> TakeMovement(Entity item)
 		{
-			private static readonly int[] IDS = { CId.ScreenPosition, CId.Moving, CId.MovePath };
-
-			private readonly Dictionary<int, IComponent> _components = new Dictionary<int, IComponent>();
-
-			public static Movement Take(Entity item)
+			var movement = new Dictionary<int, IComponent>();
+			foreach (int id in MOVEMENT_IDS)
 			{
-				var movement = new Movement();
-				foreach (int id in IDS)
+				IComponent component = item.GetComponent<IComponent>(id);
+				if (component != null)
 				{
-					IComponent component = item.GetComponent<IComponent>(id);
-					if (component != null)
-					{
-						movement._components[id] = component;
-					}
+					movement[id] = component;
 				}
-				return movement;
 			}
+			return movement;
+		}
 
-			public void PutBack(Entity item)
+		private static void PutBackMovement(Entity item, Dictionary<int, IComponent> movement)
+		{
+			foreach (KeyValuePair<int, IComponent> pair in movement)
 			{
-				foreach (KeyValuePair<int, IComponent> pair in _components)
-				{
-					item.AddComponent(pair.Key, pair.Value);
-				}
+				item.AddComponent(pair.Key, pair.Value);
 			}
 		}
 	}
