@@ -28,7 +28,8 @@ namespace Hex4.Host
                 switch (words[0])
                 {
                     case "help":
-                        _out.WriteLine("event <!Event|Screen!Event>  frames <n>  ui  level <n>  board  swap <x> <y> <x2> <y2>  tap <x> <y>  quit");
+                        _out.WriteLine("event <!Event|Screen!Event>  frames <n>  ui  level <n>  board  swap <x> <y> <x2> <y2>  tap <x> <y>\n"
+                            + "seed <n>  boost <button>  accept  buyboost <button> <count>  companion  continue  pause  resume  giveup  buymoves  user  quit");
                         break;
                     case "event":
                         _host.Event(words[1]);
@@ -51,6 +52,50 @@ namespace Hex4.Host
                         _host.Drag(Cell(words[1], words[2]), Cell(words[3], words[4]));
                         Print("board");
                         break;
+                    case "seed":
+                        Seed(int.Parse(words[1]));
+                        break;
+                    case "boost":
+                        _out.WriteLine("BOOST " + _host.Boost(int.Parse(words[1])));
+                        break;
+                    case "accept":
+                        _host.AcceptBoost();
+                        Print("board");
+                        break;
+                    case "buyboost":
+                        _host.BuyBoosts(int.Parse(words[1]), int.Parse(words[2]));
+                        Print("user");
+                        break;
+                    case "companion":
+                        _host.ActivateCompanion();
+                        Print("board");
+                        break;
+                    case "continue":
+                        _host.ContinueAfterWin();
+                        Print("ui");
+                        Print("user");
+                        break;
+                    case "pause":
+                        _host.Pause();
+                        Print("ui");
+                        break;
+                    case "resume":
+                        _host.Resume();
+                        Print("ui");
+                        break;
+                    case "giveup":
+                        _host.GiveUp();
+                        Print("ui");
+                        Print("user");
+                        break;
+                    case "buymoves":
+                        _host.BuyExtraMoves();
+                        Print("ui");
+                        Print("user");
+                        break;
+                    case "user":
+                        Print("user");
+                        break;
                     case "tap":
                         _host.Tap(Cell(words[1], words[2]));
                         Print("board");
@@ -66,6 +111,15 @@ namespace Hex4.Host
             }
         }
 
+        /// <summary>
+        /// Seeds the game's generator and the engine's, so that a run can be replayed.
+        /// </summary>
+        public static void Seed(int seed)
+        {
+            Alsanor.Utils.SeededRandom.SetSeed(seed);
+            UnityEngine.Random.InitState(seed);
+        }
+
         private int Cell(string x, string y)
         {
             return _host.game.GetInstance<IBoard>().GetIndex(int.Parse(x), int.Parse(y));
@@ -78,16 +132,38 @@ namespace Hex4.Host
                 case "board":
                     PrintBoard();
                     break;
+                case "user":
+                    PrintUser();
+                    break;
                 case "ui":
                     _out.WriteLine("UI FLOW STACK: [" + _host.uiFlow.screenStack + "]");
                     break;
             }
         }
     
+        private void PrintUser()
+        {
+            var user = _host.app.GetInstance<IUser>();
+            var levels = _host.app.GetInstance<Alsanor.Hex4.ILevelList>();
+            var line = new StringBuilder("USER lives " + user.lives + "  currency " + user.currency + "  coins " + user.coin + "  boosts");
+            foreach (var boost in user.boosts)
+            {
+                line.Append(" " + boost.Key + "=" + boost.Value.amount);
+            }
+            _out.WriteLine(line.ToString());
+            var stars = new StringBuilder("STARS");
+            for (int i = 0; i < levels.levels.Count; i++)
+            {
+                stars.Append(" " + levels.levels[i].name + "=" + user.GetStars(i) + "/" + user.GetScore(i));
+            }
+            _out.WriteLine(stars.ToString());
+        }
+
         /// <summary>
         /// The board as the game serializes it (SerializeBoardSignal): each cell is its item's type
-        /// code and colour code, then its cover's type code, or '.' for none; then moves, score and
-        /// goals as the game's UI gets them.
+        /// code and colour code, then its cover's type code ('.' for none), then the hitpoints of the
+        /// item or else the cover where they count; then moves, score and goals as the game's UI
+        /// gets them.
         /// </summary>
         private void PrintBoard()
         {
@@ -102,7 +178,7 @@ namespace Hex4.Host
             var header = new StringBuilder("     ");
             for (int x = 0; x < items[ConfigLayerId.TYPES][0].Length; x++)
             {
-                header.Append(x.ToString().PadRight(4));
+                header.Append(x.ToString().PadRight(5));
             }
             _out.WriteLine(header.ToString().TrimEnd());
             for (int y = 0; y < items[ConfigLayerId.TYPES].Count; y++)
@@ -111,8 +187,13 @@ namespace Hex4.Host
                 for (int x = 0; x < items[ConfigLayerId.TYPES][y].Length; x++)
                 {
                     char cover = covers[ConfigLayerId.TYPES][y][x];
+                    char hitpoints = items[ConfigLayerId.HITPOINTS][y][x];
+                    if (!char.IsDigit(hitpoints))
+                    {
+                        hitpoints = covers[ConfigLayerId.HITPOINTS][y][x];
+                    }
                     row.Append(items[ConfigLayerId.TYPES][y][x]).Append(items[ConfigLayerId.COLORS][y][x])
-                        .Append(cover == '-' ? '.' : cover).Append(' ');
+                        .Append(cover == '-' ? '.' : cover).Append(char.IsDigit(hitpoints) ? hitpoints : ' ').Append(' ');
                 }
                 _out.WriteLine(row.ToString().TrimEnd());
             }

@@ -22,7 +22,7 @@ namespace Hex4.Host
         /// <summary>
         /// The app context's injector, through which the start reaches the app's signals and models.
         /// </summary>
-        public IInjectionBinder app
+        public virtual IInjectionBinder app
         {
             get { return ((Context)appView.context).injectionBinder; }
         }
@@ -44,7 +44,7 @@ namespace Hex4.Host
             return host;
         }
 
-        public void Frames(int count)
+        public virtual void Frames(int count)
         {
             for (int i = 0; i < count; i++)
             {
@@ -89,6 +89,7 @@ namespace Hex4.Host
             }
             app.GetInstance<Alsanor.Hex4.ILevelList>().currentLevelIndex = levelIndex;
             gameView = new GameObject("Game").AddComponent<HeadlessGameView>();
+            game.GetInstance<CompanionSkilltInputSignal>().AddListener(OnCompanionTarget);
             game.GetInstance<StartGameSignal>().Dispatch();
             FramesUntilInput();
         }
@@ -139,6 +140,125 @@ namespace Hex4.Host
         {
             game.GetInstance<HandleTapInputSignal>().Dispatch(index);
             FramesUntilInput();
+        }
+
+        // The level's views are not shown headless: for the buttons of the boost bar, its bubble, the
+        // companion, the won banner and the pause and extra-moves screens, the start hands on what
+        // their mediators hand on (BoostBubbleMediator, CompanionMediator, WonBannerMediator,
+        // PauseMediator, ExtraMovesMediator).
+
+        /// <summary>
+        /// The skill of the boost bar's button (1-based) for this level, as BoostsMediator finds it.
+        /// </summary>
+        public ISkill BoostSkill(int button)
+        {
+            var level = app.GetInstance<ICustomLevelDic>().GetItemByLevel(app.GetInstance<Alsanor.Hex4.ILevelList>().currentLevelIndex);
+            return app.GetInstance<ISkillDic>().getSkillByID(level.stageItem[button - 1].item_id);
+        }
+
+        /// <summary>
+        /// A boost chosen in the boost bar: the bubble activates it; cells are then tapped, or the
+        /// bubble's accept button is pressed (AcceptBoost).
+        /// </summary>
+        public BoostType Boost(int button)
+        {
+            var type = (BoostType)BoostSkill(button).skill_type;
+            game.GetInstance<IBoost>().Activate(type);
+            Frames(1);
+            return type;
+        }
+
+        public void AcceptBoost()
+        {
+            game.GetInstance<IBoost>().AcceptAction();
+            FramesUntilInput();
+        }
+
+        /// <summary>
+        /// The boost purchase screen's buy button: count boosts of the type, paid from the currency.
+        /// </summary>
+        public void BuyBoosts(int button, int count)
+        {
+            var purchase = app.GetInstance<IBoostPurchase>();
+            purchase.skill = BoostSkill(button);
+            purchase.type = (BoostType)purchase.skill.skill_type;
+            app.GetInstance<BuyBoostsSignal>().Dispatch(count, true);
+            Frames(1);
+        }
+
+        /// <summary>
+        /// The companion's button, once it is charged (CompanionMediator.OnActivating).
+        /// </summary>
+        public void ActivateCompanion()
+        {
+            var companion = game.GetInstance<ICompanion>();
+            companion.state = CompanionState.Activated;
+            if (companion.inputType == CompanionInputType.Swap)
+            {
+                game.GetInstance<IGamePhases>().Enter(PhaseType.ActivatingCompanion);
+            }
+            game.GetInstance<MarkCompanionTargetsSignal>().Dispatch();
+            if (companion.inputType != CompanionInputType.Swap)
+            {
+                game.GetInstance<ActivateCompanionSignal>().Dispatch(game.GetInstance<IBoard>().FindFirstCanPlaceSpecial());
+            }
+            FramesUntilInput();
+        }
+
+        // A tap on the companion's target: the skill goes off there unless the cell is blocked.
+        private void OnCompanionTarget(int index)
+        {
+            var board = game.GetInstance<IBoard>();
+            foreach (var item in board.GetItemsAt(index))
+            {
+                if (item.HasComponent(CId.InputBlocking) && game.GetInstance<ILevel>().companionType != CompanionTypeId.ColorCollect)
+                {
+                    return;
+                }
+            }
+            game.GetInstance<ActivateCompanionSignal>().Dispatch(index);
+        }
+
+        /// <summary>
+        /// The won banner's continue: the banner goes, and the last hurrah starts.
+        /// </summary>
+        public void ContinueAfterWin()
+        {
+            Event("WonBanner!Continue");
+            app.GetInstance<DelayedExecutionSignal>().Dispatch(app.GetInstance<ISettings>().wonBannerVisibleDuration * 0.5f,
+                game.GetInstance<StartLastHurrahSignal>().Dispatch);
+            for (int i = 0; i < 6000 && !uiFlow.screenStack.Contains("Victory"); i++)
+            {
+                Frames(1);
+            }
+        }
+
+        public void Pause()
+        {
+            app.GetInstance<PauseGameSignal>().Dispatch();
+            Event("!Pause");
+        }
+
+        public void Resume()
+        {
+            app.GetInstance<ResumeGameSignal>().Dispatch();
+            Event("Pause!Resume");
+        }
+
+        public void GiveUp()
+        {
+            app.GetInstance<HandleGiveUpSignal>().Dispatch();
+            Event("ExtraMoves!Quit");
+        }
+
+        /// <summary>
+        /// The extra-moves screen's buy button; the moves come back through the game if the currency
+        /// pays for them.
+        /// </summary>
+        public void BuyExtraMoves()
+        {
+            app.GetInstance<BuyExtraMovesSignal>().Dispatch(true);
+            Frames(1);
         }
 
         public IUIFlow uiFlow

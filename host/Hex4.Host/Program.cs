@@ -12,7 +12,8 @@ namespace Hex4.Host
         public static int Main(string[] args)
         {
             string hostFolder = HeadlessHost.FindHostFolder();
-            var host = HeadlessHost.Start(hostFolder, Path.Combine(hostFolder, "save"));
+            var real = Array.IndexOf(args, "--real") >= 0 ? RealHost.Start(hostFolder, Path.Combine(hostFolder, "save")) : null;
+            var host = real ?? HeadlessHost.Start(hostFolder, Path.Combine(hostFolder, "save"));
             host.Frames(10);
             var commands = new Commands(host, Console.Out);
             commands.Print("ui");
@@ -30,11 +31,18 @@ namespace Hex4.Host
                     break;
                 }
                 Console.WriteLine("> " + line);
-                commands.Run(line);
+                if (real == null || !real.Run(line, Console.Out))
+                {
+                    commands.Run(line);
+                }
                 if (UnityEngine.EngineLoop.QuitRequested)
                 {
                     break;
                 }
+            }
+            if (real != null)
+            {
+                real.Pause(true);
             }
             host.Stop();
             return 0;

@@ -32,6 +32,8 @@ namespace Alsanor.Hex4
 			commandBinder.Bind<ManagedViewEventSignal>().To<HandleManagedViewEvent>().Pooled();
 			commandBinder.Bind<MediateViewSignal>().To<MediateView>();
 			commandBinder.Bind<CheckLevelsForSanitySignal>().To<CheckLevelsForSanity>().Pooled();
+			commandBinder.Bind<WriteLevelsToDiskSignal>().To<WriteLevelsToDisk>().Pooled();
+			commandBinder.Bind<UpdateItemObjectiveSettingsSignal>().To<UpdateItemObjectiveSettings>().Pooled();
 			commandBinder.Bind<DelayedExecutionSignal>().To<DelayedExecution>();
 			commandBinder.Bind<RestartLevelSignal>().To<RestartLevel>().Pooled();
 			commandBinder.Bind<HandleGiveUpSignal>().To<HandleGiveUp>().Pooled();

@@ -49,6 +49,12 @@ namespace Alsanor.Hex4
 		[Inject]
 		public HandleEndOfMoveSignal handleEndOfMove { get; set; }
 
+		[Inject]
+		public HandleClimbingSignal handleClimbing { get; set; }
+
+		[Inject]
+		public IGamePhases phases { get; set; }
+
 		public override void Execute()
 		{
 			var combos = new List<Combo>();
@@ -77,6 +83,16 @@ namespace Alsanor.Hex4
 			if (HasDroppableAtExit())
 			{
 				handleRefilling.Dispatch();
+				return;
+			}
+
+			// Climbers climb once a move, when the board has settled; their moves are rendered
+			// like a refill, which then looks for combos again.
+			var didClimb = new ReturnValue<bool>();
+			handleClimbing.Dispatch(didClimb);
+			if (didClimb.value)
+			{
+				phases.Enter(PhaseType.RenderRefilling);
 				return;
 			}
 

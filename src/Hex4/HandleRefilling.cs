@@ -29,6 +29,9 @@ namespace Alsanor.Hex4
 		private const float SPAWN_DELAY = 0.05f;
 
 		[Inject]
+		public SpawnItemSignal spawnItem { get; set; }
+
+		[Inject]
 		public IBoard board { get; set; }
 
 		[Inject]
@@ -83,6 +86,7 @@ namespace Alsanor.Hex4
 					break;
 				}
 			}
+			spawnItem.Dispatch();
 			phases.Enter(PhaseType.AdjustRefilledColors);
 		}
 

@@ -20,7 +20,7 @@ namespace Alsanor.ThreadSafe
 
 		public static void Init()
 		{
-			_paths = new UnityPaths(UnityEngine.Application.persistentDataPath, UnityEngine.Application.dataPath);
+			_paths = new UnityPaths(UnityEngine.Application.persistentDataPath, UnityEngine.Application.persistentDataPath);
 		}
 	}
 }

@@ -253,7 +253,10 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static readonly System.Random s_random = new System.Random();
+		static System.Random s_random = new System.Random();
+
+		// Seeds the generator, so the same seed replays the same draws.
+		public static void InitState(int seed) { s_random = new System.Random(seed); }
 
 		// Maximum exclusive for whole numbers, inclusive for floats, as in the engine.
 		public static int Range(int min, int max) { return max <= min ? min : s_random.Next(min, max); }

@@ -1,0 +1,357 @@
+using System;
+using System.IO;
+using Alsanor.Hex4;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using strange.extensions.context.impl;
+using strange.extensions.injector.api;
+using UnityEngine;
+
+namespace Hex4.Host
+{
+    /// <summary>
+    /// Does the engine's part for the app that players run, and no more: it lays out the scenes
+    /// as the engine loads them ("Splash" first; "Loading" and "Main" when the code asks for them
+    /// with Application.LoadLevelAdditiveAsync), runs their objects' Awake and Start, and pumps
+    /// frames. "Main" holds the object tagged "Services" with every service component that
+    /// BindServices looks for, and the app's root view (AppView), whose context finds the services,
+    /// loads the user, syncs with the backend and starts the app. The servers are the stand-ins of
+    /// stubs/Servers, keeping their data under the save folder.
+    /// </summary>
+    public class RealHost : HeadlessHost
+    {
+        public AppView appRoot { get; private set; }
+
+        private GameObject _services;
+
+        private string _loadedScene;
+
+        /// <summary>
+        /// How often the app restarted itself (scene "Restart", e.g. after a GM command).
+        /// </summary>
+        public int restarts { get; private set; }
+
+        /// <summary>
+        /// The scene's text asset of the characters that the price labels' font has (PaymentService
+        /// keeps only these of a store's price text).
+        /// </summary>
+        public const string PriceFontCharacters = "0123456789.,$\u20ac\u00a3\u00a5\uffe5ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz";
+
+        /// <summary>
+        /// The app context's injector once the root view built it (null before).
+        /// </summary>
+        public override IInjectionBinder app
+        {
+            get { return Context.firstContext == null ? null : Context.firstContext.injectionBinder; }
+        }
+
+        /// <summary>
+        /// True once InitApp ran and the UI flow shows a screen.
+        /// </summary>
+        public bool started
+        {
+            get { return app != null && app.GetInstance<IUIFlow>().screenStack.Length > 0; }
+        }
+
+        /// <summary>
+        /// Starts the app in the given folder (the code reads ../../configs from the working
+        /// directory, so that is host/Hex4.Host), keeping the device's save and the servers' data in
+        /// saveFolder, and pumps frames until the app shows its first screen (at most maxFrames).
+        /// </summary>
+        public static RealHost Start(string hostFolder, string saveFolder, int maxFrames = 1000)
+        {
+            Directory.SetCurrentDirectory(hostFolder);
+            EngineLoop.ResourcesRoot = Path.GetFullPath(Path.Combine(hostFolder, "../../Resources"));
+            EngineLoop.SaveFolder = saveFolder;
+
+            Servers.GameBackend.DataFolder = Path.Combine(EngineLoop.SaveFolder, "backend");
+            Servers.GameServer.DataFolder = Path.Combine(EngineLoop.SaveFolder, "gameserver");
+            Alsanor.Services.SBS.Networking.SbsClient.server = Servers.GameBackend.Handle;
+            Pitaya.Services.PitayaService.server = Servers.GameServer.Handle;
+            Alsanor.InAppPurchase.Store.server = Servers.AppStore.Handle;
+
+            var host = new RealHost();
+            host.LoadScene("Splash");
+            for (int i = 0; i < maxFrames && !host.started; i++)
+            {
+                host.Frames(1);
+            }
+            return host;
+        }
+
+        /// <summary>
+        /// Frames as the engine runs them; the app's TickService sends FrameUpdateSignal in its own
+        /// Update. A scene the code asked for is laid out after the frame.
+        /// </summary>
+        public override void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                EngineLoop.Frame(FrameTime);
+                if (EngineLoop.RequestedScene != null && EngineLoop.RequestedScene != _loadedScene)
+                {
+                    LoadScene(EngineLoop.RequestedScene);
+                }
+            }
+        }
+
+        private void LoadScene(string scene)
+        {
+            _loadedScene = scene;
+            switch (scene)
+            {
+                case "Splash":
+                    LayOutSplash();
+                    break;
+                case "Loading":
+                    LayOutLoading();
+                    break;
+                case "Main":
+                    LayOutMain();
+                    break;
+                case "Restart":
+                    // The device's restart: every object and the contexts go, and the app starts anew.
+                    Stop();
+                    restarts++;
+                    LoadScene("Splash");
+                    break;
+                default:
+                    Console.WriteLine("RealHost: no scene " + scene);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// The typed commands of the real start (the others are Commands'); false when the line is
+        /// none of them.
+        ///   gm NAME [ARG]  the operator's command for this player (ExecuteGMCommand's names:
+        ///                  SetStars 3,2,1, SetCurrency 80 ...), as the world map takes it in
+        ///   user           the player's saved values
+        ///   background, foreground   the player leaves the app and comes back
+        /// </summary>
+        public bool Run(string line, TextWriter output)
+        {
+            string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (words[0] != "gm" && words[0] != "user" && words[0] != "background" && words[0] != "foreground")
+            {
+                return false;
+            }
+            try
+            {
+                if (words[0] == "gm")
+                {
+                    GMCommand(words[1], words.Length > 2 ? words[2] : null);
+                }
+                else if (words[0] != "user")
+                {
+                    Pause(words[0] == "background");
+                }
+                PrintUser(output);
+            }
+            catch (Exception e)
+            {
+                output.WriteLine("error: " + e.Message);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The maker's operator adds the command to the player's "Command" bucket on the backend;
+        /// then the start does the world map's part (WorldMapMediator): it hands new commands on to
+        /// ExecuteGMCommandSignal and syncs the bucket when the map is shown. The commands that
+        /// change the player's progress make the app restart itself; frames run until it is back.
+        /// </summary>
+        public void GMCommand(string name, string arg)
+        {
+            string userId = Alsanor.Services.SBS.Authentication.GetUserContext().user_id;
+            var read = JObject.Parse(Servers.GameBackend.Handle("kv/read",
+                new JObject { { "bucket", "Command" }, { "user_id", userId } }.ToString()));
+            var commands = (bool)read["found"] ? JArray.Parse((string)read["data"] ?? "[]") : new JArray();
+            commands.Add(new JObject {
+                { "id", Guid.NewGuid().ToString("N") },
+                { "name", name },
+                { "args", arg == null ? new JArray() : new JArray(arg) },
+                { "created_at", DateTimeOffset.UtcNow.ToUnixTimeSeconds() },
+                { "completed_at", 0 },
+                { "success", false }
+            });
+            Servers.GameBackend.Handle("kv/write", new JObject {
+                { "bucket", "Command" }, { "user_id", userId }, { "data", commands.ToString(Formatting.None) },
+                { "format_version", CommandBucketService.FORMAT_VERSION }, { "etag", read["etag"] }
+            }.ToString());
+
+            var bucket = app.GetInstance<ICommandBucketService>();
+            var execute = app.GetInstance<ExecuteGMCommandSignal>();
+            Action onCheck = () => execute.Dispatch();
+            bucket.onCheckNewCommands += onCheck;
+            int restartsBefore = restarts;
+            bucket.Sync(false);
+            for (int i = 0; i < 300 && restarts == restartsBefore; i++)
+            {
+                Frames(1);
+            }
+            if (restarts == restartsBefore)
+            {
+                bucket.onCheckNewCommands -= onCheck;
+            }
+            else
+            {
+                for (int i = 0; i < 1000 && !started; i++)
+                {
+                    Frames(1);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The engine's OnApplicationPause when the player leaves the app (true; also when the app
+        /// is closed, as on a device) or comes back (false), sent to the services, whose life-cycle
+        /// service tells the app (GoToBackgroundSignal: AppMediator saves the player to the backend;
+        /// AwakeFromBackgroundSignal).
+        /// </summary>
+        public void Pause(bool paused)
+        {
+            if (_services != null)
+            {
+                _services.SendMessage("OnApplicationPause", paused, SendMessageOptions.DontRequireReceiver);
+            }
+            Frames(1);
+        }
+
+        public void PrintUser(TextWriter output)
+        {
+            var user = app.GetInstance<IUser>();
+            output.WriteLine("USER  MAX LEVEL " + (user.maxLevelIndex + 1) + "  CURRENCY " + user.currency + "  COIN " + user.coin
+                + "  ENERGY " + user.energy + "  STARS [" + string.Join(",", user.levelStars) + "]");
+        }
+
+        // The splash logo, fading in; it asks for "Loading".
+        private void LayOutSplash()
+        {
+            var splash = Inactive("Splash");
+            splash.AddComponent<SplashLoading>().logo = Child(splash, "Logo", true).AddComponent<UITexture>();
+            splash.SetActive(true);
+        }
+
+        // The loading scene: LoadingHandler (SBS, tracking, the main-thread dispatcher, the safe
+        // start marker), its loading view, and the intro whose pause asks for "Main".
+        private void LayOutLoading()
+        {
+            var handlerObject = Inactive("LoadingHandler");
+            var loadingView = Inactive("LoadingView", handlerObject);
+            handlerObject.AddComponent<LoadingHandler>().loadingView = loadingView;
+
+            var introObject = Inactive("Intro");
+            var intro = introObject.AddComponent<IntroAnimationController>();
+            intro.loader_corners = Child(introObject, "LoaderCorners", true).AddComponent<Animator>();
+            intro.center_jp = Child(introObject, "CenterJP", false).AddComponent<Animator>();
+            intro.center_en = Child(introObject, "CenterEN", false).AddComponent<Animator>();
+
+            handlerObject.SetActive(true);
+            introObject.SetActive(true);
+        }
+
+        // The main scene: the services object and the app's root view.
+        private void LayOutMain()
+        {
+            var services = _services = Inactive("Services");
+            services.tag = "Services";
+            services.AddComponent<TickService>();
+            services.AddComponent<LifeCycleService>();
+            services.AddComponent<SbsCoreService>();
+            services.AddComponent<TrackingService>();
+            services.AddComponent<ConfigService>();
+            services.AddComponent<UserDataService>();
+            services.AddComponent<CommandBucketService>();
+            services.AddComponent<LocalizationService>();
+            services.AddComponent<ImageCachingService>();
+            services.AddComponent<Pitaya.Services.PitayaService>();
+            services.AddComponent<FacebookService>();
+            services.AddComponent<NotificationService>();
+            services.AddComponent<PaymentService>().supportCharacterAsset = new TextAsset(PriceFontCharacters);
+            services.AddComponent<AudioService>().audioRegistry = LayOutAudio(services);
+            services.AddComponent<SocialIdentityService>();
+            services.AddComponent<AchievementsService>();
+
+            var appObject = Inactive("App");
+            appRoot = appObject.AddComponent<AppView>();
+            appRoot.appBackgroundView = LayOutBackground(appObject);
+            appRoot.uiAnimationView_ugui = LayOutUIAnimation(appObject);
+
+            services.SetActive(true);
+            appObject.SetActive(true);
+        }
+
+        // The picture behind the map and the board, with its last hurrah overlay and editor grid.
+        private static BackgroundView LayOutBackground(GameObject app)
+        {
+            var background = Child(app, "Background", true);
+            var view = background.AddComponent<BackgroundView>();
+            view.backgroundTexture = Child(background, "Texture", true).AddComponent<UITexture>();
+            view.lastHurrahEffect = Child(background, "LastHurrah", false);
+            view.editorGrid = Child(background, "EditorGrid", false);
+            return view;
+        }
+
+        // The uGUI layer that flies the chosen items onto the board: groups of one to four slots.
+        private static UIAnimationView_UGUI LayOutUIAnimation(GameObject app)
+        {
+            var layer = Child(app, "UIAnimation_UGUI", true);
+            var view = layer.AddComponent<UIAnimationView_UGUI>();
+            view.canvas = Child(layer, "Canvas", false);
+            view.aniPanel = Child(view.canvas, "AniPanel", true);
+            view.itemsOne = Slots(view.aniPanel, "One", 1);
+            view.itemsTwo = Slots(view.aniPanel, "Two", 2);
+            view.itemsThree = Slots(view.aniPanel, "Three", 3);
+            view.itemsFour = Slots(view.aniPanel, "Four", 4);
+            return view;
+        }
+
+        private static SpriteRenderer[] Slots(GameObject parent, string name, int count)
+        {
+            var slots = new SpriteRenderer[count];
+            for (int i = 0; i < count; i++)
+            {
+                slots[i] = Child(parent, name + i, true).AddComponent<SpriteRenderer>();
+            }
+            return slots;
+        }
+
+        // The audio service's registry: the sound source, no clips (none are bundled here) and a
+        // music stream for each MusicStreamId, in its order.
+        private static AudioRegistry LayOutAudio(GameObject services)
+        {
+            var audio = Child(services, "Audio", true);
+            var registry = audio.AddComponent<AudioRegistry>();
+            registry.soundAudioSource = audio.AddComponent<AudioSource>();
+            registry.audioMap = new System.Collections.Generic.List<EventAudioClip>();
+            var ids = (MusicStreamId[])Enum.GetValues(typeof(MusicStreamId));
+            registry.musicStreams = new MusicStream[ids.Length];
+            foreach (var id in ids)
+            {
+                var stream = Child(audio, "Music" + id, true);
+                stream.AddComponent<AudioSource>();
+                registry.musicStreams[(int)id] = stream.AddComponent<MusicStream>();
+            }
+            return registry;
+        }
+
+        private static GameObject Inactive(string name, GameObject parent = null)
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            if (parent != null)
+            {
+                go.transform.SetParent(parent.transform, false);
+            }
+            return go;
+        }
+
+        private static GameObject Child(GameObject parent, string name, bool active)
+        {
+            var go = Inactive(name, parent);
+            go.SetActive(active);
+            return go;
+        }
+    }
+}
