@@ -29,7 +29,7 @@ namespace Hex4.Host
                 {
                     case "help":
                         _out.WriteLine("event <!Event|Screen!Event>  frames <n>  ui  level <n>  board  swap <x> <y> <x2> <y2>  tap <x> <y>\n"
-                            + "seed <n>  boost <button>  accept  buyboost <button> <count>  companion  continue  pause  resume  giveup  buymoves  user  quit");
+                            + "hint  seed <n>  boost <button>  accept  buyboost <button> <count>  companion  continue  pause  resume  giveup  buymoves  user  quit");
                         break;
                     case "event":
                         _host.Event(words[1]);
@@ -51,6 +51,12 @@ namespace Hex4.Host
                     case "swap":
                         _host.Drag(Cell(words[1], words[2]), Cell(words[3], words[4]));
                         Print("board");
+                        break;
+                    case "hint":
+                        var hint = _host.game.GetInstance<IHint>().suggestedMove;
+                        var board = _host.game.GetInstance<IBoard>();
+                        _out.WriteLine(hint == null ? "NO HINT" : "HINT swap " + board.GetGridX(hint.move.origin) + " " + board.GetGridY(hint.move.origin)
+                            + " " + board.GetGridX(hint.move.target) + " " + board.GetGridY(hint.move.target));
                         break;
                     case "seed":
                         Seed(int.Parse(words[1]));

@@ -110,8 +110,15 @@ namespace Hex4.Host
             get { return game.GetInstance<IGamePhases>().currentType; }
         }
 
+        // The phases in which the game waits for the player: a move, a boost's or the companion's
+        // target, or a screen of the round's end.
+        private static readonly PhaseType[] WaitingForPlayer =
+        {
+            PhaseType.ReceivingInput, PhaseType.ActivatingBoost, PhaseType.ActivatingCompanion, PhaseType.Winning, PhaseType.Losing
+        };
+
         /// <summary>
-        /// Pumps frames until the game waits for the player's input, or at most maxFrames.
+        /// Pumps frames until the game waits for the player, or at most maxFrames.
         /// </summary>
         public int FramesUntilInput(int maxFrames = 3000)
         {
@@ -120,7 +127,7 @@ namespace Hex4.Host
             {
                 Frames(1);
                 frames++;
-            } while (phase != PhaseType.ReceivingInput && frames < maxFrames);
+            } while (Array.IndexOf(WaitingForPlayer, phase) < 0 && frames < maxFrames);
             return frames;
         }
 

@@ -31,7 +31,11 @@ namespace Hex4.Host
                     break;
                 }
                 Console.WriteLine("> " + line);
-                if (real == null || !real.Run(line, Console.Out))
+                if (real != null && real.Run(line, Console.Out))
+                {
+                    commands.Print("user");
+                }
+                else
                 {
                     commands.Run(line);
                 }

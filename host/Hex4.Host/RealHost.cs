@@ -126,13 +126,12 @@ namespace Hex4.Host
         /// none of them.
         ///   gm NAME [ARG]  the operator's command for this player (ExecuteGMCommand's names:
         ///                  SetStars 3,2,1, SetCurrency 80 ...), as the world map takes it in
-        ///   user           the player's saved values
         ///   background, foreground   the player leaves the app and comes back
         /// </summary>
         public bool Run(string line, TextWriter output)
         {
             string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-            if (words[0] != "gm" && words[0] != "user" && words[0] != "background" && words[0] != "foreground")
+            if (words[0] != "gm" && words[0] != "background" && words[0] != "foreground")
             {
                 return false;
             }
@@ -142,11 +141,10 @@ namespace Hex4.Host
                 {
                     GMCommand(words[1], words.Length > 2 ? words[2] : null);
                 }
-                else if (words[0] != "user")
+                else
                 {
                     Pause(words[0] == "background");
                 }
-                PrintUser(output);
             }
             catch (Exception e)
             {
@@ -216,13 +214,6 @@ namespace Hex4.Host
                 _services.SendMessage("OnApplicationPause", paused, SendMessageOptions.DontRequireReceiver);
             }
             Frames(1);
-        }
-
-        public void PrintUser(TextWriter output)
-        {
-            var user = app.GetInstance<IUser>();
-            output.WriteLine("USER  MAX LEVEL " + (user.maxLevelIndex + 1) + "  CURRENCY " + user.currency + "  COIN " + user.coin
-                + "  ENERGY " + user.energy + "  STARS [" + string.Join(",", user.levelStars) + "]");
         }
 
         // The splash logo, fading in; it asks for "Loading".
