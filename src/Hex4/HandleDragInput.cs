@@ -71,7 +71,8 @@ namespace Alsanor.Hex4
 			int origin = pair.first;
 			int target = pair.second;
 			if (!board.IsOnBoard(origin) || !board.IsOnBoard(target) || !board.AreNeighbors(origin, target)
-				|| !itemHelper.IsSwappable(origin) || !itemHelper.IsSwappable(target))
+				|| !itemHelper.IsSwappable(origin) || !itemHelper.IsSwappable(target)
+				|| IsInputBlocked(origin) || IsInputBlocked(target))
 			{
 				return;
 			}
@@ -93,6 +94,19 @@ namespace Alsanor.Hex4
 			audioService.Play(AudioId.Swap, true);
 
 			phases.Enter(PhaseType.RenderSnappingIn);
+		}
+
+		/// <summary>A cell under an item that takes no input (a tutorial step's cover or blocker).</summary>
+		private bool IsInputBlocked(int index)
+		{
+			foreach (Entity item in board.GetItemsAt(index))
+			{
+				if (item.HasComponent(CId.InputBlocking))
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 
 		private static void AddSwappingEvent(Entity item, int direction)

@@ -1,0 +1,154 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Alsanor.DeviceInfo;
+using Alsanor.Hex4;
+using Alsanor.Strange.Mediators;
+using Newtonsoft.Json.Linq;
+using Pitaya.Services;
+using UnityEngine;
+using Xunit;
+
+namespace Hex4.Tests
+{
+    /// <summary>
+    /// The app's services on the real start, against the server stand-ins: the store, the game
+    /// server (mail, friends, logs), tracking, the texts of the languages and the configs.
+    /// </summary>
+    public class RealMetaTests : RealRun
+    {
+        private const string SecondDevice = "second-device";
+
+        [Fact]
+        public void ACurrencyPurchaseTheStoreLeavesUnpaidAddsNothingAndAPaidOneAddsThePackage()
+        {
+            Start();
+            var user = host.app.GetInstance<IUser>();
+            var payment = host.app.GetInstance<IPaymentService>();
+            CurrencyPackage package = host.app.GetInstance<IPricing>().packages[0];
+            PaymentService.PurchaseResult? result = null;
+            host.app.GetInstance<PurchaseFinishedSignal>().AddListener((r, id) => result = r);
+            int currency = user.currency;
+
+            payment.Buy(package.productIdentifier);
+            FramesUntil(() => result != null);
+            Assert.Equal(PaymentService.PurchaseResult.Failed, result);
+            Assert.Equal(currency, user.currency);
+
+            Servers.AppStore.PurchasesPaid = true;
+            try
+            {
+                result = null;
+                payment.Buy(package.productIdentifier);
+                FramesUntil(() => result != null);
+            }
+            finally
+            {
+                Servers.AppStore.PurchasesPaid = false;
+            }
+            Assert.Equal(PaymentService.PurchaseResult.Success, result);
+            Assert.Equal(currency + package.amountGained, user.currency);
+        }
+
+        [Fact]
+        public void AHeartMailFromAnotherPlayerIsListedAndReceivingItAddsEnergy()
+        {
+            Start();
+            var user = host.app.GetInstance<IUser>();
+            string me = DeviceId.uniqueIdentifier;
+            Assert.Equal(200, (int)OtherPlayer(SecondDevice, "mail/send", new JObject { { "type", "heart" }, { "fids", me }, { "num", 1 } })["status"]);
+            int energy = user.energy;
+
+            // The mailbox panel of the bottom HUD, mediated as the app mediates its views; opened,
+            // then its "receive all" button.
+            var mailbox = new GameObject("Mail").AddComponent<MailView>();
+            mailbox.mailNumLabel = new GameObject("MailNum").AddComponent<UILabel>();
+            host.app.GetInstance<MediateViewSignal>().Dispatch(mailbox);
+            mailbox.OnOpen();
+            FramesUntil(() => mailbox.mailNumLabel.text == "1");
+            Assert.Equal("1", mailbox.mailNumLabel.text);
+
+            mailbox.OnAll();
+            FramesUntil(() => user.energy != energy, 30);
+            Assert.Equal(energy + 1, user.energy);
+            Assert.Equal(0, (int)OtherPlayer(me, "mail/count", new JObject())["count"]);
+        }
+
+        [Fact]
+        public void AnotherPlayerWhoAddsThisOneShowsInTheFriendList()
+        {
+            Start();
+            string me = DeviceId.uniqueIdentifier;
+            OtherPlayer(SecondDevice, "player/sync", new JObject { { "name", "Second" }, { "levels", 4 } });
+            Assert.Equal(200, (int)OtherPlayer(SecondDevice, "friend/add", new JObject { { "fid", me } })["status"]);
+
+            string answer = null;
+            host.app.GetInstance<IPitayaService>().getFriendList(FriendType.AllFriend, json => answer = json);
+            FramesUntil(() => answer != null);
+
+            var friend = (JObject)JObject.Parse(answer)["content"].Single();
+            Assert.Equal(SecondDevice, (string)friend["uid"]);
+            Assert.Equal("Second", (string)friend["name"]);
+        }
+
+        [Fact]
+        public void ALevelStartIsTrackedAndLoggedToTheGameServer()
+        {
+            Start();
+            var events = new List<string>();
+            Alsanor.Tracking.Tracking.sender = events.Add;
+            try
+            {
+                host.StartLevel(0);
+            }
+            finally
+            {
+                Alsanor.Tracking.Tracking.sender = null;
+            }
+            FramesUntil(() => File.Exists(Path.Combine(Servers.GameServer.DataFolder, "logs.txt")), 10);
+
+            JObject roundStart = events.Select(JObject.Parse).Single(e => (string)e["event"] == "sor");
+            Assert.Equal(1, (int)roundStart["rlvl"]);
+            Assert.Contains("\"start_of_round\"", File.ReadAllText(Path.Combine(Servers.GameServer.DataFolder, "logs.txt")));
+        }
+
+        [Fact]
+        public void TextsComeFromTheLanguagesConfigAndTheChosenLanguageTakesOverAfterTheRestart()
+        {
+            Start();
+            Assert.Equal("Yes", host.app.GetInstance<ILocalizationService>().GetText("code_yes"));
+
+            // The settings' language switch, once confirmed: the language is kept and the app
+            // restarts.
+            LocalFontContainer.Instance.language = "jp";
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Restart");
+            FramesUntil(() => host.restarts == 1 && host.started, 1000);
+
+            Assert.Equal("はい", host.app.GetInstance<ILocalizationService>().GetText("code_yes"));
+        }
+
+        [Fact]
+        public void WithForceUpdateInTheGeneralConfigTheAppOpensTheUpdateScreen()
+        {
+            string configs = Path.Combine(saveFolder, "served-configs");
+            Directory.CreateDirectory(configs);
+            foreach (string file in Directory.GetFiles(Path.Combine(Hex4.Host.HeadlessHost.FindHostFolder(), "../../configs"), "*.json"))
+            {
+                File.Copy(file, Path.Combine(configs, Path.GetFileName(file)));
+            }
+            File.WriteAllText(Path.Combine(configs, "general.json"), "{\"configVersion\": 2, \"forceUpdate\": true}");
+            Servers.GameBackend.ConfigsFolder = configs;
+            try
+            {
+                Start();
+                host.Frames(1);
+            }
+            finally
+            {
+                Servers.GameBackend.ConfigsFolder = null;
+            }
+
+            Assert.Contains("Update", host.uiFlow.screenStack.Split('|'));
+        }
+    }
+}
