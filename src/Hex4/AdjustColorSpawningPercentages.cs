@@ -44,7 +44,7 @@ namespace Alsanor.Hex4
 			}
 			adaptiveColorSpawning.connectionsAll = connections;
 
-			Dictionary<ColorId, int> percentages = BasePercentages();
+			Dictionary<ColorId, int> percentages = InitRound.BasePercentages(level, colors);
 			GemCluster biggest = null;
 			foreach (GemCluster cluster in clusters)
 			{
@@ -66,27 +66,6 @@ namespace Alsanor.Hex4
 				}
 			}
 			round.colorSpawnPercentages = percentages;
-		}
-
-		/// <summary>The level's weights of the real colours, all colours alike when it gives none (as InitRound).</summary>
-		private Dictionary<ColorId, int> BasePercentages()
-		{
-			var percentages = new Dictionary<ColorId, int>();
-			foreach (KeyValuePair<ColorId, int> pair in level.colorSpawnPercentages)
-			{
-				if (pair.Key >= ColorId.Color0 && pair.Key < ColorId.None && pair.Value > 0)
-				{
-					percentages[pair.Key] = pair.Value;
-				}
-			}
-			if (percentages.Count == 0)
-			{
-				foreach (ColorId color in colors.allColors)
-				{
-					percentages[color] = 1;
-				}
-			}
-			return percentages;
 		}
 	}
 }

@@ -109,7 +109,8 @@ namespace Alsanor.Hex4
 			return false;
 		}
 
-		private static void AddSwappingEvent(Entity item, int direction)
+		/// <summary>Tells the item's view that it swaps towards the direction (RevertSwapping too).</summary>
+		internal static void AddSwappingEvent(Entity item, int direction)
 		{
 			ItemEvents itemEvents = item.EnsureComponent<ItemEvents>(CId.ItemEvents);
 			ItemEvents.Event swapping = new ItemEvents.Event { id = ItemEventId.Swapping };

@@ -1,6 +1,3 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
 using Alsanor.Strange.Mediators;
 
 namespace Alsanor.Hex4
@@ -9,79 +6,21 @@ namespace Alsanor.Hex4
 	/// A mediatable view with nothing to show, for the headless app. It may sit on a GameObject
 	/// (the host adds HeadlessAppView and the engine runs its Awake) or be made with new (e.g.
 	/// HeadlessAppView.backgroundView). Mediate passes sub views to the context that mediated this
-	/// view; Remove only raises cleanUp, so its mediators are removed and nothing is destroyed.
+	/// view, as MediatableView does; Remove only raises cleanUp, so its mediators are removed and
+	/// nothing is destroyed.
 	/// </summary>
-	public class HeadlessMediatableView : MonoBehaviour, IMediatableView
+	public class HeadlessMediatableView : MediatableView
 	{
-		private Action<IMediatableView> _mediate;
-		private readonly List<IMediatableView> _waitingSubViews = new List<IMediatableView>();
-		private bool _cleanedUp;
-
-		public string viewId { get; set; }
-
-		public event Action<IMediatableView> mediate
+		public override void Remove()
 		{
-			add
-			{
-				_mediate += value;
-				if (value == null || _waitingSubViews.Count == 0)
-				{
-					return;
-				}
-				IMediatableView[] waiting = _waitingSubViews.ToArray();
-				_waitingSubViews.Clear();
-				foreach (IMediatableView subView in waiting)
-				{
-					_mediate(subView);
-				}
-			}
-			remove
-			{
-				_mediate -= value;
-			}
+			RaiseCleanUp();
 		}
 
-		public event Action cleanUp;
-
-		public virtual void Init()
+		/// <summary>
+		/// Only Remove raises cleanUp here: a destroyed headless view keeps its mediators.
+		/// </summary>
+		protected override void OnDestroy()
 		{
-		}
-
-		public void Mediate(IMediatableView view)
-		{
-			if (view == null)
-			{
-				return;
-			}
-			if (_mediate != null)
-			{
-				_mediate(view);
-			}
-			else if (!_waitingSubViews.Contains(view))
-			{
-				_waitingSubViews.Add(view);
-			}
-		}
-
-		public virtual void Remove()
-		{
-			if (_cleanedUp)
-			{
-				return;
-			}
-			_cleanedUp = true;
-			_waitingSubViews.Clear();
-			Action handler = cleanUp;
-			cleanUp = null;
-			if (handler != null)
-			{
-				handler();
-			}
-		}
-
-		public Type GetViewType()
-		{
-			return GetType();
 		}
 	}
 }

@@ -79,21 +79,7 @@ namespace Alsanor.Hex4
 		{
 			round.ClearExcludedColors();
 
-			var percentages = new Dictionary<ColorId, int>();
-			foreach (KeyValuePair<ColorId, int> pair in level.colorSpawnPercentages)
-			{
-				if (pair.Key >= ColorId.Color0 && pair.Key < ColorId.None && pair.Value > 0)
-				{
-					percentages[pair.Key] = pair.Value;
-				}
-			}
-			if (percentages.Count == 0)
-			{
-				foreach (ColorId color in colors.allColors)
-				{
-					percentages[color] = 1;
-				}
-			}
+			Dictionary<ColorId, int> percentages = BasePercentages(level, colors);
 			round.colorSpawnPercentages = percentages;
 
 			var order = new List<ColorId>();
@@ -112,6 +98,30 @@ namespace Alsanor.Hex4
 				}
 			}
 			round.colorOrder = order;
+		}
+
+		/// <summary>
+		/// The level's weights of the real colours, all colours alike when it gives none
+		/// (AdjustColorSpawningPercentages starts from them too).
+		/// </summary>
+		internal static Dictionary<ColorId, int> BasePercentages(ILevel level, IColors colors)
+		{
+			var percentages = new Dictionary<ColorId, int>();
+			foreach (KeyValuePair<ColorId, int> pair in level.colorSpawnPercentages)
+			{
+				if (pair.Key >= ColorId.Color0 && pair.Key < ColorId.None && pair.Value > 0)
+				{
+					percentages[pair.Key] = pair.Value;
+				}
+			}
+			if (percentages.Count == 0)
+			{
+				foreach (ColorId color in colors.allColors)
+				{
+					percentages[color] = 1;
+				}
+			}
+			return percentages;
 		}
 
 		/// <summary>

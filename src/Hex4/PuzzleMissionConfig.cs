@@ -38,27 +38,13 @@ namespace Alsanor.Hex4
 			missionType = data.GetInt("missionType", 0);
 			picId = data.GetInt("picId", 0);
 			goalPara1 = data.GetInt("goalPara1", 0);
-			goalPara2 = ReadIntList(data, "goalPara2");
+			goalPara2 = data.GetIntList("goalPara2", new List<int>());
 			countType = data.GetInt("countType", 0);
 			minLevel = data.GetInt("minLevel", 0);
 			maxLevel = data.GetInt("maxLevel", 0);
 			avatarOnly = data.GetInt("avatarOnly", 0);
-			items = ReadIntList(data, "items");
-			mini = ReadIntList(data, "mini");
-		}
-
-		private static List<int> ReadIntList(JSONNode data, string key)
-		{
-			List<int> result = new List<int>();
-			JSONArray array = data.GetCollection(key, null);
-			if (array != null)
-			{
-				foreach (JSONNode node in array)
-				{
-					result.Add(node.AsInt());
-				}
-			}
-			return result;
+			items = data.GetIntList("items", new List<int>());
+			mini = data.GetIntList("mini", new List<int>());
 		}
 	}
 }

@@ -51,14 +51,10 @@ namespace Alsanor.Hex4
 
 		private static void AddSwappingEvent(Entity item, int direction)
 		{
-			if (item == null)
+			if (item != null)
 			{
-				return;
+				HandleDragInput.AddSwappingEvent(item, direction);
 			}
-			ItemEvents itemEvents = item.EnsureComponent<ItemEvents>(CId.ItemEvents);
-			ItemEvents.Event swapping = new ItemEvents.Event { id = ItemEventId.Swapping };
-			swapping.options["direction"] = direction;
-			itemEvents.events.Add(swapping);
 		}
 	}
 }

@@ -361,37 +361,19 @@ namespace Alsanor.Hex4
 			updateURL = data.GetString("updateURL", updateURL);
 			skipAnim = data.GetBoolean("skipAnim", skipAnim);
 			skipFlyBanner = data.GetBoolean("skipFlyBanner", skipFlyBanner);
-			forceToNextLevel = ReadIntList("forceToNextLevel", data, forceToNextLevel);
+			forceToNextLevel = data.GetIntList("forceToNextLevel", forceToNextLevel);
 			maxLevel = data.GetInt("maxLevel", maxLevel);
 			sendHeartFriendPoint = data.GetInt("sendHeartFriendPoint", sendHeartFriendPoint);
 			whiteList = data.GetString("whiteList", whiteList);
 
 			inviteUrlJP = data.GetString("inviteUrlJP", inviteUrlJP);
 			inviteUrlEN = data.GetString("inviteUrlEN", inviteUrlEN);
-			inviteGift = ReadIntList("inviteGift", data, inviteGift);
-			excludePreBuffID = ReadIntList("excludePreBuffID", data, excludePreBuffID);
+			inviteGift = data.GetIntList("inviteGift", inviteGift);
+			excludePreBuffID = data.GetIntList("excludePreBuffID", excludePreBuffID);
 			twitterURL = data.GetString("twitterURL", twitterURL);
 			facebookURL = data.GetString("facebookURL", facebookURL);
 			lineURL = data.GetString("lineURL", lineURL);
 			starPrice = data.GetFloat("starPrice", starPrice);
-		}
-
-		/// <summary>
-		/// An array of numbers; a missing key keeps the current list.
-		/// </summary>
-		private static List<int> ReadIntList(string key, JSONNode data, List<int> current)
-		{
-			JSONArray array = data.GetCollection(key, null);
-			if (array == null)
-			{
-				return current;
-			}
-			List<int> result = new List<int>();
-			foreach (JSONNode node in array)
-			{
-				result.Add(node.AsInt());
-			}
-			return result;
 		}
 
 		/// <summary>

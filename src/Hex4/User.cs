@@ -362,20 +362,9 @@ namespace Alsanor.Hex4
 
 		private void ApplyCurrency(int delta, bool bought, EcnomicLawData data)
 		{
-			int free = 0;
-			int pay = 0;
-			if (delta > 0)
-			{
-				if (bought)
-					pay = delta;
-				else
-					free = delta;
-			}
-			else if (delta < 0)
-			{
-				free = -Math.Min(-delta, Math.Max(0, currencyFreeSum));
-				pay = delta - free;
-			}
+			int free;
+			int pay;
+			SplitDelta(delta, bought, currencyFreeSum, out free, out pay);
 			currencyFreeSum += free;
 			currencyBuySum += pay;
 			data.ruby += delta;
@@ -385,8 +374,24 @@ namespace Alsanor.Hex4
 
 		private void ApplyCoin(int delta, bool bought, EcnomicLawData data)
 		{
-			int free = 0;
-			int pay = 0;
+			int free;
+			int pay;
+			SplitDelta(delta, bought, coinFreeSum, out free, out pay);
+			coinFreeSum += free;
+			coinBuySum += pay;
+			data.gold += delta;
+			data.free_gold += free;
+			data.pay_gold += pay;
+		}
+
+		/// <summary>
+		/// Splits a change of currency or coins into its free and bought parts: a gain is all
+		/// bought or all free; a loss takes from the free sum first and the rest from the bought.
+		/// </summary>
+		private static void SplitDelta(int delta, bool bought, int freeSum, out int free, out int pay)
+		{
+			free = 0;
+			pay = 0;
 			if (delta > 0)
 			{
 				if (bought)
@@ -396,14 +401,9 @@ namespace Alsanor.Hex4
 			}
 			else if (delta < 0)
 			{
-				free = -Math.Min(-delta, Math.Max(0, coinFreeSum));
+				free = -Math.Min(-delta, Math.Max(0, freeSum));
 				pay = delta - free;
 			}
-			coinFreeSum += free;
-			coinBuySum += pay;
-			data.gold += delta;
-			data.free_gold += free;
-			data.pay_gold += pay;
 		}
 
 		/// <summary>
@@ -736,8 +736,8 @@ namespace Alsanor.Hex4
 			{
 				return;
 			}
-			levelScores = ReadIntList(data, LEVEL_SCORES, levelScores);
-			_levelStars = ReadIntList(data, LEVEL_STARS, _levelStars);
+			levelScores = data.GetIntList(LEVEL_SCORES, levelScores);
+			_levelStars = data.GetIntList(LEVEL_STARS, _levelStars);
 			ReadBoosts(data.GetDictionary(BOOSTS, null));
 
 			userName = data.GetString("userName", userName);
@@ -770,10 +770,10 @@ namespace Alsanor.Hex4
 			saveVer = data.GetLong(SAVE_VER, saveVer);
 			isMergered = data.GetBoolean(IS_MERGER, isMergered);
 			hasLoginFacebook = data.GetBoolean("hasLoginFacebook", hasLoginFacebook);
-			_giftHeads = ReadIntList(data, "giftHeads", _giftHeads);
+			_giftHeads = data.GetIntList("giftHeads", _giftHeads);
 			_invited = data.GetBoolean("invited", _invited);
-			_puzzlePics = ReadIntList(data, "puzzlePics", _puzzlePics);
-			_puzzleAwards = ReadIntList(data, "puzzleAwards", _puzzleAwards);
+			_puzzlePics = data.GetIntList("puzzlePics", _puzzlePics);
+			_puzzleAwards = data.GetIntList("puzzleAwards", _puzzleAwards);
 
 			TryUpdate(data, "avatarData", node => avatarData.Update(node));
 			TryUpdate(data, "bagpack", node => bagpack.Update(node));
@@ -906,21 +906,6 @@ namespace Alsanor.Hex4
 			{
 				Log.Error("USER : could not read " + key, e.Message);
 			}
-		}
-
-		private static List<int> ReadIntList(JSONNode data, string key, List<int> current)
-		{
-			JSONArray array = data.GetCollection(key, null);
-			if (array == null)
-			{
-				return current;
-			}
-			List<int> result = new List<int>();
-			foreach (JSONNode node in array)
-			{
-				result.Add(node.AsInt());
-			}
-			return result;
 		}
 
 		private static List<string> ReadStringList(JSONNode data, string key, List<string> current)

@@ -310,21 +310,21 @@ namespace Servers
 
 		static JObject Obj(JObject parent, string key)
 		{
-			JObject child = parent[key] as JObject;
-			if (child == null)
-			{
-				child = new JObject();
-				parent[key] = child;
-			}
-			return child;
+			return Child<JObject>(parent, key);
 		}
 
 		static JArray Arr(JObject parent, string key)
 		{
-			JArray child = parent[key] as JArray;
+			return Child<JArray>(parent, key);
+		}
+
+		// The object or array under key; a new empty one is put there when the key holds none.
+		static T Child<T>(JObject parent, string key) where T : JContainer, new()
+		{
+			T child = parent[key] as T;
 			if (child == null)
 			{
-				child = new JArray();
+				child = new T();
 				parent[key] = child;
 			}
 			return child;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 
 namespace Alsanor.Foundation.Json
@@ -59,50 +60,70 @@ namespace Alsanor.Foundation.Json
 
 		public int GetInt(string key, int defaultValue = 0)
 		{
-			JSONNode node = Get(key);
-			return node == null ? defaultValue : node.AsInt(defaultValue);
+			return ReadKey(key, defaultValue, (node, fallback) => node.AsInt(fallback));
 		}
 
 		public long GetLong(string key, long defaultValue = 0)
 		{
-			JSONNode node = Get(key);
-			return node == null ? defaultValue : node.AsLong(defaultValue);
+			return ReadKey(key, defaultValue, (node, fallback) => node.AsLong(fallback));
 		}
 
 		public float GetFloat(string key, float defaultValue = 0f)
 		{
-			JSONNode node = Get(key);
-			return node == null ? defaultValue : node.AsFloat(defaultValue);
+			return ReadKey(key, defaultValue, (node, fallback) => node.AsFloat(fallback));
 		}
 
 		public double GetDouble(string key, double defaultValue = 0d)
 		{
-			JSONNode node = Get(key);
-			return node == null ? defaultValue : node.AsDouble(defaultValue);
+			return ReadKey(key, defaultValue, (node, fallback) => node.AsDouble(fallback));
 		}
 
 		public bool GetBoolean(string key, bool defaultValue = false)
 		{
-			JSONNode node = Get(key);
-			return node == null ? defaultValue : node.AsBoolean(defaultValue);
+			return ReadKey(key, defaultValue, (node, fallback) => node.AsBoolean(fallback));
 		}
 
 		public string GetString(string key, string defaultValue = null)
 		{
-			JSONNode node = Get(key);
-			return node == null ? defaultValue : node.AsString(defaultValue);
+			return ReadKey(key, defaultValue, (node, fallback) => node.AsString(fallback));
 		}
 
 		public JSONArray GetCollection(string key, JSONArray defaultValue = null)
 		{
-			JSONNode node = Get(key);
-			return node == null ? defaultValue : node.AsCollection(defaultValue);
+			return ReadKey(key, defaultValue, (node, fallback) => node.AsCollection(fallback));
 		}
 
 		public JSONObject GetDictionary(string key, JSONObject defaultValue = null)
 		{
+			return ReadKey(key, defaultValue, (node, fallback) => node.AsDictionary(fallback));
+		}
+
+		/// <summary>
+		/// The array under key as numbers (an element that is no number reads as 0); defaultValue
+		/// when the key is missing or holds no array.
+		/// </summary>
+		public List<int> GetIntList(string key, List<int> defaultValue = null)
+		{
+			JSONArray array = GetCollection(key, null);
+			if (array == null)
+			{
+				return defaultValue;
+			}
+			List<int> result = new List<int>();
+			foreach (JSONNode node in array)
+			{
+				result.Add(node.AsInt());
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// The node under key read by read, or defaultValue when there is none.
+		/// </summary>
+		private T ReadKey<T>(string key, T defaultValue, Func<JSONNode, T, T> read)
+		{
 			JSONNode node = Get(key);
-			return node == null ? defaultValue : node.AsDictionary(defaultValue);
+			return node == null ? defaultValue : read(node, defaultValue);
 		}
 
 		#endregion
