@@ -33,10 +33,7 @@ namespace Alsanor.Hex4
 			var solvable = new Dictionary<ColorId, IList<int>>();
 			findSolvableColors.Dispatch(solvable, false);
 
-			if (color.value < ColorId.Color0 || color.value >= ColorId.None)
-			{
-				color.value = MostCommon(solvable);
-			}
+			ResolveColor(color, solvable);
 
 			IList<int> cells;
 			if (!solvable.TryGetValue(color.value, out cells))
@@ -50,6 +47,17 @@ namespace Alsanor.Hex4
 				{
 					indices.Add(index);
 				}
+			}
+		}
+
+		/// <summary>
+		/// A colour that is no real one becomes the colour with the most solvable cells.
+		/// </summary>
+		internal static void ResolveColor(ReturnValue<ColorId> color, IDictionary<ColorId, IList<int>> solvable)
+		{
+			if (color.value < ColorId.Color0 || color.value >= ColorId.None)
+			{
+				color.value = MostCommon(solvable);
 			}
 		}
 

@@ -49,10 +49,7 @@ namespace Alsanor.Hex4
 			}
 			var solvable = new Dictionary<ColorId, IList<int>>();
 			findSolvableColors.Dispatch(solvable, true);
-			if (color.value < ColorId.Color0 || color.value >= ColorId.None)
-			{
-				color.value = MostCommon(solvable);
-			}
+			SolveColors.ResolveColor(color, solvable);
 
 			IList<int> cells;
 			if (!solvable.TryGetValue(color.value, out cells))
@@ -90,22 +87,6 @@ namespace Alsanor.Hex4
 			Entity item = board.GetItemAt(LayerId.Items, index);
 			ItemType itemType = item != null ? item.GetComponent<ItemType>(CId.ItemType) : null;
 			return itemType != null && itemType.id == ItemTypeId.Normal;
-		}
-
-		private static ColorId MostCommon(IDictionary<ColorId, IList<int>> solvable)
-		{
-			ColorId best = ColorId.None;
-			int bestCount = 0;
-			for (ColorId candidate = ColorId.Color0; candidate < ColorId.None; candidate++)
-			{
-				IList<int> cells;
-				if (solvable.TryGetValue(candidate, out cells) && cells.Count > bestCount)
-				{
-					best = candidate;
-					bestCount = cells.Count;
-				}
-			}
-			return best;
 		}
 	}
 }
