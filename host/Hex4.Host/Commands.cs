@@ -42,7 +42,15 @@ namespace Hex4.Host
                         Print("ui");
                         break;
                     case "level":
-                        _host.StartLevel(int.Parse(words[1]) - 1);
+                        // As the world map does, a level past the level list is not started.
+                        int level;
+                        int levelCount = _host.app.GetInstance<Alsanor.Hex4.ILevelList>().levels.Count;
+                        if (!int.TryParse(words[1], out level) || level < 1 || level > levelCount)
+                        {
+                            _out.WriteLine("no level " + words[1] + " (levels 1 to " + levelCount + ")");
+                            break;
+                        }
+                        _host.StartLevel(level - 1);
                         Print("board");
                         break;
                     case "board":

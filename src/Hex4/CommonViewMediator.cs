@@ -66,13 +66,13 @@ namespace Alsanor.Hex4
 
 		protected void OnConfirm ()
 		{
+			managedViewEvent.Dispatch ("!Confirm");
 			// Reset runs only when a confirm callback exists. Without one, the context keeps its
 			// values after confirm.
 			if (commonConfirmContext.callback != null) {
 				commonConfirmContext.callback ();
 				commonConfirmContext.Reset ();
 			} 
-			managedViewEvent.Dispatch ("!Confirm");
 		}
 	}
 }

@@ -173,6 +173,7 @@ namespace Alsanor.Hex4
             settings.Update(configService.configs["settings"]);
             gameConfig.Update(configService.configs["game"]);
             levelList.Update(configService.configs["levels"]);
+            checkLevelsForSanity.Dispatch();
             worlds.Update(configService.configs["worlds"]);
             // ui, unlock_config, puzzle_mission and tutorials are always read from bundled
             // Resources, never from the fetched configs.

@@ -1,8 +1,10 @@
 // Stand-in for the Unity engine (UnityEngine.Resources, TextAsset, ScriptableObject): Load reads
 // <EngineLoop.ResourcesRoot>/<path>.json or .txt as a TextAsset, and a ScriptableObject asset from
-// <path>.json (its serialized fields, as the engine keeps them). Every other asset (prefabs,
-// sprites, textures) is not there, so Load returns null, as the engine does for a missing asset.
+// <path>.json (its serialized fields, as the engine keeps them); LoadAll reads every such asset of
+// the folder <path>, by name. Every other asset (prefabs, sprites, textures) is not there, so Load
+// returns null, as the engine does for a missing asset.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -32,6 +34,24 @@ namespace UnityEngine
 				}
 			}
 			return null;
+		}
+
+		public static T[] LoadAll<T>(string path) where T : Object
+		{
+			List<T> assets = new List<T>();
+			string folder = Path.Combine(EngineLoop.ResourcesRoot, path);
+			if (Directory.Exists(folder))
+			{
+				string[] files = Directory.GetFiles(folder);
+				Array.Sort(files, StringComparer.Ordinal);
+				foreach (string file in files)
+				{
+					T asset = Load<T>(path + "/" + Path.GetFileNameWithoutExtension(file));
+					if (asset != null)
+						assets.Add(asset);
+				}
+			}
+			return assets.ToArray();
 		}
 
 		static Object LoadScriptableObject(string path, Type type)

@@ -1,4 +1,8 @@
+using System.Collections.Generic;
+using System.IO;
+using Alsanor.Foundation.Json;
 using Alsanor.Hex4;
+using Hex4.Host;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -37,6 +41,65 @@ namespace Hex4.Tests
         {
             host.Event("!NoSuchEvent");
             Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
+        }
+
+        [Fact]
+        public void TheRecipeBookAndItsAnimationOpenOverMyPageAndCloseBackToIt()
+        {
+            // Nothing sends an event that opens my page; the player is on it.
+            host.uiFlow.screenStack = "WorldMap|BottomAppHUD|AppHUD|Mypage";
+
+            // The events of MypageMediater, MypageRecipeMediator and MypageRecipeAniMediator.
+            host.Event("!ShowMypageRecipe");
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|Mypage|MypageRecipe", host.uiFlow.screenStack);
+            host.Event("!ShowMypageRecipeAni");
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|Mypage|MypageRecipe|MypageRecipeAni", host.uiFlow.screenStack);
+            host.Event("MypageRecipeAni!Close");
+            host.Event("MypageRecipe!Close");
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|Mypage", host.uiFlow.screenStack);
+            host.Event("!ShowMypageRecipeAni");
+            host.Event("MypageRecipeAni!Close");
+            host.Event("Mypage!Close");
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
+        }
+
+        [Fact]
+        public void TheStartRefusesALevelPastTheLevelsAndStartsALaterOne()
+        {
+            var output = new StringWriter();
+            var commands = new Commands(host, output);
+
+            commands.Run("level 7");
+            commands.Run("level 0");
+            commands.Run("level x");
+            Assert.Equal(3, output.ToString().Split("no level ").Length - 1);
+
+            commands.Run("level 2");
+            Assert.Equal("level_2", host.game.GetInstance<ILevel>().name);
+        }
+
+        [Fact]
+        public void ReadingTheConfigsGivesALevelWithAnUnknownBossTheFirstBossAndLogsIt()
+        {
+            var configService = host.app.GetInstance<IConfigService>();
+            JObject levels = Config("levels");
+            levels["content"]["0000"]["bossName"] = "NoSuchBoss";
+            configService.configs["levels"] = JSON.Deserialize(levels.ToString());
+            configService.updatePending = true;
+            var lines = new List<string>();
+            LogHandler onLog = lines.Add;
+            Log.OnLog += onLog;
+            try
+            {
+                host.app.GetInstance<RefreshFromConfigSignal>().Dispatch();
+            }
+            finally
+            {
+                Log.OnLog -= onLog;
+            }
+
+            Assert.Equal(host.app.GetInstance<IGameConfig>().bosses[0].name, host.app.GetInstance<Alsanor.Hex4.ILevelList>().levels[0].bossName);
+            Assert.Contains(lines, line => line.Contains("The boss NoSuchBoss isn't present"));
         }
     }
 }

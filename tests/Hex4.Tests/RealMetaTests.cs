@@ -128,7 +128,7 @@ namespace Hex4.Tests
         }
 
         [Fact]
-        public void WithForceUpdateInTheGeneralConfigTheAppOpensTheUpdateScreen()
+        public void WithForceUpdateInTheGeneralConfigTheUpdateScreenStaysAfterTheHomeEvent()
         {
             string configs = Path.Combine(saveFolder, "served-configs");
             Directory.CreateDirectory(configs);
@@ -138,17 +138,91 @@ namespace Hex4.Tests
             }
             File.WriteAllText(Path.Combine(configs, "general.json"), "{\"configVersion\": 2, \"forceUpdate\": true}");
             Servers.GameBackend.ConfigsFolder = configs;
+            var events = new List<string>();
             try
             {
                 Start();
-                host.Frames(1);
+                host.app.GetInstance<ManagedViewEventSignal>().AddListener(events.Add);
+                host.Frames(100);
             }
             finally
             {
                 Servers.GameBackend.ConfigsFolder = null;
             }
 
-            Assert.Contains("Update", host.uiFlow.screenStack.Split('|'));
+            // The home event (InitialSyncData.ShowHome) came after the update screen opened.
+            Assert.Contains("!LoadingMap", events);
+            Assert.Equal("Update", host.uiFlow.screenStack.Split('|').Last());
+        }
+
+        [Fact]
+        public void AFirstStartWithNoConfigsFromTheBackendReadsTheBundledOnesWithNoErrorAndShowsTheMap()
+        {
+            var errors = new List<string>();
+            LogHandler onLog = line =>
+            {
+                if (line.StartsWith("[ERROR]"))
+                {
+                    errors.Add(line);
+                }
+            };
+            Servers.GameBackend.ConfigsFolder = Path.Combine(saveFolder, "no-configs");
+            Log.OnLog += onLog;
+            try
+            {
+                Start();
+            }
+            finally
+            {
+                Log.OnLog -= onLog;
+                Servers.GameBackend.ConfigsFolder = null;
+            }
+
+            Assert.Empty(errors);
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
+        }
+
+        [Fact]
+        public void ConfirmingANotEnoughCurrencyDialogLeavesTheShopOpenAndADialogWithNoCallbackClosesAlone()
+        {
+            Start();
+            new GameObject("Mask").AddComponent<NGUIMask>();
+            host.app.GetInstance<IUser>().HandleCurrency(-host.app.GetInstance<IUser>().currency);
+
+            // The energy screen and the dialog, with the widgets that their mediators touch.
+            var getEnergy = new GameObject("GetEnergy").AddComponent<GetEnergyView>();
+            getEnergy.viewId = host.uiFlow.screens["GetEnergy"].prefabId;
+            getEnergy.priceLabel = new GameObject("Price").AddComponent<UILabel>();
+            getEnergy.priceBigLabel = new GameObject("PriceBig").AddComponent<UILabel>();
+            host.app.GetInstance<MediateViewSignal>().Dispatch(getEnergy);
+            var dialog = new GameObject("CommonView").AddComponent<CommonView>();
+            dialog.viewId = host.uiFlow.screens["CommonView"].prefabId;
+            dialog.confirmLabels = dialog.cancelLabels = dialog.descLabels = dialog.titleLabels = dialog.numLabels = new UILabel[0];
+            dialog.itemSprites = new UISprite[0];
+            dialog.tipIcons = dialog.confirmBt = dialog.confirmCancleBt = new GameObject[0];
+            dialog.itemConfirmView = dialog.msgConfirmView = dialog.buyConfirmView = new GameObject("Panel");
+            dialog.unlockConfirmView = dialog.rewardConfirmView = dialog.messageView = dialog.buyConfirmView;
+            host.app.GetInstance<MediateViewSignal>().Dispatch(dialog);
+
+            // Buying energy with no currency asks to buy currency; its confirm opens the shop.
+            host.Event("!GetEnergy");
+            getEnergy.OnBuyEnergy();
+            host.Frames(30);
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|GetEnergy|CommonView", host.uiFlow.screenStack);
+            dialog.OnConfirmClick();
+            host.Frames(30);
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|GetEnergy|AddCurrency", host.uiFlow.screenStack);
+
+            // A message with no callback (as the recipe book's hint) closes alone on either button.
+            host.app.GetInstance<ICommonConfirm>().Reset();
+            host.Event("!ShowCommonView");
+            dialog.OnConfirmClick();
+            host.Frames(30);
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|GetEnergy|AddCurrency", host.uiFlow.screenStack);
+            host.Event("!ShowCommonView");
+            dialog.OnCancelClick();
+            host.Frames(30);
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|GetEnergy|AddCurrency", host.uiFlow.screenStack);
         }
     }
 }

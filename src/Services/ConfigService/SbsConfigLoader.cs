@@ -14,8 +14,9 @@ namespace Alsanor.Services.ConfigService
 	/// bundled with the app. Server call "config/fetch" {"public_key", "etag"} answers
 	/// {"status": "ok", "etag", "configs": {id: config ...}, "ab_groups", "ab_tracking"}, or
 	/// {"status": "not_modified"} when the etag is current, "rejected" for a set that failed
-	/// the server's checks, "failed" otherwise. The bundle is the Resources text asset
-	/// BundleResource: one JSON object of configs by id.
+	/// the server's checks, "failed" otherwise. The bundle is the Resources folder
+	/// BundleResource: one text asset a config, named by its id. Before the first fetch (no
+	/// cache) the current set is the bundled one.
 	/// </summary>
 	public class SbsConfigLoader
 	{
@@ -47,7 +48,7 @@ namespace Alsanor.Services.ConfigService
 		}
 
 		/// <summary>
-		/// The config with this id from the last fetch or the cache; null when there is none.
+		/// The config with this id from the last fetch, the cache or the bundle; null when there is none.
 		/// </summary>
 		public JSONNode GetConfig(string id)
 		{
@@ -91,14 +92,8 @@ namespace Alsanor.Services.ConfigService
 		public SbsBundledConfigs GetBundledConfigs()
 		{
 			Dictionary<string, JSONNode> configs = new Dictionary<string, JSONNode>();
-			TextAsset asset = Resources.Load<TextAsset>(BundleResource);
-			JSONNode parsed = asset == null ? null : JSON.Deserialize(asset.text);
-			JSONObject bundle = parsed == null ? null : parsed.AsDictionary();
-			if (bundle != null)
-			{
-				foreach (KeyValuePair<string, JSONNode> pair in bundle)
-					configs[pair.Key] = pair.Value;
-			}
+			foreach (TextAsset asset in Resources.LoadAll<TextAsset>(BundleResource))
+				configs[asset.name] = JSON.Deserialize(asset.text);
 			return new SbsBundledConfigs(configs);
 		}
 
@@ -118,7 +113,10 @@ namespace Alsanor.Services.ConfigService
 		private void LoadCache()
 		{
 			if (!File.Exists(_cachePath))
+			{
+				_configs = LoadBundle();
 				return;
+			}
 			try
 			{
 				JSONNode cache = JSON.Deserialize(File.ReadAllText(_cachePath));
@@ -134,6 +132,14 @@ namespace Alsanor.Services.ConfigService
 			{
 				Dradeto.Alsanor.SDK.Logging.Log.Write(SeverityId.Warning, "CONFIG LOADER : CACHE UNREADABLE " + e.Message);
 			}
+		}
+
+		private JSONObject LoadBundle()
+		{
+			JSONObject bundle = new JSONObject();
+			foreach (KeyValuePair<string, JSONNode> pair in GetBundledConfigs().config)
+				bundle.Set(pair.Key, pair.Value);
+			return bundle;
 		}
 
 		private void SaveCache(JSONNode answer)
