@@ -160,7 +160,16 @@ namespace Hex4.Host
             var stars = new StringBuilder("STARS");
             for (int i = 0; i < levels.levels.Count; i++)
             {
-                stars.Append(" " + levels.levels[i].name + "=" + user.GetStars(i) + "/" + user.GetScore(i));
+                // A mini level's stars are in the mini data, shown once it was won.
+                int index = levels.levels[i].levelNum - 1;
+                if (LevelType.GetLevelType(index) != LevelType.TypeID.Mini)
+                {
+                    stars.Append(" " + levels.levels[i].name + "=" + user.GetStars(i) + "/" + user.GetScore(i));
+                }
+                else if (user.miniLevelData.GetLevelStarByLevel(index) > 0)
+                {
+                    stars.Append(" " + levels.levels[i].name + "=" + user.miniLevelData.GetLevelStarByLevel(index) + " (mini)");
+                }
             }
             _out.WriteLine(stars.ToString());
         }

@@ -103,7 +103,8 @@ namespace Alsanor.Hex4
 		}
 
 		/// <summary>
-		/// The level of the mini's next run; -1 once every run is done.
+		/// The level index of the mini's next run (mini_levels holds level numbers, which count from
+		/// 1); -1 once every run is done.
 		/// </summary>
 		private static int GetNextRunLevel(IMiniChar miniChar, List<int> scores)
 		{
@@ -111,7 +112,7 @@ namespace Alsanor.Hex4
 			{
 				return -1;
 			}
-			return miniChar.mini_levels[scores.Count];
+			return miniChar.mini_levels[scores.Count] - 1;
 		}
 
 		private string GetThemeName(ICharacterInfo avatar)

@@ -225,7 +225,8 @@ namespace Alsanor.Hex4
 			}
 			removeGame.Dispatch();
 			saveUser.Dispatch(false);
-			levelList.currentLevelIndex = miniChar.mini_levels[scores.Count];
+			// mini_levels holds level numbers, which count from 1.
+			levelList.currentLevelIndex = miniChar.mini_levels[scores.Count] - 1;
 			currentLevelIndexChanged.Dispatch();
 			managedViewEvent.Dispatch("!RestartCleanup");
 			managedViewEvent.Dispatch("!MiniRestart");

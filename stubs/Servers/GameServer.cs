@@ -3,8 +3,9 @@
 // kept in a folder. Plug in with `Pitaya.Services.PitayaService.server = Servers.GameServer.Handle;`.
 //
 // A request is a route and a JSON object with the caller's "uid"; the answer is a JSON object with "status"
-// (200 ok; 400 bad request; 404 not found / unknown code; 405 already friends / already done; 406 the caller's
-// friend list is full; 407 the other's list is full; 408 own invite code; 409 the code's invites are used up).
+// (200 ok; 205 invited by the code of one already a friend; 400 bad request; 404 not found / unknown code; 405
+// already friends / already done; 406 the caller's friend list is full; 407 the other's list is full; 408 own
+// invite code; 409 the code's invites are used up).
 // Any "uid" is a player: a test can act as a second player by calling Handle with another uid.
 //   player/sync {name, avatar, total_stars, levels, current_level, level_stars, level_score, recieve_heart}
 //   player/economy {EcnomicLawData fields, source}      player/associate_fb {fb_id}
@@ -256,7 +257,7 @@ namespace Servers
 				return Answer(409, "the code's invites are used up");
 			me.invited_by = owner.uid;
 			if (me.friends.Contains(owner.uid))
-				return Answer(206, "invited; already friends");
+				return Answer(205, "invited; already friends");
 			MakeFriends(me, owner);
 			return Ok();
 		}

@@ -33,7 +33,9 @@ namespace Hex4.Tests
             };
             read.Update(JSON.Deserialize(File.ReadAllText(path)));
 
-            Assert.Equal(new[] { "level_1", "level_2", "level_3", "level_4", "level_6", "level_5" }, read.levels.Select(l => l.name));
+            // The story levels in their new order, then the mini levels (numbered from 1001), which
+            // keep their numbers.
+            Assert.Equal(new[] { "level_1", "level_2", "level_3", "level_4", "level_6", "level_5", "level_1001" }, read.levels.Take(7).Select(l => l.name));
             Assert.Equal(JSON.Serialize(levels.Serialize()), JSON.Serialize(read.Serialize()));
         }
     }

@@ -5,16 +5,16 @@ using Alsanor.Hex4;
 using Alsanor.Strange.Mediators;
 using Hex4.Host;
 using Newtonsoft.Json.Linq;
-using Pitaya.Services;
 using UnityEngine;
 using Xunit;
 
 namespace Hex4.Tests
 {
     /// <summary>
-    /// Screens of the world map on the real start: the gacha, the level unlock, the daily check-in
-    /// and the settings' sign-in. Their mediators run on plain views that hold only the widgets
-    /// the mediators and the pressed buttons touch.
+    /// Screens of the world map on the real start: the gacha, the level unlock, the daily check-in,
+    /// the settings, the invite code and the mini levels. Their mediators run on plain views that
+    /// hold only the widgets the mediators and the pressed buttons touch (or every widget of the
+    /// view, see Widgets).
     /// </summary>
     public class MetaScreenTests : RealRun
     {
@@ -33,37 +33,78 @@ namespace Hex4.Tests
             return new GameObject(name).AddComponent<UILabel>();
         }
 
+        private ILocalizationService texts
+        {
+            get { return host.app.GetInstance<ILocalizationService>(); }
+        }
+
+        /// <summary>
+        /// A screen's view as its prefab holds it (the widgets it does not get from the test
+        /// empty, see Widgets), inactive until its screen shows it.
+        /// </summary>
+        private T Screen<T>(string screen) where T : WireableView
+        {
+            var screenObject = new GameObject(screen);
+            screenObject.SetActive(false);
+            var view = Widgets(screenObject.AddComponent<T>());
+            view.viewId = host.uiFlow.screens[screen].prefabId;
+            return view;
+        }
+
+        private void Mediate(IMediatableView view)
+        {
+            host.app.GetInstance<MediateViewSignal>().Dispatch(view);
+        }
+
+        private static GameObject[] Objects(string name, int count)
+        {
+            return Enumerable.Range(0, count).Select(i => new GameObject(name + i)).ToArray();
+        }
+
+        /// <summary>
+        /// The gacha screen without the avatars' prefabs (Resources/Prefabs/Avatar/ID), which are
+        /// not shipped: the drawn item's avatar is not drawn.
+        /// </summary>
+        private class GachaViewWithoutAvatars : GachaView, IGachaView
+        {
+            public new void RefreshAvatar(ICharacterInfo avatar, System.Collections.Generic.List<int> items, int miniID, IAvatarAnimation animation)
+            {
+            }
+        }
+
         [Fact]
         public void AFirstCoinDrawGivesAFirstDrawItemOfThePoolAndTakesThePrice()
         {
             Start();
-            var gachaItems = host.app.GetInstance<IGachaItemDic>();
+            new GameObject("Mask").AddComponent<NGUIMask>();
             var avatarItems = host.app.GetInstance<IAvatarItemDic>();
-
-            // The gacha screen's refresh (GachaMediator.RefreshView): the base pool for a player
-            // below level gacha_pool_open_60, and the coin price.
-            int pool = host.app.GetInstance<ISettings>().gacha_pool_index_1;
-            user.gachaData.currentGachaPoolID = pool;
+            var gacha = Screen<GachaViewWithoutAvatars>("Gacha");
+            gacha.rateUpAvatars = new GameObject[0];
+            gacha.rateUpThemes = new GameObject[0];
+            Mediate(gacha);
             int price = host.app.GetInstance<IPricing>().gachaCoinCost;
             SetCoins(price + 20);
             Assert.False(user.gachaData.hasGachaData);
 
-            // The draw, as GachaMediator.OnGachaDone takes it on (its view needs the avatars'
-            // prefabs): the view has taken the price from its coins; the first draw picks one of
-            // the pool's first-draw items, adds it, rebuilds the avatars, and the user's coins are
-            // spent down to the view's.
-            int viewCoins = user.coin - price;
-            int item = gachaItems.GetFirstGachItem(pool).item_id;
-            user.gachaData.AddGachaItemOfPool(pool, item);
-            host.app.GetInstance<UpdateGachaDataSignal>().Dispatch();
-            host.app.GetInstance<IPitayaService>().syncEcnomicLaw(user.HandleCoin(0, viewCoins - user.coin, 0), "Gacha", null);
+            // Shown to a player below level gacha_pool_open_60: the base pool at the coin price.
+            host.Event("!ShowGacha");
+            int pool = host.app.GetInstance<ISettings>().gacha_pool_index_1;
+            Assert.Equal(pool, user.gachaData.currentGachaPoolID);
+            Assert.Equal(price, gacha.cost);
+
+            // The coin draw, once its animation is over: the view takes the price from its coins
+            // and hands the draw to GachaMediator.OnGachaDone.
+            gacha.isCurrencyGacha = true;
+            gacha.StartGacha();
+            host.Frames(2);
 
             var config = JObject.Parse(File.ReadAllText(Path.Combine(HeadlessHost.FindHostFolder(), "../../configs/gachaconfig.json")));
             var firstDraws = config["content"].Where(i => (int)i["theme_id"] == pool && (int)i["is_first"] == 1).Select(i => (int)i["item_id"]);
+            int item = Assert.Single(user.gachaData.GetAllItems());
             Assert.Contains(item, firstDraws);
             Assert.Equal(20, user.coin);
-            Assert.Equal(new[] { item }, user.gachaData.GetAllItems());
             Assert.Contains(item, user.avatarData.GetItemIDOfAvatar(avatarItems.GetAvatarItemByID(item).GetAvatarID()));
+            Assert.Equal(texts.GetText("gacha_get_new", avatarItems.GetAvatarItemByID(item).item_name), gacha.itemNameLabel.text);
         }
 
         private static GameObject Panel(string name)
@@ -216,6 +257,137 @@ namespace Hex4.Tests
             Assert.Equal(new[] { SocialIdentityService.LoginState.LoggedOut }, statuses);
             Assert.False(identity.IsLoggedIn());
             Assert.Equal(FacebookState.LoggedOut, facebook.state);
+        }
+
+        private static LangToggleSetButton LangButton(string lang)
+        {
+            var button = new GameObject(lang).AddComponent<LangToggleSetButton>();
+            button.lang = lang;
+            button.on = new GameObject("On");
+            button.off = new GameObject("Off");
+            return button;
+        }
+
+        [Fact]
+        public void TheSettingsStartOnTheirBaseOpenTheirPanelsAndRefuseANameOnTheBlacklist()
+        {
+            Start();
+            new GameObject("Mask").AddComponent<NGUIMask>();
+            var settings = Screen<SettingsView>("Settings");
+            settings.langToggleBtns = new[] { LangButton("en"), LangButton("jp") };
+            Mediate(settings);
+
+            // Shown, the view starts (it reads the blacklist) and brings up its base panel.
+            host.Event("!ShowSettings");
+            host.Frames(5);
+            Assert.True(settings.baseNode.activeSelf);
+            Assert.False(settings.RenameNode.activeSelf);
+            Assert.StartsWith("Version ", settings.versionLabel.text);
+
+            // The language panel, with the app's language toggled on; back, then the record panel.
+            settings.SwitchToLang();
+            host.Frames(30);
+            Assert.True(settings.langOptionNode.activeSelf);
+            Assert.Equal(new[] { true, false }, settings.langToggleBtns.Select(b => b.isToggle));
+            settings.BackToBase();
+            settings.SwitchTo(settings.RecordNode);
+            host.Frames(30);
+            Assert.True(settings.RecordNode.activeSelf);
+
+            // The rename panel: a name that holds a word of Resources/Txt/blacklist.txt is refused
+            // with the warning, and the input goes back to the player's name.
+            settings.BackToBase();
+            settings.SwitchTo(settings.RenameNode);
+            host.Frames(30);
+            Assert.True(settings.RenameNode.activeSelf);
+            string name = user.userName;
+            settings.nameInput.value = "The Admin";
+            settings.OnConfirmRename();
+            host.Frames(1);
+            Assert.Contains("CommonView", host.uiFlow.screenStack);
+            Assert.Equal(texts.GetText("bad_words_warning"), host.app.GetInstance<ICommonConfirm>().descLabel);
+            Assert.Equal(name, settings.nameInput.value);
+            host.Event("!Confirm");
+
+            // Another name is taken, and kept as the player's when the settings close.
+            settings.nameInput.value = "Polar Bear";
+            settings.OnConfirmRename();
+            host.Frames(30);
+            settings.OnClose();
+            host.Frames(30);
+            Assert.Equal("Polar Bear", user.userName);
+        }
+
+        [Fact]
+        public void TheInviteCodeOfAFriendIsTakenAsTheInvite()
+        {
+            Start();
+            new GameObject("Mask").AddComponent<NGUIMask>();
+            string me = DeviceId.uniqueIdentifier;
+            Assert.Equal(200, (int)OtherPlayer("second-device", "friend/add", new JObject { { "fid", me } })["status"]);
+            string code = (string)OtherPlayer("second-device", "invite/code", new JObject())["code"];
+
+            var dialog = Screen<InviteCodeView>("InviteCode");
+            Mediate(dialog);
+            host.Event("!ShowInviteCode");
+            dialog.codeInput.value = code;
+            dialog.OnInviteCode();
+            FramesUntil(() => host.uiFlow.screenStack.Contains("CommonView"), 60);
+
+            Assert.Equal(texts.GetText("invite_tips_invite_success"), host.app.GetInstance<ICommonConfirm>().descLabel);
+            Assert.True(user.IsInvited());
+            Assert.Contains(user.localMail, mail => mail.StartsWith("be_invite_success"));
+        }
+
+        [Fact]
+        public void AMiniLevelStartsFromItsScreenIsWonAndItsStarsGoToTheMiniData()
+        {
+            Start();
+            new GameObject("Mask").AddComponent<NGUIMask>();
+            var levels = host.app.GetInstance<Alsanor.Hex4.ILevelList>();
+            var miniLevel = Screen<MiniLevelView>("MiniLevel");
+            Mediate(miniLevel);
+            var preStart = Screen<MiniPreStartView>("MiniPreStart");
+            preStart.reachedStars = Objects("Reached", 3);
+            preStart.targetStars = Objects("Target", 3);
+            preStart.runDone = Objects("Done", 3);
+            preStart.runNext = Objects("Next", 3);
+            preStart.buffItemController = Objects("Buff", 4).Select(o => o.AddComponent<BuffItemStateController>()).ToArray();
+            Mediate(preStart);
+            var home = Screen<IntroView>("Intro");
+            Mediate(home);
+
+            // Past the home screen (its start ends the loading scene's handler), the map's corner of
+            // mini 1 (WorldMapMediator.OnMiniLevelClick), then the mini level screen's start: the
+            // mini's first run, level 1001 of configs/minicharinfo.json, opens its pre-start.
+            host.Event("!ShowHome");
+            home.OnStart();
+            host.Frames(2);
+            user.miniLevelData.currentMiniID = 1;
+            host.Event("WorldMap!ShowMiniLevel");
+            miniLevel.OnStart();
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|MiniPreStart"), 30);
+            Assert.Equal(1000, levels.currentLevelIndex);
+            Assert.Equal(texts.GetText("minivictory_title", "1"), preStart.titleLabel.text);
+            Assert.Equal(new[] { true, false, false }, preStart.runNext.Select(o => o.activeSelf));
+
+            // Its start: the heart flies, then the game loads; the game's prefab plays the level.
+            preStart.OnStart();
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Start"), 200);
+            Assert.EndsWith("|Start", host.uiFlow.screenStack);
+            Commands.Seed(4);
+            host.StartLevel(levels.currentLevelIndex);
+            for (int i = 0; i < 20 && !host.uiFlow.screenStack.Contains("WonBanner"); i++)
+            {
+                Move move = host.game.GetInstance<IHint>().suggestedMove.move;
+                host.Drag(move.origin, move.target);
+            }
+            host.ContinueAfterWin();
+
+            Assert.Contains("MiniVictory", host.uiFlow.screenStack);
+            Assert.True(user.miniLevelData.GetLevelStarByLevel(1000) >= 1);
+            Assert.Single(user.miniLevelData.GetLevelScoresByID(1));
+            Assert.Equal(0, user.GetStars(1000));
         }
     }
 }

@@ -1,7 +1,9 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Hex4.Host;
 using Newtonsoft.Json.Linq;
+using UnityEngine;
 
 namespace Hex4.Tests
 {
@@ -29,6 +31,45 @@ namespace Hex4.Tests
             {
                 host.Frames(1);
             }
+        }
+
+        /// <summary>
+        /// The widgets of a screen's prefab that the test does not set itself: each empty public
+        /// GameObject, Transform or component field of the view gets an object of its own under the
+        /// view (a GameObject one with an Animator, as the screens' panels have), and the game's own
+        /// components among them get theirs. Arrays are left to the test.
+        /// </summary>
+        protected static T Widgets<T>(T view, int depth = 0) where T : Component
+        {
+            foreach (FieldInfo field in view.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+            {
+                Type type = field.FieldType;
+                if (field.GetValue(view) != null || type.IsAbstract || (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type)))
+                {
+                    continue;
+                }
+                var widget = new GameObject(field.Name);
+                widget.transform.SetParent(view.transform, false);
+                if (type == typeof(GameObject))
+                {
+                    widget.AddComponent<Animator>();
+                    field.SetValue(view, widget);
+                }
+                else if (type == typeof(Transform))
+                {
+                    field.SetValue(view, widget.transform);
+                }
+                else
+                {
+                    Component component = widget.AddComponent(type);
+                    field.SetValue(view, component);
+                    if (type.Assembly != typeof(GameObject).Assembly && depth < 2)
+                    {
+                        Widgets(component, depth + 1);
+                    }
+                }
+            }
+            return view;
         }
 
         /// <summary>
