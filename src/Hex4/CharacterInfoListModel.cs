@@ -148,15 +148,17 @@ namespace Alsanor.Hex4
 		}
 
 		/// <summary>
-		/// Every avatar opened by level: its "unlock_level" is above 0 and at most level, lowest
-		/// id first. The caller adds the ones the player lacks.
+		/// Every avatar opened by level: the one every player starts with
+		/// (CHARACTER_DEFAULT_ID_PENGUIN), and those whose "unlock_level" is above 0 and at most
+		/// level, lowest id first. The caller adds the ones the player lacks.
 		/// </summary>
 		public List<int> GetOpenAvatarIDByLevel(int level)
 		{
 			List<int> result = new List<int>();
 			foreach (ICharacterInfo character in SortedCharacters())
 			{
-				if (character.unlock_level > 0 && character.unlock_level <= level)
+				if (character.id == CharacterConstants.CHARACTER_DEFAULT_ID_PENGUIN
+					|| character.unlock_level > 0 && character.unlock_level <= level)
 				{
 					result.Add(character.id);
 				}

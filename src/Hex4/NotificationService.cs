@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.iOS;
 
 namespace Alsanor.Hex4
 {
@@ -33,6 +34,7 @@ namespace Alsanor.Hex4
 
         public void AddNotification(string title, string body, DateTime time)
         {
+            NotificationServices.ScheduleLocalNotification(new LocalNotification { alertAction = title, alertBody = body, fireDate = time });
         }
 
         private void SetNotifications()
@@ -43,6 +45,7 @@ namespace Alsanor.Hex4
 
         private void DeleteNotifications()
         {
+            NotificationServices.CancelAllLocalNotifications();
         }
     }
 }

@@ -15,6 +15,8 @@ namespace Alsanor.Hex4
 	/// player's: it is marked new (user.newPicId is the latest), tracked, and a page (2000 +
 	/// pageId) or book (1000 + book) it completes gets a new mark and an award to claim on the
 	/// puzzle screen. The new marks go to the player prefs and the user is saved locally.
+	/// The missions keep their progress in user.missionData too, so the puzzle missions' ids
+	/// (1001 and up in puzzle_mission.json) stand apart from theirs (mission_config.json).
 	/// </summary>
 	public class PuzzleMissionDone : Command
 	{

@@ -25,7 +25,7 @@ namespace Hex4.Tests
             Assert.False(user.IsGetPuzzlePic(111));
 
             // The victory screen reports the round to the puzzle missions; puzzle_mission.json's
-            // mission 1 gives piece 111 for clearing one of levels 1 to 12.
+            // mission 1001 gives piece 111 for clearing one of levels 1 to 12.
             host.app.GetInstance<PuzzleMissionDoneSignal>().Dispatch();
             Assert.True(user.IsGetPuzzlePic(111));
             Assert.True(user.HasPuzzleNew(111));

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using Alsanor.Foundation.Json;
 using Alsanor.Foundation.Json.Mutable;
 using Alsanor.Foundation.Tools;
+using Newtonsoft.Json;
 using Promises;
 
 namespace Alsanor.Services.SBS.Networking
@@ -15,11 +17,16 @@ namespace Alsanor.Services.SBS.Networking
 	/// while it is null every request fails with "not connected", as with no network.
 	/// Asynchronous calls ask the server at once and settle their promise in a following frame
 	/// through MainThreadDispatcher, so the callers' callbacks run on the main thread.
+	/// With useRequestCache the etags are the request cache, kept in CacheFileName in the save
+	/// folder so that a new start writes on from the versions the last one knew.
 	/// </summary>
 	public static class SbsClient
 	{
+		public const string CacheFileName = "sbs_request_cache.json";
+
 		private static readonly object _lock = new object();
 		private static readonly Dictionary<string, string> _etags = new Dictionary<string, string>();
+		private static string _cachePath;
 
 		public static Func<string, string, string> server { get; set; }
 
@@ -32,6 +39,14 @@ namespace Alsanor.Services.SBS.Networking
 			SbsClient.gameId = gameId;
 			SbsClient.useRequestCache = useRequestCache;
 			SbsClient.sdkVersion = sdkVersion;
+			lock (_lock)
+			{
+				_cachePath = useRequestCache ? Path.Combine(UnityEngine.Application.persistentDataPath, CacheFileName) : null;
+				_etags.Clear();
+				if (_cachePath != null && File.Exists(_cachePath))
+					foreach (KeyValuePair<string, string> pair in JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(_cachePath)))
+						_etags[pair.Key] = pair.Value;
+			}
 		}
 
 		/// <summary>
@@ -55,6 +70,7 @@ namespace Alsanor.Services.SBS.Networking
 					_etags.Remove(key);
 				else
 					_etags[key] = etag;
+				SaveCache();
 			}
 		}
 
@@ -66,7 +82,14 @@ namespace Alsanor.Services.SBS.Networking
 			lock (_lock)
 			{
 				_etags.Clear();
+				SaveCache();
 			}
+		}
+
+		private static void SaveCache()
+		{
+			if (_cachePath != null)
+				File.WriteAllText(_cachePath, JsonConvert.SerializeObject(_etags));
 		}
 
 		/// <summary>
