@@ -12,10 +12,15 @@ namespace Hex4.Host
         public static int Main(string[] args)
         {
             string hostFolder = HeadlessHost.FindHostFolder();
-            var real = Array.IndexOf(args, "--real") >= 0 ? RealHost.Start(hostFolder, Path.Combine(hostFolder, "save")) : null;
+            // The level editor's start: the app that players run, told before its context starts
+            // that the editor started it (EditorLoader), so that it opens the level list.
+            bool edit = Array.IndexOf(args, "--edit") >= 0;
+            Alsanor.Hex4.EditorLoader.isActive = edit;
+            var real = Array.IndexOf(args, "--real") >= 0 || edit ? RealHost.Start(hostFolder, Path.Combine(hostFolder, "save")) : null;
             var host = real ?? HeadlessHost.Start(hostFolder, Path.Combine(hostFolder, "save"));
             host.Frames(10);
             var commands = new Commands(host, Console.Out);
+            var editor = edit ? new EditorCommands(host, commands, Console.Out) : null;
             commands.Print("ui");
 
             string line;
@@ -35,7 +40,7 @@ namespace Hex4.Host
                 {
                     commands.Print("user");
                 }
-                else
+                else if (editor == null || !editor.Run(line))
                 {
                     commands.Run(line);
                 }

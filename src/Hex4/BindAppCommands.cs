@@ -34,6 +34,8 @@ namespace Alsanor.Hex4
 			commandBinder.Bind<CheckLevelsForSanitySignal>().To<CheckLevelsForSanity>().Pooled();
 			commandBinder.Bind<WriteLevelsToDiskSignal>().To<WriteLevelsToDisk>().Pooled();
 			commandBinder.Bind<UpdateItemObjectiveSettingsSignal>().To<UpdateItemObjectiveSettings>().Pooled();
+			commandBinder.Bind<AddNewLevelSignal>().To<AddNewLevel>().Pooled();
+			commandBinder.Bind<CloneLevelSignal>().To<CloneLevel>().Pooled();
 			commandBinder.Bind<DelayedExecutionSignal>().To<DelayedExecution>();
 			commandBinder.Bind<RestartLevelSignal>().To<RestartLevel>().Pooled();
 			commandBinder.Bind<HandleGiveUpSignal>().To<HandleGiveUp>().Pooled();

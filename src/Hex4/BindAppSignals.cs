@@ -34,6 +34,7 @@ namespace Alsanor.Hex4
 			BindSignal<UpdateFightAvatarSignal>();
 			BindSignal<UnlockLevelSignal>();
 			BindSignal<ShowWaitNetworkSignal>();
+			BindSignal<SaveLevelSettingsSignal>();
 		}
 
 		/// <summary>

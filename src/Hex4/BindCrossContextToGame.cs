@@ -31,6 +31,7 @@ public class BindCrossContextToGame : Command {
         BindCommand<StartLastHurrahSignal, LastHurrahHandleItemPlacing>();
         BindCommand<CalculateObjectiveHitpointsSignal, CalculateObjectiveHitpoints>();
         BindCommand<TrackGachaSignal, TrackGacha>();
+        BindCommand<ActivateEditorInputSignal, ActivateEditorInput>();
 	}
 
 	/// <summary>

@@ -60,6 +60,7 @@ public class BindGameCommands : Command {
         // Tap and drag input are not pooled, so each input creates a new command instance.
         Bind<HandleTapInputSignal>().To<HandleTapInput>();
         Bind<HandleDragInputSignal>().To<HandleDragInput>();
+        Bind<ApplyBrushSignal>().To<ApplyBrush>().Pooled();
         Bind<SetSelectionSignal>().To<SetSelection>().Pooled();
         Bind<MoveItemToSignal>().To<MoveItemTo>().Pooled();
         Bind<DelayMoveItemToSignal>().To<DelayMoveItemTo>().Pooled();

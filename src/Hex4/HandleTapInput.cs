@@ -11,7 +11,8 @@ namespace Alsanor.Hex4
 	/// cell would; a tap elsewhere selects that cell instead, or nothing. While a boost waits for
 	/// its cells (ActivatingBoost) the tap is the boost's input; while the companion waits for its
 	/// target (ActivatingCompanion) it is the companion's (CompanionSkilltInputSignal). Other
-	/// phases take no taps.
+	/// phases take no taps. While the level editor takes input, a tap applies its brush
+	/// (ApplyBrushSignal) in any phase.
 	/// </summary>
 	public class HandleTapInput : Command
 	{
@@ -45,8 +46,19 @@ namespace Alsanor.Hex4
 		[Inject]
 		public HandleDragInputSignal handleDragInput { get; set; }
 
+		[Inject]
+		public ILevelEditor levelEditor { get; set; }
+
+		[Inject]
+		public ApplyBrushSignal applyBrush { get; set; }
+
 		public override void Execute()
 		{
+			if (levelEditor.isActive)
+			{
+				applyBrush.Dispatch(index);
+				return;
+			}
 			switch (phases.currentType)
 			{
 			case PhaseType.ActivatingBoost:

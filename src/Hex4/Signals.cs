@@ -294,5 +294,6 @@ namespace Alsanor.Hex4
     public class SaveLevelSettingsSignal : Signal { }
     public class UpdateItemObjectiveSettingsSignal : Signal { }
     public class WriteLevelsToDiskSignal : Signal { }
+    public class ApplyBrushSignal : Signal<int> { }
 
 }
