@@ -13,15 +13,28 @@ namespace Alsanor.Hex4
 	/// skills' record), reloads what reloads after a swap (ReloadAfterSwap), tells the tutorial and
 	/// the companion's post-swap skills, sets off a swapped special (Activated from the other
 	/// cell, with the other item's colour; it dissolves after it has fired) and the combos
-	/// (ProcessCombosSignal), and hands the board to the phase that handles the items.
+	/// (ProcessCombosSignal), and hands the board to the phase that handles the items. Two swapped
+	/// specials that merge (Merge) go to the Merging phase instead, which then hands on to it.
 	/// </summary>
 	public class CheckSwapping : Command
 	{
+		/// <summary>Seconds into the Merging phase when the target's special becomes the merged one.</summary>
+		private const float MERGE_DELAY = 0.3f;
+
 		[Inject]
 		public ICurrentMove move { get; set; }
 
 		[Inject]
 		public IBoard board { get; set; }
+
+		[Inject]
+		public ILevel level { get; set; }
+
+		[Inject]
+		public IGamePhases phases { get; set; }
+
+		[Inject]
+		public RemoveAndScoreItemSignal removeAndScoreItem { get; set; }
 
 		[Inject]
 		public IRound round { get; set; }
@@ -85,6 +98,12 @@ namespace Alsanor.Hex4
 			tutorialGemSwap.Dispatch();
 			boostPostSwapCompanion.Dispatch();
 
+			if (originSpecial && targetSpecial && Merge(originItem, targetItem))
+			{
+				updateGameUI.Dispatch();
+				phases.Enter(PhaseType.Merging);
+				return;
+			}
 			if (originSpecial)
 			{
 				Activate(originItem, target, targetItem);
@@ -105,6 +124,49 @@ namespace Alsanor.Hex4
 		private static bool IsSpecial(Entity item)
 		{
 			return item != null && item.HasComponent(CId.AlwaysSwappable) && item.HasComponent(CId.Activatable);
+		}
+
+		/// <summary>
+		/// Two specials that merge (AutoMerging) on a level with superMergingEnabled make the special
+		/// of their pair in the target cell: the one in the origin cell leaves the board unscored,
+		/// the other turns into the merged special in the Merging phase (DelayedMerging).
+		/// </summary>
+		private bool Merge(Entity originItem, Entity targetItem)
+		{
+			if (!level.superMergingEnabled || !originItem.HasComponent(CId.AutoMerging) || !targetItem.HasComponent(CId.AutoMerging))
+			{
+				return false;
+			}
+			string merged = MergedType(originItem.GetComponent<ItemType>(CId.ItemType).id, targetItem.GetComponent<ItemType>(CId.ItemType).id);
+			if (merged == null)
+			{
+				return false;
+			}
+			originItem.EnsureComponent(CId.PreventScoring);
+			removeAndScoreItem.Dispatch(originItem, new RemoveAndScoreItem.Options());
+			targetItem.AddComponent<DelayedMerging>(CId.DelayedMerging).AddStep(MERGE_DELAY, merged);
+			return true;
+		}
+
+		/// <summary>
+		/// The board code of the special that two specials merge into (ItemFactory's merged types, each
+		/// scored as its two parts), null for none: two Line Droids have none.
+		/// </summary>
+		private static string MergedType(ItemTypeId a, ItemTypeId b)
+		{
+			if (a > b)
+			{
+				return MergedType(b, a);
+			}
+			if (a == ItemTypeId.Bullet)
+			{
+				return b == ItemTypeId.Bomb ? "Z" : b == ItemTypeId.Rainbow ? "X" : null;
+			}
+			if (a == ItemTypeId.Bomb)
+			{
+				return b == ItemTypeId.Bomb ? "B" : b == ItemTypeId.Rainbow ? "Y" : null;
+			}
+			return a == ItemTypeId.Rainbow && b == ItemTypeId.Rainbow ? "R" : null;
 		}
 
 		/// <summary>The special goes off as if it came from the other cell, in the other item's colour.</summary>

@@ -73,13 +73,9 @@ namespace Entitas
             return component;
         }
 
-        /// <summary>Puts the given component in the slot, replacing any component that was there.</summary>
+        /// <summary>Puts the given component in the slot, replacing any component that was there; null empties the slot.</summary>
         public void AddComponent(int index, IComponent component)
         {
-            if (component == null)
-            {
-                throw new ArgumentNullException(nameof(component));
-            }
             SetComponent(index, component);
         }
 

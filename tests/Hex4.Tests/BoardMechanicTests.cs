@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Alsanor.Hex4;
 using Xunit;
@@ -6,7 +7,7 @@ namespace Hex4.Tests
 {
     /// <summary>
     /// The board's moving pieces between moves: climbers and their spawner (level 5), cannons and
-    /// magnets (level 6).
+    /// magnets (level 6); two swapped specials that merge.
     /// </summary>
     public class BoardMechanicTests : BoardRun
     {
@@ -57,6 +58,61 @@ namespace Hex4.Tests
             Assert.True(turnedOff, "the hit did not turn the magnet off");
             Assert.True(magnet.HasComponent(CId.Blocking) && magnet.HasComponent(CId.SwapBlocking));
             Assert.Equal((3, 5), (CannonDirection(0, 4), CannonDirection(6, 4)));
+        }
+
+        private ItemTypeId Type(int index)
+        {
+            return Item(index).GetComponent<ItemType>(CId.ItemType).id;
+        }
+
+        /// <summary>A Line Droid at (3,4) and a Ring Droid at (3,5), put there as the level's items are.</summary>
+        private (int line, int ring) PlaceLineAndRingDroid()
+        {
+            int line = board.GetIndex(3, 4), ring = board.GetIndex(3, 5);
+            var initItem = host.game.GetInstance<InitItemSignal>();
+            initItem.Dispatch(Item(line), "s", line, new InitItemOptionsVO());
+            initItem.Dispatch(Item(ring), "b", ring, new InitItemOptionsVO());
+            return (line, ring);
+        }
+
+        /// <summary>A drag as the board view hands it on; the phases that the move went through.</summary>
+        private List<PhaseType> DragAndWatch(int from, int to)
+        {
+            var phases = new List<PhaseType>();
+            host.game.GetInstance<HandleDragInputSignal>().Dispatch(new PairData(from, to));
+            do
+            {
+                host.Frames(1);
+                phases.Add(host.phase);
+            } while (host.phase != PhaseType.ReceivingInput);
+            return phases;
+        }
+
+        [Fact]
+        public void TwoSwappedSpecialsMergeIntoOneThatGoesOffWhenSetOff()
+        {
+            StartLevel(1);
+            var (line, ring) = PlaceLineAndRingDroid();
+
+            Assert.Contains(PhaseType.Merging, DragAndWatch(line, ring));
+            Assert.Equal(ItemTypeId.BulletBomb, Type(ring));
+
+            // The Tri Droid goes off as a special does, scored as its init gives (300 x 1.5).
+            int score = host.game.GetInstance<IScore>().amount;
+            host.Drag(ring, board.GetIndex(3, 6));
+            Assert.NotEqual(ItemTypeId.BulletBomb, Type(ring));
+            Assert.True(host.game.GetInstance<IScore>().amount >= score + 450);
+        }
+
+        [Fact]
+        public void OnALevelWithoutSuperMergingTwoSwappedSpecialsGoOffOnTheirOwn()
+        {
+            // Level 6 has superMergingEnabled false.
+            StartLevel(5);
+            var (line, ring) = PlaceLineAndRingDroid();
+
+            Assert.DoesNotContain(PhaseType.Merging, DragAndWatch(line, ring));
+            Assert.Equal(new[] { ItemTypeId.Normal, ItemTypeId.Normal }, new[] { Type(line), Type(ring) });
         }
     }
 }
