@@ -10,9 +10,9 @@ namespace Alsanor.Hex4
 	/// (ScoreComboSignal, and counted for the passive skills) and every cell of it is hit on all
 	/// its layers, so that its gems dissolve and what lies under them takes a hit; the cells next
 	/// to the combos are hit as neighbours (HitNeighborsSignal) and a wheel next to a combo takes
-	/// its colour (HitWheelSignal). Combos that share cells make one group; a group whose longest
-	/// combo is at least as long as the shortest special (the round's special lengths) leaves one
-	/// special gem for that length (CreatingSuperGem, made when the board is cleaned up) at the
+	/// its colour (HitWheelSignal). Combos that share cells make one group; a group of at least as
+	/// many cells as the shortest special (the round's special lengths) leaves one special gem for
+	/// its size (CreatingSuperGem, made when the board is cleaned up) at the
 	/// cell of the group the player moved into, else at the middle of its longest combo; the
 	/// group's other gems fly to that cell. A group with an
 	/// item that prevents specials (PreventSuperGemCreation) leaves none. The combo count of the
@@ -149,7 +149,7 @@ namespace Alsanor.Hex4
 					}
 				}
 			}
-			if (longest.items.Count < round.specialMinLength)
+			if (cells.Count < round.specialMinLength)
 			{
 				return;
 			}
@@ -174,7 +174,7 @@ namespace Alsanor.Hex4
 
 			Entity superGem = entityCache.CreateEntity();
 			CreatingSuperGem creating = superGem.AddComponent<CreatingSuperGem>(CId.CreatingSuperGem);
-			creating.count = longest.items.Count;
+			creating.count = cells.Count;
 			creating.index = pivot;
 
 			Vector2 target = board.GetScreenPos(pivot);

@@ -7,7 +7,7 @@ namespace Hex4.Tests
 {
     /// <summary>
     /// The board's moving pieces between moves: climbers and their spawner (level 5), cannons and
-    /// magnets (level 6); two swapped specials that merge.
+    /// magnets (level 6); two swapped specials that merge, and the special a combo group makes.
     /// </summary>
     public class BoardMechanicTests : BoardRun
     {
@@ -113,6 +113,31 @@ namespace Hex4.Tests
 
             Assert.DoesNotContain(PhaseType.Merging, DragAndWatch(line, ring));
             Assert.Equal(new[] { ItemTypeId.Normal, ItemTypeId.Normal }, new[] { Type(line), Type(ring) });
+        }
+
+        [Fact]
+        public void AYOfThreeLinesOfThreeMakesARainbowDroid()
+        {
+            StartLevel(1);
+            // Three lines of three meet in (3,5), the cell that the gem from its north-east is moved into.
+            int centre = board.GetIndex(3, 5);
+            foreach (int n in board.GetNeighborIndices(centre).Append(centre))
+            {
+                SetColor(n, ColorId.Color0);
+            }
+            foreach (int direction in new[] { BoardNeighbors.NORTH, BoardNeighbors.SOUTH_EAST, BoardNeighbors.SOUTH_WEST })
+            {
+                int first = board.GetNeighborIndex(centre, direction);
+                int second = board.GetNeighborIndex(first, direction);
+                SetColor(first, ColorId.Color2);
+                SetColor(second, ColorId.Color2);
+                SetColor(board.GetNeighborIndex(second, direction), ColorId.Color0);
+            }
+            int from = board.GetNeighborIndex(centre, BoardNeighbors.NORTH_EAST);
+            SetColor(from, ColorId.Color2);
+            host.Drag(from, centre);
+
+            Assert.Contains(board.allIndices, i => board.IsOnBoard(i) && Type(i) == ItemTypeId.Rainbow);
         }
     }
 }

@@ -74,7 +74,8 @@ namespace Hex4.Tests
             host.ActivateCompanion();
             if (host.phase == PhaseType.ActivatingCompanion)
             {
-                host.Tap(board.GetIndex(3, 5));
+                // The skill hits every gem of the colour of the gem tapped, so a gem (not a droid) is tapped.
+                host.Tap(board.allIndices.First(i => board.IsOnBoard(i) && Item(i).GetComponent<ItemType>(CId.ItemType).id == ItemTypeId.Normal));
             }
 
             Assert.Equal(1, host.app.GetInstance<IRoundStats>().companionUsed);
