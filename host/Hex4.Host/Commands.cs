@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using Alsanor.Hex4;
 
@@ -42,12 +43,11 @@ namespace Hex4.Host
                         Print("ui");
                         break;
                     case "level":
-                        // As the world map does, a level past the level list is not started.
+                        // As the world map does, a level that the level list doesn't hold is not started.
                         int level;
-                        int levelCount = _host.app.GetInstance<Alsanor.Hex4.ILevelList>().levels.Count;
-                        if (!int.TryParse(words[1], out level) || level < 1 || level > levelCount)
+                        if (!int.TryParse(words[1], out level) || !_host.app.GetInstance<Alsanor.Hex4.ILevelList>().levels.Any(l => l.levelNum == level))
                         {
-                            _out.WriteLine("no level " + words[1] + " (levels 1 to " + levelCount + ")");
+                            _out.WriteLine("no level " + words[1]);
                             break;
                         }
                         _host.StartLevel(level - 1);
