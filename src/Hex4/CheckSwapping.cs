@@ -14,7 +14,8 @@ namespace Alsanor.Hex4
 	/// the companion's post-swap skills, sets off a swapped special (Activated from the other
 	/// cell, with the other item's colour; it dissolves after it has fired) and the combos
 	/// (ProcessCombosSignal), and hands the board to the phase that handles the items. Two swapped
-	/// specials that merge (Merge) go to the Merging phase instead, which then hands on to it.
+	/// specials that merge (Merge) go to the Merging phase instead, which then hands on to it, and
+	/// the merged special goes off there.
 	/// </summary>
 	public class CheckSwapping : Command
 	{
@@ -100,6 +101,8 @@ namespace Alsanor.Hex4
 
 			if (originSpecial && targetSpecial && Merge(originItem, targetItem))
 			{
+				// The merged special goes off once the Merging phase has made it and hands on.
+				enterHandleItems.AddOnce(() => Activate(targetItem, origin, null));
 				updateGameUI.Dispatch();
 				phases.Enter(PhaseType.Merging);
 				return;
@@ -145,6 +148,7 @@ namespace Alsanor.Hex4
 			originItem.EnsureComponent(CId.PreventScoring);
 			removeAndScoreItem.Dispatch(originItem, new RemoveAndScoreItem.Options());
 			targetItem.AddComponent<DelayedMerging>(CId.DelayedMerging).AddStep(MERGE_DELAY, merged);
+			roundStats.supersMerged += 1;
 			return true;
 		}
 

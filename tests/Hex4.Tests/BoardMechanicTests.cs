@@ -89,19 +89,17 @@ namespace Hex4.Tests
         }
 
         [Fact]
-        public void TwoSwappedSpecialsMergeIntoOneThatGoesOffWhenSetOff()
+        public void TwoSwappedSpecialsMergeIntoOneThatGoesOff()
         {
             StartLevel(1);
             var (line, ring) = PlaceLineAndRingDroid();
 
+            // The Tri Droid is made in the Merging phase and goes off in the same move, scored as
+            // its init gives (300 x 1.5).
             Assert.Contains(PhaseType.Merging, DragAndWatch(line, ring));
-            Assert.Equal(ItemTypeId.BulletBomb, Type(ring));
-
-            // The Tri Droid goes off as a special does, scored as its init gives (300 x 1.5).
-            int score = host.game.GetInstance<IScore>().amount;
-            host.Drag(ring, board.GetIndex(3, 6));
+            Assert.Equal(1, host.game.GetInstance<IRoundStats>().supersMerged);
             Assert.NotEqual(ItemTypeId.BulletBomb, Type(ring));
-            Assert.True(host.game.GetInstance<IScore>().amount >= score + 450);
+            Assert.True(host.game.GetInstance<IScore>().amount >= 450);
         }
 
         [Fact]
