@@ -17,7 +17,8 @@ namespace Alsanor.Hex4
 	/// step's position and expression, and a step's companionCharge (a share of the charge the
 	/// companion needs) charges it. After the last step the covers go, the text and hand hide
 	/// (HideTutorialSignal) and the companion goes back to its place. A level without a tutorial,
-	/// or one whose tutorial has ended, is left as it is.
+	/// or one whose tutorial has ended, is left as it is. A step that waits for a touch
+	/// (touchToContinue) also moves on with a tap on the board (HandleTapInput).
 	/// </summary>
 	public class AdvanceTutorial : Command
 	{

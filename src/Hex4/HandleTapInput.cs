@@ -8,10 +8,11 @@ namespace Alsanor.Hex4
 	/// takes input (ReceivingInput) a tap selects a gem that can be swapped (ICurrentMove: the
 	/// cell as origin, target SELECTED) and shows it; a tap on the selected gem takes the
 	/// selection back, and a tap on a neighbour of it swaps the two, as a drag from the selected
-	/// cell would; a tap elsewhere selects that cell instead, or nothing. While a boost waits for
-	/// its cells (ActivatingBoost) the tap is the boost's input; while the companion waits for its
-	/// target (ActivatingCompanion) it is the companion's (CompanionSkilltInputSignal). Other
-	/// phases take no taps.
+	/// cell would; a tap elsewhere selects that cell instead, or nothing. While the tutorial's step
+	/// waits for a touch (touchToContinue) a tap only moves the tutorial on (AdvanceTutorialSignal)
+	/// and makes no move. While a boost waits for its cells (ActivatingBoost) the tap is the boost's
+	/// input; while the companion waits for its target (ActivatingCompanion) it is the companion's
+	/// (CompanionSkilltInputSignal). Other phases take no taps.
 	/// </summary>
 	public class HandleTapInput : Command
 	{
@@ -40,6 +41,12 @@ namespace Alsanor.Hex4
 		public CompanionSkilltInputSignal companionSkillInput { get; set; }
 
 		[Inject]
+		public ITutorial tutorial { get; set; }
+
+		[Inject]
+		public AdvanceTutorialSignal advanceTutorial { get; set; }
+
+		[Inject]
 		public SetSelectionSignal setSelection { get; set; }
 
 		[Inject]
@@ -62,6 +69,11 @@ namespace Alsanor.Hex4
 				}
 				return;
 			case PhaseType.ReceivingInput:
+				if (tutorial.touchToContinue)
+				{
+					advanceTutorial.Dispatch();
+					return;
+				}
 				break;
 			default:
 				return;

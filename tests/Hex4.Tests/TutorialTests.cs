@@ -28,5 +28,23 @@ namespace Hex4.Tests
             Assert.Equal(1, round.moves);
             Assert.Equal("tutorial_level1_step3", tutorial.GetCurrentStep().textKey);
         }
+
+        [Fact]
+        public void ATapOnAStepThatWaitsForATouchMovesTheTutorialOnWithoutAMove()
+        {
+            StartLevel(0);
+            var tutorial = host.game.GetInstance<ITutorial>();
+            int cell = host.game.GetInstance<IHint>().suggestedMove.move.origin;
+            host.Frames(110);
+
+            host.Tap(cell);
+            Assert.Equal("tutorial_level1_step2", tutorial.GetCurrentStep().textKey);
+            Assert.Equal(0, host.game.GetInstance<IRound>().moves);
+            Assert.NotEqual(HandleTapInput.SELECTED, host.game.GetInstance<ICurrentMove>().target);
+
+            // The second step waits for its swap, not for a touch.
+            host.Tap(cell);
+            Assert.Equal("tutorial_level1_step2", tutorial.GetCurrentStep().textKey);
+        }
     }
 }
