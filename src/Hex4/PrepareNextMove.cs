@@ -73,7 +73,7 @@ public class PrepareNextMove : Command {
     }
 
     private bool ShouldExecuteBossAction() {
-        return boss.currentBossData != null 
+        return boss.currentBoss != null 
             && round.lastActionType == LastActionType.Swap  //previous move was a normal move 
             && !boss.executedAction                         //action wasn't executed before! (this is a case, when the top state in GamePhases is PreAction, that we should execute it once)
             && !boss.isStunned;

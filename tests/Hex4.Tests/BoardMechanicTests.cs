@@ -6,7 +6,7 @@ namespace Hex4.Tests
 {
     /// <summary>
     /// The board's moving pieces between moves: climbers and their spawner (level 5), cannons and
-    /// magnets (level 6).
+    /// magnets (level 6), the boss (level 4).
     /// </summary>
     public class BoardMechanicTests : BoardRun
     {
@@ -57,6 +57,30 @@ namespace Hex4.Tests
             Assert.True(turnedOff, "the hit did not turn the magnet off");
             Assert.True(magnet.HasComponent(CId.Blocking) && magnet.HasComponent(CId.SwapBlocking));
             Assert.Equal((3, 5), (CannonDirection(0, 4), CannonDirection(6, 4)));
+        }
+
+        [Fact]
+        public void OnceTheBossIsDeadItsActionsAreSkippedAndTheNextMoveComes()
+        {
+            // Level 4's only goal is its boss; here the boss takes 3 and a colour goal stays open.
+            ILevel level = host.app.GetInstance<Alsanor.Hex4.ILevelList>().levels[3];
+            level.typeWinningConditions[ItemTypeId.Boss] = 3;
+            level.colorWinningConditions.Add(new ColorWinningCondition { amount = 40, colors = { ColorId.Color0 } });
+            StartLevel(3);
+            var round = host.game.GetInstance<IRound>();
+            for (int i = 0; i < 10 && host.game.GetInstance<IBoss>().currentBoss != null; i++)
+            {
+                Move hint = host.game.GetInstance<IHint>().suggestedMove.move;
+                host.Drag(hint.origin, hint.target);
+            }
+            Assert.Null(host.game.GetInstance<IBoss>().currentBoss);
+
+            int moves = round.moves;
+            Move move = host.game.GetInstance<IHint>().suggestedMove.move;
+            host.Drag(move.origin, move.target);
+
+            Assert.Equal(moves + 1, round.moves);
+            Assert.Equal(PhaseType.ReceivingInput, host.phase);
         }
     }
 }
