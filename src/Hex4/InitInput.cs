@@ -15,7 +15,7 @@ public class InitInput : Command {
     [Inject] public IPassiveSkillDataPerRound passiveSkillDataPerRound { set; get; }
 	
 	/// <summary>
-	/// A game mode of None marks the first run, which only switches the mode to Running; every
+	/// A game mode of Init marks the first run, which only switches the mode to Running; every
 	/// later run advances the tutorial instead.
 	/// </summary>
 	public override void Execute() {

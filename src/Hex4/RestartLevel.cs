@@ -3,7 +3,7 @@ using strange.extensions.command.impl;
 namespace Alsanor.Hex4
 {
     /// <summary>
-    /// Removes the current game and, for Klotski and Mini levels, sends a cleanup event and then a
+    /// Removes the current game and, for Normal and Mini levels, sends a cleanup event and then a
     /// restart event.
     /// </summary>
     public class RestartLevel : Command
