@@ -73,7 +73,10 @@ namespace Hex4.Host
                         Print("user");
                         break;
                     case "companion":
-                        _host.ActivateCompanion();
+                        if (!_host.ActivateCompanion())
+                        {
+                            _out.WriteLine("COMPANION NOT READY");
+                        }
                         Print("board");
                         break;
                     case "continue":
@@ -181,6 +184,13 @@ namespace Hex4.Host
             var level = _host.game.GetInstance<ILevel>();
             _out.WriteLine("LEVEL " + level.name + "  PHASE " + _host.phase + "  MOVES LEFT " + (round.maxMoves - round.moves) + "/" + round.maxMoves
                 + "  SCORE " + _host.game.GetInstance<IScore>().amount);
+            var companion = _host.game.GetInstance<ICompanion>();
+            if (level.companionType != CompanionTypeId.None)
+            {
+                _out.WriteLine("COMPANION " + level.companionType + " " + companion.state + " " + companion.currentCharge + "/" + companion.requiredCharge
+                    + (companion.remainingMoves > 0 ? "  MOVES " + companion.remainingMoves : "")
+                    + (companion.currentColor != ColorId.None ? "  COLOR " + companion.currentColor : ""));
+            }
             var header = new StringBuilder("     ");
             for (int x = 0; x < items[ConfigLayerId.TYPES][0].Length; x++)
             {

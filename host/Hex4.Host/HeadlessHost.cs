@@ -90,6 +90,8 @@ namespace Hex4.Host
             app.GetInstance<Alsanor.Hex4.ILevelList>().currentLevelIndex = levelIndex;
             gameView = new GameObject("Game").AddComponent<HeadlessGameView>();
             game.GetInstance<CompanionSkilltInputSignal>().AddListener(OnCompanionTarget);
+            boostBubble = LayOutBoostBubble(gameView.gameObject);
+            game.GetInstance<Alsanor.Strange.Mediators.MediateViewSignal>().Dispatch(boostBubble);
             game.GetInstance<StartGameSignal>().Dispatch();
             FramesUntilInput();
         }
@@ -164,20 +166,42 @@ namespace Hex4.Host
         }
 
         /// <summary>
-        /// A boost chosen in the boost bar: the bubble activates it; cells are then tapped, or the
-        /// bubble's accept button is pressed (AcceptBoost).
+        /// The level's boost bubble (BoostBubbleMediator's view): its text, icon and buttons.
+        /// </summary>
+        public BoostBubbleView boostBubble { get; private set; }
+
+        private static BoostBubbleView LayOutBoostBubble(GameObject game)
+        {
+            var bubble = new GameObject("BoostBubble");
+            bubble.transform.SetParent(game.transform, false);
+            var view = bubble.AddComponent<BoostBubbleView>();
+            view.infoBubbleLabel = new GameObject("Info").AddComponent<UILabel>();
+            view.acceptButton = new GameObject("Accept").AddComponent<UIButton>();
+            view.cancelButton = new GameObject("Cancel").AddComponent<UIButton>();
+            view.itemIcon = new GameObject("Icon").AddComponent<UISprite>();
+            foreach (var part in new Component[] { view.infoBubbleLabel, view.acceptButton, view.cancelButton, view.itemIcon })
+            {
+                part.transform.SetParent(bubble.transform, false);
+            }
+            return view;
+        }
+
+        /// <summary>
+        /// A boost chosen in the boost bar (BoostsMediator.OnActivate): the bubble shows and
+        /// activates it; cells are then tapped, or the bubble's accept button is pressed (AcceptBoost).
         /// </summary>
         public BoostType Boost(int button)
         {
-            var type = (BoostType)BoostSkill(button).skill_type;
-            game.GetInstance<IBoost>().Activate(type);
+            var skill = BoostSkill(button);
+            var type = (BoostType)skill.skill_type;
+            game.GetInstance<ShowBoostBubbleSignal>().Dispatch(true, type, skill);
             Frames(1);
             return type;
         }
 
         public void AcceptBoost()
         {
-            game.GetInstance<IBoost>().AcceptAction();
+            boostBubble.AcceptBoost();
             FramesUntilInput();
         }
 
@@ -194,11 +218,16 @@ namespace Hex4.Host
         }
 
         /// <summary>
-        /// The companion's button, once it is charged (CompanionMediator.OnActivating).
+        /// The companion's button (CompanionMediator.OnActivating), shown only while the companion is
+        /// Ready and the board takes input (CompanionMediator.ShowButton); false when it is not shown.
         /// </summary>
-        public void ActivateCompanion()
+        public bool ActivateCompanion()
         {
             var companion = game.GetInstance<ICompanion>();
+            if (companion.state != CompanionState.Ready || phase != PhaseType.ReceivingInput)
+            {
+                return false;
+            }
             companion.state = CompanionState.Activated;
             if (companion.inputType == CompanionInputType.Swap)
             {
@@ -210,12 +239,18 @@ namespace Hex4.Host
                 game.GetInstance<ActivateCompanionSignal>().Dispatch(game.GetInstance<IBoard>().FindFirstCanPlaceSpecial());
             }
             FramesUntilInput();
+            return true;
         }
 
-        // A tap on the companion's target: the skill goes off there unless the cell is blocked.
+        // A tap on the companion's target (CompanionMediator.OnCompanionSkillInput): the skill goes
+        // off there unless the mediator's CanPlaceSpecial refuses the cell or it is blocked.
         private void OnCompanionTarget(int index)
         {
             var board = game.GetInstance<IBoard>();
+            if (!CanPlaceSpecial(index) || game.GetInstance<ICompanion>().state != CompanionState.Activated)
+            {
+                return;
+            }
             foreach (var item in board.GetItemsAt(index))
             {
                 if (item.HasComponent(CId.InputBlocking) && game.GetInstance<ILevel>().companionType != CompanionTypeId.ColorCollect)
@@ -224,6 +259,24 @@ namespace Hex4.Host
                 }
             }
             game.GetInstance<ActivateCompanionSignal>().Dispatch(index);
+        }
+
+        // CompanionMediator.CanPlaceSpecial: a skill that selects needs an item with hitpoints there,
+        // any other is not placed on a blocking item or glue.
+        private bool CanPlaceSpecial(int index)
+        {
+            if (app.GetInstance<ISkillDic>().getSkillByID(game.GetInstance<ICompanion>().skillID).selection > 0)
+            {
+                foreach (var item in game.GetInstance<IBoard>().GetItemsAt(index))
+                {
+                    if (item.HasComponent(CId.Hitpoints))
+                    {
+                        return true;
+                    }
+                }
+                return false;
+            }
+            return !game.GetInstance<IItemHelper>().IsBlockingOrGlue(index);
         }
 
         /// <summary>

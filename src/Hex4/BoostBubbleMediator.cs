@@ -18,7 +18,7 @@ namespace Alsanor.Hex4
 		[Inject] public ResetBoostSelectionSignal resetBoostSelection { get; set; }
         [Inject] public ITutorial tutorial { get; set; }
         [Inject] public AdvanceTutorialSignal advanceTutorial { get; set; }
-        [Inject] public MarkCompanionTargets markCompanionTargets { get; set; }
+        [Inject] public MarkCompanionTargetsSignal markCompanionTargets { get; set; }
         [Inject] public IColors colors { get; set; }
         [Inject] public ILevel level { get; set; }
         [Inject] public ICompanion companion { get; set; }

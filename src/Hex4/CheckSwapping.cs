@@ -54,6 +54,9 @@ namespace Alsanor.Hex4
 		public BoostPostSwapCompanionSignal boostPostSwapCompanion { get; set; }
 
 		[Inject]
+		public PostSwapCompanionSignal postSwapCompanion { get; set; }
+
+		[Inject]
 		public UpdateGameUISignal updateGameUI { get; set; }
 
 		public override void Execute()
@@ -83,6 +86,7 @@ namespace Alsanor.Hex4
 			reloadAfterSwap.Execute();
 
 			tutorialGemSwap.Dispatch();
+			postSwapCompanion.Dispatch();
 			boostPostSwapCompanion.Dispatch();
 
 			if (originSpecial)

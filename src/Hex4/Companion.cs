@@ -92,7 +92,7 @@ namespace Alsanor.Hex4
         public void Reset()
         {
             _currentCharge = 0f;
-            state = CompanionState.None;
+            state = CompanionState.Receiving;
         }
 
         public Entity item { get; set; }

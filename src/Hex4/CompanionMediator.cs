@@ -823,7 +823,7 @@ namespace Alsanor.Hex4
             {
                 this.ShowUnlockAnimation();
             }
-            bool companionStateResetToNone = (this.currentState == CompanionState.Activated && newState == CompanionState.None);
+            bool companionStateResetToNone = (this.currentState == CompanionState.Activated && newState == CompanionState.Receiving);
             bool companionStateResetToCharging = (this.currentState == CompanionState.Running && newState == CompanionState.Charging);
             if (companionStateResetToNone || companionStateResetToCharging)
             {

@@ -9,7 +9,8 @@ namespace Alsanor.Hex4
 	/// cell as origin, target SELECTED) and shows it; a tap on the selected gem takes the
 	/// selection back, and a tap on a neighbour of it swaps the two, as a drag from the selected
 	/// cell would; a tap elsewhere selects that cell instead, or nothing. While a boost waits for
-	/// its cells (ActivatingBoost) the tap is the boost's input; while the companion waits for its
+	/// its cells (ActivatingBoost) the tap is the boost's input, handed to the boost bubble
+	/// (BoostInputSignal), which then advances the tutorial; while the companion waits for its
 	/// target (ActivatingCompanion) it is the companion's (CompanionSkilltInputSignal). Other
 	/// phases take no taps.
 	/// </summary>
@@ -37,6 +38,12 @@ namespace Alsanor.Hex4
 		public IBoost boost { get; set; }
 
 		[Inject]
+		public BoostInputSignal boostInput { get; set; }
+
+		[Inject]
+		public AdvanceTutorialSignal advanceTutorial { get; set; }
+
+		[Inject]
 		public CompanionSkilltInputSignal companionSkillInput { get; set; }
 
 		[Inject]
@@ -52,7 +59,7 @@ namespace Alsanor.Hex4
 			case PhaseType.ActivatingBoost:
 				if (board.IsOnBoard(index))
 				{
-					boost.HandleInput(index);
+					boostInput.Dispatch(boost, index, advanceTutorial);
 				}
 				return;
 			case PhaseType.ActivatingCompanion:

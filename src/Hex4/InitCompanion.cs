@@ -6,7 +6,8 @@ namespace Alsanor.Hex4
 {
 	/// <summary>
 	/// Sets up the level's companion (ILevel.companionType): binds ActivateCompanionSignal to the
-	/// skill command of that type and MoveEndCompanionSignal to its move-end command, and readies
+	/// skill command of that type, MoveEndCompanionSignal to its move-end command and
+	/// PostSwapCompanionSignal to its post-swap command, and readies
 	/// the companion model: its skill (the default skill of the player's fight avatar), the charge
 	/// it needs (the level's companionRequiredCharge, else the skill's charge), how the player
 	/// aims it, its texts and, for a level with a companion, the Charging state. A level without
@@ -62,6 +63,15 @@ namespace Alsanor.Hex4
 			{ CompanionTypeId.S_ReplaceBomb_R3_S3, typeof(MoveEndBombCompanion) },
 			{ CompanionTypeId.S_ReplaceLine_RS, typeof(MoveEndLineCompanion) },
 			{ CompanionTypeId.S_ReplaceLine_S3, typeof(MoveEndLineCompanion) }
+		};
+
+		/// <summary>The skills that act after each swap; the rest only count their moves down.</summary>
+		private static readonly Dictionary<CompanionTypeId, Type> POST_SWAP_COMMANDS = new Dictionary<CompanionTypeId, Type>
+		{
+			{ CompanionTypeId.Matcho, typeof(PostSwapMatchoCompanion) },
+			{ CompanionTypeId.S_ReplaceBomb_R3_S3, typeof(PostSwapBombCompanion) },
+			{ CompanionTypeId.S_ReplaceLine_RS, typeof(PostSwapLineCompanion) },
+			{ CompanionTypeId.S_ReplaceLine_S3, typeof(PostSwapLineCompanion) }
 		};
 
 		/// <summary>The classic companions that act on a cell the player picks.</summary>
@@ -166,6 +176,13 @@ namespace Alsanor.Hex4
 				moveEnd = typeof(MoveEndDefaultCompanion);
 			}
 			commandBinder.Bind<MoveEndCompanionSignal>().To(moveEnd);
+
+			Type postSwap;
+			if (!POST_SWAP_COMMANDS.TryGetValue(type, out postSwap))
+			{
+				postSwap = typeof(PostSwapDefaultCompanion);
+			}
+			commandBinder.Bind<PostSwapCompanionSignal>().To(postSwap);
 		}
 
 		/// <summary>The default skill of the player's fight avatar, else the skill with the lowest id.</summary>

@@ -184,6 +184,7 @@ namespace Alsanor.Hex4
     public class ResetCompanionTargetsSignal : Signal { }
     public class SetNewCompanionColorSignal : Signal { }
     public class MoveEndCompanionSignal : Signal { }
+    public class PostSwapCompanionSignal : Signal { }
 
     /// <summary>
     /// Combo count of the move; -1 at the end of a move.

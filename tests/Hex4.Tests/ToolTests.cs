@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Alsanor.Hex4;
 using Xunit;
@@ -58,16 +59,93 @@ namespace Hex4.Tests
         }
 
         [Fact]
-        public void TheCompanionChargesWithMovesAndItsSkillChangesTheBoard()
+        public void ABoostTappedThroughTheBubbleIsTrackedAsUsed()
         {
-            StartLevel(1);
-            var companion = host.game.GetInstance<ICompanion>();
-            for (int i = 0; i < 20 && companion.state != CompanionState.Ready; i++)
+            StartLevel(2);
+            Stock(BoostType.TileClear).amount = 1;
+            var tracked = new List<string>();
+            host.app.GetInstance<TrackBoostSignalCrossContex>().AddListener(data => tracked.Add(data.action_made + " " + data.boost_name));
+
+            host.Boost(1);
+            Assert.True(host.boostBubble.visible);
+            host.Tap(board.GetIndex(2, 5));
+
+            Assert.Equal(new[] { "use TileClear" }, tracked);
+        }
+
+        private ICompanion companion
+        {
+            get { return host.game.GetInstance<ICompanion>(); }
+        }
+
+        private void MoveUntilCompanionIs(CompanionState state, int moves = 20)
+        {
+            for (int i = 0; i < moves && companion.state != state; i++)
             {
                 Move move = host.game.GetInstance<IHint>().suggestedMove.move;
                 host.Drag(move.origin, move.target);
             }
-            Assert.Equal(CompanionState.Ready, companion.state);
+            Assert.Equal(state, companion.state);
+        }
+
+        [Fact]
+        public void AnUnchargedCompanionAndARefusedTargetChangeNothing()
+        {
+            StartLevel(5);
+            Assert.False(host.ActivateCompanion());
+            Assert.Equal(CompanionState.Charging, companion.state);
+            Assert.Equal(PhaseType.ReceivingInput, host.phase);
+
+            MoveUntilCompanionIs(CompanionState.Ready);
+            Assert.True(host.ActivateCompanion());
+            int cell = board.GetIndex(3, 5);
+            Item(cell).GetComponent<ItemType>(CId.ItemType).id = ItemTypeId.Blocking;
+            host.Tap(cell);
+
+            Assert.Equal(CompanionState.Activated, companion.state);
+            Assert.Equal(0, host.app.GetInstance<IRoundStats>().companionUsed);
+        }
+
+        [Fact]
+        public void AfterAOneShotSkillTheCompanionChargesAgainAndCanBeUsedAgain()
+        {
+            StartLevel(5);
+            MoveUntilCompanionIs(CompanionState.Ready);
+            host.ActivateCompanion();
+            host.Tap(board.GetIndex(3, 5));
+            Assert.Equal(1, host.app.GetInstance<IRoundStats>().companionUsed);
+
+            MoveUntilCompanionIs(CompanionState.Ready);
+            host.ActivateCompanion();
+            host.Tap(board.GetIndex(2, 6));
+
+            Assert.Equal(2, host.app.GetInstance<IRoundStats>().companionUsed);
+        }
+
+        [Fact]
+        public void TheColorLimitersColorComesBackAfterTheMovesTheSettingsGiveIt()
+        {
+            host.app.GetInstance<Alsanor.Hex4.ILevelList>().levels[5].companionType = CompanionTypeId.ColorLimiter;
+            StartLevel(5);
+            MoveUntilCompanionIs(CompanionState.Ready);
+            host.ActivateCompanion();
+            host.Tap(board.GetIndex(3, 5));
+            ColorId color = companion.currentColor;
+            var round = host.game.GetInstance<IRound>();
+            Assert.Equal(CompanionState.Running, companion.state);
+            Assert.DoesNotContain(color, round.colorSpawnPercentages.Keys);
+
+            // The activation is the first of the settings' moves.
+            MoveUntilCompanionIs(CompanionState.Charging, host.app.GetInstance<ISettings>().colorLimiterCompanionMovesActive - 1);
+
+            Assert.Contains(color, round.colorSpawnPercentages.Keys);
+        }
+
+        [Fact]
+        public void TheCompanionChargesWithMovesAndItsSkillChangesTheBoard()
+        {
+            StartLevel(1);
+            MoveUntilCompanionIs(CompanionState.Ready);
             var before = Layer(ConfigLayerId.ITEMS)[ConfigLayerId.COLORS].ToList();
             int score = host.game.GetInstance<IScore>().amount;
 
