@@ -11,7 +11,8 @@ namespace Alsanor.Hex4
 	/// cell would; a tap elsewhere selects that cell instead, or nothing. While the tutorial's step
 	/// waits for a touch (touchToContinue) a tap only moves the tutorial on (AdvanceTutorialSignal)
 	/// and makes no move. While a boost waits for its cells (ActivatingBoost) the tap is the boost's
-	/// input; while the companion waits for its target (ActivatingCompanion) it is the companion's
+	/// input, handed to the boost bubble (BoostInputSignal), which then advances the tutorial; while
+	/// the companion waits for its target (ActivatingCompanion) it is the companion's
 	/// (CompanionSkilltInputSignal). Other phases take no taps. While the level editor takes
 	/// input, a tap applies its brush (ApplyBrushSignal) in any phase.
 	/// </summary>
@@ -39,13 +40,16 @@ namespace Alsanor.Hex4
 		public IBoost boost { get; set; }
 
 		[Inject]
+		public BoostInputSignal boostInput { get; set; }
+
+		[Inject]
+		public AdvanceTutorialSignal advanceTutorial { get; set; }
+
+		[Inject]
 		public CompanionSkilltInputSignal companionSkillInput { get; set; }
 
 		[Inject]
 		public ITutorial tutorial { get; set; }
-
-		[Inject]
-		public AdvanceTutorialSignal advanceTutorial { get; set; }
 
 		[Inject]
 		public SetSelectionSignal setSelection { get; set; }
@@ -71,7 +75,7 @@ namespace Alsanor.Hex4
 			case PhaseType.ActivatingBoost:
 				if (board.IsOnBoard(index))
 				{
-					boost.HandleInput(index);
+					boostInput.Dispatch(boost, index, advanceTutorial);
 				}
 				return;
 			case PhaseType.ActivatingCompanion:
