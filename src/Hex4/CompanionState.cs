@@ -1,6 +1,6 @@
 namespace Alsanor.Hex4 {
     /// <summary>
-    /// Implicit 0 to 4 in the order listed, with None as the default. Reordering changes the
+    /// Implicit 0 to 5 in the order listed, with None as the default. Reordering changes the
     /// numbers of the members that move.
     /// </summary>
     public enum CompanionState {
