@@ -29,12 +29,24 @@ namespace Hex4.Host
                 switch (words[0])
                 {
                     case "help":
-                        _out.WriteLine("event <!Event|Screen!Event>  frames <n>  ui  level <n>  board  swap <x> <y> <x2> <y2>  tap <x> <y>\n"
+                        _out.WriteLine("event <!Event|Screen!Event>  press <Screen|ViewClass> <Method> [<args>]  type <Screen|ViewClass> <inputField> <text>  frames <n>  ui  level <n>  board  swap <x> <y> <x2> <y2>  tap <x> <y>\n"
                             + "hint  seed <n>  boost <button>  accept  buyboost <button> <count>  companion  continue  pause  resume  giveup  buymoves  user  quit");
                         break;
                     case "event":
                         _host.Event(words[1]);
                         Print("ui");
+                        break;
+                    case "press":
+                        if (!_host.Press(words[1], words[2], words.Skip(3).ToArray()))
+                        {
+                            _out.WriteLine("no " + words[1] + " shown with a button " + words[2] + " of " + (words.Length - 3) + " arguments");
+                        }
+                        Print("ui");
+                        break;
+                    case "type":
+                        // The keyboard's text in the input field of the shown view.
+                        var input = (UIInput)_host.FindView(words[1]).GetType().GetField(words[2]).GetValue(_host.FindView(words[1]));
+                        input.value = string.Join(" ", words.Skip(3));
                         break;
                     case "frames":
                         _host.Frames(int.Parse(words[1]));

@@ -336,6 +336,80 @@ namespace Hex4.Host
             Frames(1);
         }
 
+        /// <summary>
+        /// The objects of the scene that the screens and the level's views are made under.
+        /// </summary>
+        protected virtual System.Collections.Generic.IEnumerable<GameObject> roots
+        {
+            get
+            {
+                yield return appView.gameObject;
+                if (gameView != null)
+                {
+                    yield return gameView.gameObject;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The view that a player sees as target: the open screen of that id (the view made from
+        /// the screen's prefab), else the shown view of that class; null when there is none.
+        /// </summary>
+        public Component FindView(string target)
+        {
+            UIScreen screen;
+            string prefabId = uiFlow.screens != null && uiFlow.screens.TryGetValue(target, out screen) ? screen.prefabId : null;
+            foreach (var root in roots)
+            {
+                foreach (var view in root.GetComponentsInChildren<Component>())
+                {
+                    var mediatable = view as Alsanor.Strange.Mediators.IMediatableView;
+                    if (prefabId != null ? mediatable != null && mediatable.viewId == prefabId : view.GetType().Name == target)
+                    {
+                        return view;
+                    }
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// A button of a view pressed, as NGUI's click calls the view's public method that the
+        /// button names (with the button's arguments, read as the method's parameter types); then
+        /// frames run. False when the view is not shown or has no such method.
+        /// </summary>
+        public bool Press(string target, string method, params string[] args)
+        {
+            var view = FindView(target);
+            var call = view == null ? null : Array.Find(view.GetType().GetMethods(), m => m.Name == method && m.GetParameters().Length == args.Length);
+            if (call == null)
+            {
+                return false;
+            }
+            var parameters = call.GetParameters();
+            var values = new object[args.Length];
+            for (int i = 0; i < args.Length; i++)
+            {
+                var type = parameters[i].ParameterType;
+                values[i] = type.IsEnum ? Enum.Parse(type, args[i]) : Convert.ChangeType(args[i], type, System.Globalization.CultureInfo.InvariantCulture);
+            }
+            try
+            {
+                call.Invoke(view, values);
+            }
+            catch (System.Reflection.TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException);
+            }
+            Frames(PressFrames);
+            return true;
+        }
+
+        /// <summary>
+        /// The frames that run after a press: a second, for the screens' animations.
+        /// </summary>
+        public const int PressFrames = 30;
+
         public IUIFlow uiFlow
         {
             get { return app.GetInstance<IUIFlow>(); }

@@ -24,7 +24,31 @@ namespace Hex4.Host
 
         private GameObject _services;
 
+        /// <summary>
+        /// The scene's NGUI root, under which the screens are made.
+        /// </summary>
+        public GameObject uiRoot { get; private set; }
+
         private string _loadedScene;
+
+        protected override System.Collections.Generic.IEnumerable<GameObject> roots
+        {
+            get
+            {
+                if (uiRoot != null)
+                {
+                    yield return uiRoot;
+                }
+                if (appRoot != null)
+                {
+                    yield return appRoot.gameObject;
+                }
+                if (gameView != null)
+                {
+                    yield return gameView.gameObject;
+                }
+            }
+        }
 
         /// <summary>
         /// How often the app restarted itself (scene "Restart", e.g. after a GM command).
@@ -344,6 +368,10 @@ namespace Hex4.Host
             var loadingView = Inactive("LoadingView", handlerObject);
             handlerObject.AddComponent<LoadingHandler>().loadingView = loadingView;
 
+            var progress = Inactive("LoadingProgress", handlerObject);
+            progress.AddComponent<LoadingProgress>().progressBar = Child(progress, "Bar", true).AddComponent<UISprite>();
+            progress.SetActive(true);
+
             var introObject = Inactive("Intro");
             var intro = introObject.AddComponent<IntroAnimationController>();
             intro.loader_corners = Child(introObject, "LoaderCorners", true).AddComponent<Animator>();
@@ -354,7 +382,8 @@ namespace Hex4.Host
             introObject.SetActive(true);
         }
 
-        // The main scene: the services object and the app's root view.
+        // The main scene: the services object, the NGUI root (tagged "UIRoot") that the screens are
+        // made under, and the app's root view.
         private void LayOutMain()
         {
             var services = _services = Inactive("Services");
@@ -376,12 +405,17 @@ namespace Hex4.Host
             services.AddComponent<SocialIdentityService>();
             services.AddComponent<AchievementsService>();
 
+            uiRoot = Inactive("UI Root");
+            uiRoot.tag = Alsanor.Strange.Mediators.ViewUtilitites.UI_ROOT_TAG;
+            uiRoot.AddComponent<NGUIRootView>();
+
             var appObject = Inactive("App");
             appRoot = appObject.AddComponent<AppView>();
             appRoot.appBackgroundView = LayOutBackground(appObject);
             appRoot.uiAnimationView_ugui = LayOutUIAnimation(appObject);
 
             services.SetActive(true);
+            uiRoot.SetActive(true);
             appObject.SetActive(true);
         }
 

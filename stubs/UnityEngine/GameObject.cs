@@ -15,18 +15,24 @@ namespace UnityEngine
 
 		internal readonly List<Component> m_components = new List<Component>();
 		internal bool m_activeSelf = true;
+		// A prefab asset's object (Prefabs.cs): in no scene, so never active and never awakened.
+		internal readonly bool m_isAsset;
 		readonly Transform m_transform;
 
 		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name) : this(name, false) { }
 
-		internal GameObject(string name, bool rectTransform)
+		internal GameObject(string name, bool rectTransform) : this(name, rectTransform, false) { }
+
+		internal GameObject(string name, bool rectTransform, bool asset)
 		{
 			this.name = name;
+			m_isAsset = asset;
 			m_transform = (Transform)Component.Create(rectTransform ? typeof(RectTransform) : typeof(Transform), this);
 			m_components.Add(m_transform);
-			s_all.Add(this);
+			if (!asset)
+				s_all.Add(this);
 		}
 
 		public Transform transform { get { return m_transform; } }
@@ -41,7 +47,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (!m_activeSelf || m_destroyed)
+				if (!m_activeSelf || m_destroyed || m_isAsset)
 					return false;
 				Transform parent = m_transform.parent;
 				return parent == null || parent.gameObject.activeInHierarchy;
@@ -72,7 +78,8 @@ namespace UnityEngine
 						AddComponent(t);
 			Component c = Component.Create(componentType, this);
 			m_components.Add(c);
-			EngineLoop.ComponentAdded(c);
+			if (!m_isAsset)
+				EngineLoop.ComponentAdded(c);
 			return c;
 		}
 

@@ -1,8 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine.Resources, TextAsset, ScriptableObject): Load reads
 // <EngineLoop.ResourcesRoot>/<path>.json or .txt as a TextAsset, and a ScriptableObject asset from
-// <path>.json (its serialized fields, as the engine keeps them); LoadAll reads every such asset of
-// the folder <path>, by name. Every other asset (prefabs, sprites, textures) is not there, so Load
-// returns null, as the engine does for a missing asset.
+// <path>.json (its serialized fields, as the engine keeps them), a prefab (or the component on its
+// root) from <path>.prefab (see Prefabs.cs); LoadAll reads every such asset of the folder <path>, by
+// name. Every other asset (sprites, textures, sounds) is not there, so Load returns null, as the
+// engine does for a missing asset.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,6 +22,11 @@ namespace UnityEngine
 		{
 			if (typeof(ScriptableObject).IsAssignableFrom(systemTypeInstance))
 				return LoadScriptableObject(path, systemTypeInstance);
+			if ((systemTypeInstance.IsAssignableFrom(typeof(GameObject)) || typeof(Component).IsAssignableFrom(systemTypeInstance)) && Prefabs.Exists(path))
+			{
+				GameObject prefab = Prefabs.Load(path);
+				return typeof(Component).IsAssignableFrom(systemTypeInstance) ? prefab.GetComponent(systemTypeInstance) : prefab;
+			}
 			if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
 				return null;
 			foreach (string ext in s_textExtensions)
