@@ -71,7 +71,7 @@ namespace Hex4.Host
         /// <summary>
         /// The game context's injector, once a level was started.
         /// </summary>
-        public IInjectionBinder game
+        public virtual IInjectionBinder game
         {
             get { return ((Context)gameView.context).injectionBinder; }
         }
@@ -81,7 +81,7 @@ namespace Hex4.Host
         /// view awakened under the app's context (it builds the game context and the board), then
         /// StartGameSignal; then frames until the board waits for input.
         /// </summary>
-        public void StartLevel(int levelIndex)
+        public virtual void StartLevel(int levelIndex)
         {
             if (gameView != null)
             {
@@ -151,7 +151,7 @@ namespace Hex4.Host
         /// <summary>
         /// A drag from one cell to its neighbour, as the board view hands it on.
         /// </summary>
-        public void Drag(int fromIndex, int toIndex)
+        public virtual void Drag(int fromIndex, int toIndex)
         {
             game.GetInstance<HandleDragInputSignal>().Dispatch(new PairData(fromIndex, toIndex));
             FramesUntilInput();
@@ -160,7 +160,7 @@ namespace Hex4.Host
         /// <summary>
         /// A tap on a cell, as the board view hands it on.
         /// </summary>
-        public void Tap(int index)
+        public virtual void Tap(int index)
         {
             game.GetInstance<HandleTapInputSignal>().Dispatch(index);
             FramesUntilInput();

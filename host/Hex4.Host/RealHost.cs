@@ -31,6 +31,63 @@ namespace Hex4.Host
 
         private string _loadedScene;
 
+        /// <summary>
+        /// The level's context: the one of the "Game" screen's context view (made from its prefab
+        /// under the app's root view) once it was built.
+        /// </summary>
+        public override IInjectionBinder game
+        {
+            get
+            {
+                var view = appRoot == null ? null : appRoot.GetComponentInChildren<GameContextView>();
+                var context = view == null ? null : typeof(Alsanor.Hex4.ContextView).GetField("_context", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(view) as Context;
+                return context != null ? context.injectionBinder : gameView != null ? base.game : null;
+            }
+        }
+
+        /// <summary>
+        /// A level started as a player starts it: the map's button of the level, then the play
+        /// button of the screen before the level; frames run until the board waits for input.
+        /// </summary>
+        public override void StartLevel(int levelIndex)
+        {
+            Press("WorldMap", "OnLevelClicked", levelIndex.ToString());
+            Press("PreStart", "OnStart");
+            for (int i = 0; i < 1000 && !(uiFlow.screenStack == "Game|GameHUD" && Array.IndexOf(WaitingForInput, phase) >= 0); i++)
+            {
+                Frames(1);
+            }
+        }
+
+        private static readonly PhaseType[] WaitingForInput = { PhaseType.ReceivingInput };
+
+        private new PhaseType phase
+        {
+            get { return game == null ? PhaseType.None : base.phase; }
+        }
+
+        /// <summary>
+        /// The player's finger down on one cell of the board and up on its neighbour.
+        /// </summary>
+        public override void Drag(int fromIndex, int toIndex)
+        {
+            var board = (BoardView)FindView("BoardView");
+            board.OnTouchDown(fromIndex);
+            board.OnTouchUp(toIndex);
+            FramesUntilInput();
+        }
+
+        /// <summary>
+        /// The player's finger down and up on a cell of the board.
+        /// </summary>
+        public override void Tap(int index)
+        {
+            var board = (BoardView)FindView("BoardView");
+            board.OnTouchDown(index);
+            board.OnTouchUp(index);
+            FramesUntilInput();
+        }
+
         protected override System.Collections.Generic.IEnumerable<GameObject> roots
         {
             get
@@ -382,8 +439,8 @@ namespace Hex4.Host
             introObject.SetActive(true);
         }
 
-        // The main scene: the services object, the NGUI root (tagged "UIRoot") that the screens are
-        // made under, and the app's root view.
+        // The main scene: the services object, the board's sprite registry, the NGUI root (tagged
+        // "UIRoot") that the screens are made under, and the app's root view.
         private void LayOutMain()
         {
             var services = _services = Inactive("Services");
@@ -404,6 +461,11 @@ namespace Hex4.Host
             services.AddComponent<AudioService>().audioRegistry = LayOutAudio(services);
             services.AddComponent<SocialIdentityService>();
             services.AddComponent<AchievementsService>();
+
+            // The board's sprites, found by their tag (no art is bundled here, so it holds none).
+            var sprites = Child(services, "SpriteRegistry", true);
+            sprites.tag = RegistryView.SPRITE_REGISTRY_TAG;
+            sprites.AddComponent<SpriteRegistry>();
 
             uiRoot = Inactive("UI Root");
             uiRoot.tag = Alsanor.Strange.Mediators.ViewUtilitites.UI_ROOT_TAG;

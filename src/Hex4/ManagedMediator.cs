@@ -8,8 +8,9 @@ namespace Alsanor.Hex4
 	/// from the view's prefab id (uiFlow.GetScreenId), wires up, and follows the UI flow: on every
 	/// UITransitionSignal it reads its view state (UIFlow.ViewState) from the new screen stack.
 	/// Hidden to Visible or Background runs OnShow (show the view, then RefreshView); back to
-	/// Hidden runs OnHide (play "Hide" and deactivate). Visible and Background only change
-	/// _viewState, which mediators read to ignore input while another screen is on top.
+	/// Hidden runs OnHide (play "Hide", deactivate, then the view's Remove). Visible and
+	/// Background only change _viewState, which mediators read to ignore input while another
+	/// screen is on top.
 	/// </summary>
 	public abstract class ManagedMediator<T> : OrientatedMediator<T> where T : class, IWireableView
 	{
@@ -96,13 +97,14 @@ namespace Alsanor.Hex4
 		}
 
 		/// <summary>
-		/// The screen leaves the stack: the view plays "Hide" and is deactivated.
+		/// The screen leaves the stack: the view plays "Hide" and is deactivated, then Remove resets
+		/// it for the next time.
 		/// </summary>
 		protected virtual void OnHide()
 		{
 			if (_managedView != null)
 			{
-				_managedView.Hide(null);
+				_managedView.Hide(view.Remove);
 			}
 		}
 

@@ -41,7 +41,7 @@ namespace UnityEngine
 		static readonly List<PendingDestroy> s_destroys = new List<PendingDestroy>();
 		static Phase s_phase = Phase.Idle;
 
-		class InvokeEntry { public MonoBehaviour owner; public string method; public float due; public int frame; }
+		class InvokeEntry { public MonoBehaviour owner; public string method; public Action action; public float due; public int frame; }
 		class PendingDestroy { public Object obj; public float due; public int frame; }
 
 		// ----- host-facing -----
@@ -435,9 +435,15 @@ namespace UnityEngine
 			s_invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.time + time, frame = Time.frameCount });
 		}
 
+		// The engine's own timed work (an animation event): runs with the invokes, seconds from now.
+		internal static void After(float seconds, Action action)
+		{
+			s_invokes.Add(new InvokeEntry { action = action, due = Time.time + seconds, frame = Time.frameCount });
+		}
+
 		internal static void CancelInvokes(MonoBehaviour owner, string method)
 		{
-			s_invokes.RemoveAll(e => e.owner == owner && (method == null || e.method == method));
+			s_invokes.RemoveAll(e => e.owner != null && e.owner == owner && (method == null || e.method == method));
 		}
 
 		static void RunInvokes()
@@ -446,9 +452,12 @@ namespace UnityEngine
 			due.Sort((a, b) => a.due.CompareTo(b.due));
 			foreach (InvokeEntry e in due)
 			{
-				if (!s_invokes.Remove(e) || e.owner.m_destroyed)
+				if (!s_invokes.Remove(e))
 					continue;
-				CallByName(e.owner, e.method);
+				if (e.action != null)
+					e.action();
+				else if (!e.owner.m_destroyed)
+					CallByName(e.owner, e.method);
 			}
 		}
 

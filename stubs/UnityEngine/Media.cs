@@ -2,6 +2,9 @@
 // Animation, AnimationState, AnimationClip, WrapMode, PlayMode): nothing plays (isPlaying stays
 // false); members hold the values the code gives them. An Animation has no clips from an editor
 // here, so asking it for a state by name makes one (length 0) instead of returning null.
+// An Animator's controller (a prefab's description gives it) holds clips by name: a trigger set or
+// a state played runs the clip of that name as far as its events go, each event calling its
+// function on the object's scripts (SendMessage) at its time, as the engine's animation events do.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -36,14 +39,52 @@ namespace UnityEngine
 		public void SetInteger(int id, int value) { m_ints[id] = value; }
 		public int GetInteger(string name) { int v; return m_ints.TryGetValue(StringToHash(name), out v) ? v : 0; }
 		public void SetBool(string name, bool value) { m_bools[StringToHash(name)] = value; }
-		public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
+		public RuntimeAnimatorController runtimeAnimatorController;
+
+		public void SetTrigger(string name) { SetTrigger(StringToHash(name)); PlayClip(name); }
 		public void SetTrigger(int id) { m_bools[id] = true; }
 		public void ResetTrigger(string name) { m_bools[StringToHash(name)] = false; }
-		public void Play(string stateName) { }
+		public void Play(string stateName) { PlayClip(stateName); }
+
+		void PlayClip(string name)
+		{
+			if (runtimeAnimatorController == null || gameObject == null || !gameObject.activeInHierarchy)
+				return;
+			foreach (AnimationClip clip in runtimeAnimatorController.animationClips)
+				if (clip != null && clip.name == name)
+					foreach (AnimationEvent e in clip.events)
+					{
+						AnimationEvent animationEvent = e;
+						EngineLoop.After(e.time / (speed > 0f ? speed : 1f), () =>
+						{
+							if (!m_destroyed && gameObject.activeInHierarchy)
+							{
+								if (animationEvent.stringParameter != null)
+									gameObject.SendMessage(animationEvent.functionName, animationEvent.stringParameter, SendMessageOptions.DontRequireReceiver);
+								else
+									gameObject.SendMessage(animationEvent.functionName, SendMessageOptions.DontRequireReceiver);
+							}
+						});
+					}
+		}
+	}
+
+	public class RuntimeAnimatorController : Object
+	{
+		public AnimationClip[] animationClips = new AnimationClip[0];
+	}
+
+	public sealed class AnimationEvent
+	{
+		public string functionName;
+		public float time;
+		public string stringParameter;
 	}
 
 	public class AnimationClip : Object
 	{
+		public AnimationEvent[] events = new AnimationEvent[0];
+
 		public void SampleAnimation(GameObject go, float time) { }
 	}
 

@@ -7,7 +7,8 @@
 //            "components": { "SettingsView": { "field": value, ... }, "UIPanel": {} },
 //            "children": [ node, ... ] }
 // A component is named by its class (simple or full name). A field's value is a JSON value of the
-// field's type, or for an engine object (a GameObject or a component):
+// field's type (an asset such as an Animator's runtimeAnimatorController by its fields), or for an
+// object of the hierarchy (a GameObject or a component):
 //   a node           a child named after the field (or its own "name") holding the field's component
 //   "a/b"            the object at that path below the prefab's root
 //   {"prefab": "p"}  the prefab asset at Resources/p (a template the code instantiates)
@@ -112,10 +113,10 @@ namespace UnityEngine
 		{
 			if (value.Type == JTokenType.Null)
 				return null;
-			if (IsObjectType(type))
+			if (IsSceneObject(type))
 				return Reference(type, value, name, owner, root);
 			Type element = ElementOf(type);
-			if (element != null && IsObjectType(element))
+			if (element != null && IsSceneObject(element))
 			{
 				List<object> items = new List<object>();
 				if (value.Type == JTokenType.Integer)
@@ -231,6 +232,10 @@ namespace UnityEngine
 		}
 
 		static bool IsObjectType(Type t) { return typeof(Object).IsAssignableFrom(t); }
+
+		// An object of the hierarchy (any other engine object, e.g. an animator's controller, is an
+		// asset described by its fields).
+		static bool IsSceneObject(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
 
 		static bool IsEngine(Type t) { return t.Assembly == typeof(Object).Assembly; }
 
