@@ -1,45 +1,35 @@
 using System;
 using System.IO;
+using System.Linq;
 using Alsanor.Hex4;
+using UnityEngine;
 
 namespace Hex4.Host
 {
     /// <summary>
     /// The typed commands of the level editor's start (dotnet run -- --edit). The editor's screens
-    /// (the level list, its HUD and the brush selector) are prefabs and are not shown here: each
-    /// command hands on what the screen's mediator hands on for its button (LevelListMediator,
-    /// EditorHUDMediator, SelectBrushMediator), and the start does the engine's part for the
-    /// "Game" screen (its view made when it enters the screen stack, removed when it leaves).
-    ///   levels          the level list (ShowList: a level numbered below 1000 is numbered by its place)
-    ///   select N        the list's row N: selects it, or opens it in the editor when it is selected
-    ///   new, clone      a new level after the selection, a copy of the selected level after it
-    ///   up, down        moves the selected level
-    ///   brush [C [B]]   the brush selector's category C (0-based) and the HUD's brush B of it
-    ///   play            the HUD's play: saves the level's settings and restarts it ("level N" plays it)
-    ///   save, discard   the HUD's close, with or without writing the levels to disk
+    /// (LevelList, EditorHUD, SelectBrush) are made from their prefabs with their mediators, and
+    /// their buttons are pressed with `press` (e.g. `press LevelList OnNew`, `press EditorHUD
+    /// OnSave`). These commands touch what `press` cannot name (a row of the list, a brush of the
+    /// selector, a cell of the board) and print what the screens and the board show:
+    ///   levels          the level list's rows as the list shows them (* on the highlighted row)
+    ///   select N        a click on the list's row N (on the selected row it opens the level)
+    ///   brush [C]       the HUD's brush button, then the selector's category C; then (or with
+    ///                   none) the categories and the HUD's brush
+    ///   tap x y         a touch on the board's cell: with the editor's input on, the brush
+    ///   board, fields   the board (items and covers), then its fields
     /// </summary>
     public class EditorCommands
     {
         private readonly HeadlessHost _host;
         private readonly Commands _commands;
         private readonly TextWriter _out;
-        private bool _hudShown;
 
         public EditorCommands(HeadlessHost host, Commands commands, TextWriter output)
         {
             _host = host;
             _commands = commands;
             _out = output;
-        }
-
-        private Alsanor.Hex4.ILevelList levels
-        {
-            get { return _host.app.GetInstance<Alsanor.Hex4.ILevelList>(); }
-        }
-
-        private ILevelEditor editor
-        {
-            get { return _host.app.GetInstance<ILevelEditor>(); }
         }
 
         /// <summary>
@@ -53,41 +43,32 @@ namespace Hex4.Host
                 switch (words[0])
                 {
                     case "help":
-                        _out.WriteLine("editor: levels  select <n>  new  clone  up  down  brush [<category> [<brush>]]  play  save  discard");
+                        _out.WriteLine("editor: levels  select <n>  brush [<category>]  tap <x> <y>  board  fields  (buttons: press LevelList|EditorHUD|SelectBrush <Method>)");
                         return false;
                     case "levels":
-                        ShowList();
-                        break;
-                    case "board":
-                    case "tap":
-                        _commands.Run(line);
-                        PrintFields();
+                        PrintList();
                         break;
                     case "select":
-                        Select(int.Parse(words[1]) - 1);
-                        break;
-                    case "new":
-                        _host.app.GetInstance<AddNewLevelSignal>().Dispatch(editor.selectedIndex + 1);
-                        ShowList();
-                        break;
-                    case "clone":
-                        _host.app.GetInstance<CloneLevelSignal>().Dispatch(editor.selectedIndex);
-                        ShowList();
-                        break;
-                    case "up":
-                    case "down":
-                        editor.selectedIndex = levels.MoveBy(editor.selectedIndex, words[0] == "up" ? -1 : 1);
-                        ShowList();
+                        Select(int.Parse(words[1]));
                         break;
                     case "brush":
-                        Brush(words);
+                        if (words.Length > 1)
+                        {
+                            Brush(int.Parse(words[1]));
+                        }
+                        PrintBrushes();
                         break;
-                    case "play":
-                        Play();
+                    case "tap":
+                        Tap(int.Parse(words[1]), int.Parse(words[2]));
+                        _commands.Print("board");
+                        PrintFields();
                         break;
-                    case "save":
-                    case "discard":
-                        Close(words[0] == "save");
+                    case "board":
+                        _commands.Print("board");
+                        PrintFields();
+                        break;
+                    case "fields":
+                        PrintFields();
                         break;
                     default:
                         return false;
@@ -100,17 +81,106 @@ namespace Hex4.Host
             return true;
         }
 
-        private void ShowList()
+        /// <summary>
+        /// The rows of the open level list, in their order.
+        /// </summary>
+        public LevelListItem[] Rows()
         {
-            var theLevels = levels.levels;
-            editor.selectedIndex = Math.Min(theLevels.Count - 1, editor.selectedIndex);
-            for (int i = 0; i < theLevels.Count; i++)
+            var list = (LevelListView)_host.FindView("LevelList");
+            return list == null ? new LevelListItem[0] : list.scrollView.GetComponentsInChildren<LevelListItem>().OrderBy(row => row.index).ToArray();
+        }
+
+        /// <summary>
+        /// The player clicks row n (1-based) of the open level list; then the frames of a press.
+        /// </summary>
+        public void Select(int n)
+        {
+            var rows = Rows();
+            if (n < 1 || n > rows.Length)
             {
-                if (theLevels[i].levelNum < 1000)
+                _out.WriteLine("no row " + n + " in the level list");
+                return;
+            }
+            UICamera.Click(rows[n - 1].gameObject);
+            _host.Frames(HeadlessHost.PressFrames);
+            _commands.Print("ui");
+            if (_host.FindView("LevelList") != null)
+            {
+                PrintList();
+            }
+            else if (_host.FindView("BoardView") != null)
+            {
+                _commands.Print("board");
+                PrintFields();
+            }
+        }
+
+        /// <summary>
+        /// The HUD's brush button, then the player clicks category c (0-based) of the brush
+        /// selector; then the frames of a press.
+        /// </summary>
+        public void Brush(int c)
+        {
+            if (!_host.Press("EditorHUD", "OnSelectBrush"))
+            {
+                _out.WriteLine("no EditorHUD shown");
+                return;
+            }
+            var selector = _host.FindView("SelectBrush");
+            var brush = selector == null ? null : selector.GetComponentsInChildren<EditorBrush>().FirstOrDefault(b => b.index == c);
+            if (brush == null)
+            {
+                _out.WriteLine("no brush " + c + " in the brush selector");
+                return;
+            }
+            UICamera.Click(brush.gameObject);
+            _host.Frames(HeadlessHost.PressFrames);
+            _commands.Print("ui");
+        }
+
+        /// <summary>
+        /// The player's finger down and up on the board's cell x, y; then the frames of a press.
+        /// </summary>
+        public void Tap(int x, int y)
+        {
+            int index = _host.game.GetInstance<IBoard>().GetIndex(x, y);
+            var board = (BoardView)_host.FindView("BoardView");
+            board.OnTouchDown(index);
+            board.OnTouchUp(index);
+            _host.Frames(HeadlessHost.PressFrames);
+        }
+
+        private void PrintList()
+        {
+            var rows = Rows();
+            if (rows.Length == 0)
+            {
+                _out.WriteLine("no LevelList shown");
+            }
+            foreach (var row in rows)
+            {
+                // The list shows a row's level number and title, and tints the highlighted row.
+                _out.WriteLine((Color.white.Equals(row.background.color) ? "  " : "* ") + (row.index + 1) + " " + row.titleLabel.text + " #" + row.indexLabel.text);
+            }
+        }
+
+        /// <summary>
+        /// The editor's brush categories (each brush by its sprite), the chosen category and brush
+        /// in brackets: the HUD shows the chosen brush's sprite.
+        /// </summary>
+        private void PrintBrushes()
+        {
+            var editor = _host.app.GetInstance<ILevelEditor>();
+            for (int c = 0; c < editor.brushCategories.Count; c++)
+            {
+                var line = new System.Text.StringBuilder((c == editor.categoryIndex ? "* " : "  ") + c + ":");
+                var types = editor.brushCategories[c].types;
+                for (int b = 0; b < types.Length; b++)
                 {
-                    theLevels[i].levelNum = i + 1;
+                    bool chosen = c == editor.categoryIndex && types[b] == editor.currentBrush;
+                    line.Append(chosen ? " [" : " ").Append(b).Append('=').Append(types[b].spriteId).Append(chosen ? "]" : "");
                 }
-                _out.WriteLine((i == editor.selectedIndex ? "* " : "  ") + (i + 1) + " " + theLevels[i].name + " #" + theLevels[i].levelNum);
+                _out.WriteLine(line.ToString());
             }
         }
 
@@ -127,101 +197,6 @@ namespace Hex4.Host
             {
                 _out.WriteLine((y == 0 ? "FIELDS " : "       ") + y.ToString().PadLeft(3) + "  " + rows[y]);
             }
-        }
-
-        private void Select(int index)
-        {
-            if (index != editor.selectedIndex)
-            {
-                editor.selectedIndex = index;
-                ShowList();
-                return;
-            }
-            levels.currentLevelIndex = levels.levels[index].levelNum - 1;
-            Event("!StartLevel");
-            _commands.Print("board");
-            PrintFields();
-        }
-
-        private void Brush(string[] words)
-        {
-            if (words.Length > 1)
-            {
-                Event("!SelectBrush");
-                editor.categoryIndex = int.Parse(words[1]);
-                editor.brushIndex = editor.brushCategory.startIndex;
-                Event("SelectBrush!CloseBrushSelector");
-                if (words.Length > 2)
-                {
-                    editor.brushIndex = UnityEngine.Mathf.Clamp(int.Parse(words[2]), 0, editor.brushCategory.types.Length - 1);
-                }
-            }
-            for (int c = 0; c < editor.brushCategories.Count; c++)
-            {
-                var line = new System.Text.StringBuilder((c == editor.categoryIndex ? "* " : "  ") + c + ":");
-                var types = editor.brushCategories[c].types;
-                for (int b = 0; b < types.Length; b++)
-                {
-                    line.Append(c == editor.categoryIndex && b == editor.brushIndex ? " [" : " ").Append(b).Append('=').Append(types[b].spriteId)
-                        .Append(c == editor.categoryIndex && b == editor.brushIndex ? "]" : "");
-                }
-                _out.WriteLine(line.ToString());
-            }
-        }
-
-        private void Play()
-        {
-            editor.isActive = false;
-            _host.app.GetInstance<SaveLevelSettingsSignal>().Dispatch();
-            _host.app.GetInstance<UpdateItemObjectiveSettingsSignal>().Dispatch();
-            _host.app.GetInstance<RemoveGameSignal>().Dispatch();
-            Event("!RestartCleanup");
-            Event(LevelType.GetLevelType(levels.currentLevelIndex) == LevelType.TypeID.Mini ? "!MiniRestart" : "!Restart");
-        }
-
-        private void Close(bool saveChanges)
-        {
-            if (saveChanges)
-            {
-                _host.app.GetInstance<SaveLevelSettingsSignal>().Dispatch();
-                _host.app.GetInstance<UpdateItemObjectiveSettingsSignal>().Dispatch();
-                _host.app.GetInstance<WriteLevelsToDiskSignal>().Dispatch();
-            }
-            levels.Update(_host.app.GetInstance<IConfigService>().configs["levels"]);
-            Event("!CloseEditor");
-            ShowList();
-        }
-
-        /// <summary>
-        /// A managed view event; then the engine's part for the screens that entered or left the
-        /// stack: the game's view for "Game" (GameContainerMediator removes the game when it
-        /// leaves), and the HUD's input for "EditorHUD" (EditorHUDMediator switches the editor's
-        /// input on half a second after it is shown, and off when it goes).
-        /// </summary>
-        private void Event(string managedViewEvent)
-        {
-            _host.Event(managedViewEvent);
-            var stack = UIFlow.SplitStack(_host.uiFlow.screenStack);
-            if (_hudShown && !stack.Contains("EditorHUD"))
-            {
-                _hudShown = false;
-                _host.app.GetInstance<ActivateEditorInputSignal>().Dispatch(false);
-            }
-            if (stack.Contains("Game") && _host.gameView == null)
-            {
-                _host.OpenGame();
-            }
-            else if (!stack.Contains("Game") && _host.gameView != null)
-            {
-                _host.EndLevel();
-            }
-            if (!_hudShown && stack.Contains("EditorHUD"))
-            {
-                _hudShown = true;
-                _host.Frames((int)(0.5f / HeadlessHost.FrameTime) + 1);
-                _host.app.GetInstance<ActivateEditorInputSignal>().Dispatch(true);
-            }
-            _commands.Print("ui");
         }
     }
 }

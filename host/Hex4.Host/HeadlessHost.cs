@@ -97,21 +97,6 @@ namespace Hex4.Host
         }
 
         /// <summary>
-        /// Opens the chosen level in the level editor as the app does (the "Game" screen of
-        /// LevelList!StartLevel): the game's root view awakened under the app's context builds the
-        /// game context and the board; no round starts.
-        /// </summary>
-        public void OpenGame()
-        {
-            if (gameView != null)
-            {
-                EndLevel();
-            }
-            gameView = new GameObject("Game").AddComponent<HeadlessGameView>();
-            Frames(1);
-        }
-
-        /// <summary>
         /// Removes the game as the app does when it leaves a level.
         /// </summary>
         public void EndLevel()

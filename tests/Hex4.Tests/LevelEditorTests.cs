@@ -3,9 +3,7 @@ using System.IO;
 using System.Linq;
 using Alsanor.Foundation.Json;
 using Alsanor.Hex4;
-using Alsanor.Strange.Mediators;
 using Hex4.Host;
-using UnityEngine;
 using Xunit;
 
 namespace Hex4.Tests
@@ -46,13 +44,17 @@ namespace Hex4.Tests
 
     /// <summary>
     /// The level editor's start (dotnet run -- --edit): the app that players run, started with
-    /// EditorLoader.isActive, driven by the typed commands of the start. The levels are written to
-    /// a copy of the configs, which the backend stand-in serves to the next start.
+    /// EditorLoader.isActive; the editor's screens open from their prefabs with their mediators,
+    /// and the test presses their views as a player does. The levels are written to a copy of the
+    /// configs, which the backend stand-in serves to the next start.
     /// </summary>
     public class LevelEditorStartTests : RealRun
     {
-        [Fact]
-        public void TheEditorOpensTheListEditsAndPlaysALevelAndANewStartReadsTheSavedLevelsBack()
+        private string _levelsFile;
+        private Commands _commands;
+        private EditorCommands _editor;
+
+        public LevelEditorStartTests()
         {
             string configs = Path.Combine(saveFolder, "configs");
             Directory.CreateDirectory(configs);
@@ -61,63 +63,112 @@ namespace Hex4.Tests
                 File.Copy(file, Path.Combine(configs, Path.GetFileName(file)));
             }
             Servers.GameBackend.ConfigsFolder = configs;
-            WriteLevelsToDisk.path = Path.Combine(configs, "levels.json");
+            _levelsFile = WriteLevelsToDisk.path = Path.Combine(configs, "levels.json");
             EditorLoader.isActive = true;
-            try
+        }
+
+        public override void Dispose()
+        {
+            EditorLoader.isActive = false;
+            WriteLevelsToDisk.path = WriteLevelsToDisk.DEFAULT_PATH;
+            Servers.GameBackend.ConfigsFolder = null;
+            base.Dispose();
+        }
+
+        private void StartEditor()
+        {
+            Start();
+            var output = new StringWriter();
+            _commands = new Commands(host, output);
+            _editor = new EditorCommands(host, _commands, output);
+        }
+
+        // A line typed on the editor's start, as its program hands it on.
+        private void Type(string line)
+        {
+            if (!_editor.Run(line))
             {
-                Start();
-                Assert.Equal("LevelList", host.uiFlow.screenStack);
-                host.app.GetInstance<MediateViewSignal>().Dispatch(new GameObject("LevelListView").AddComponent<LevelListView>());
-                host.app.GetInstance<MediateViewSignal>().Dispatch(new GameObject("EditorHUDView").AddComponent<EditorHUDView>());
-                var mediators = host.app.GetInstance<IMediatorCache>().mediators;
-                Assert.Contains(mediators, m => m is LevelListMediator);
-                Assert.Contains(mediators, m => m is EditorHUDMediator);
-
-                var output = new StringWriter();
-                var commands = new Commands(host, output);
-                var editor = new EditorCommands(host, commands, output);
-                // Level 1 selected; a new level after it, then a copy of level 1 after it, moved
-                // down one and opened; the bomb brush on cell 3,3.
-                foreach (string line in new[] { "select 1", "new", "clone", "down", "down", "select 3", "brush 2 1", "tap 3 3" })
-                {
-                    if (!editor.Run(line))
-                    {
-                        commands.Run(line);
-                    }
-                }
-                var levels = host.app.GetInstance<Alsanor.Hex4.ILevelList>();
-                Assert.Equal(new[] { "level_1", "new_level", "level_1", "level_2" }, levels.levels.Take(4).Select(l => l.name));
-                Assert.Equal("Game|EditorHUD", host.uiFlow.screenStack);
-                Assert.Equal('b', BoardTypes()[3][3]);
-
-                editor.Run("play");
-                Assert.Equal("WorldMap|BottomAppHUD|AppHUD|PreStart", host.uiFlow.screenStack);
-                commands.Run("level 3");
-                Assert.Equal(PhaseType.ReceivingInput, host.phase);
-                Assert.Equal('b', BoardTypes()[3][3]);
-
-                editor.Run("save");
-                Assert.Equal("LevelList", host.uiFlow.screenStack);
-                host.Stop();
-                Start();
-                levels = host.app.GetInstance<Alsanor.Hex4.ILevelList>();
-                Assert.Equal(new[] { "level_1", "new_level", "level_1", "level_2" }, levels.levels.Take(4).Select(l => l.name));
-                Assert.Equal("b", levels.levels[2].GetFromLayer(ConfigLayerId.ITEMS, ConfigLayerId.TYPES, 3, 3));
-            }
-            finally
-            {
-                EditorLoader.isActive = false;
-                WriteLevelsToDisk.path = WriteLevelsToDisk.DEFAULT_PATH;
-                Servers.GameBackend.ConfigsFolder = null;
+                _commands.Run(line);
             }
         }
 
-        // The board's item codes, row by row, as the game serializes it.
-        private IList<string> BoardTypes()
+        private Alsanor.Hex4.ILevelList levels
+        {
+            get { return host.app.GetInstance<Alsanor.Hex4.ILevelList>(); }
+        }
+
+        [Fact]
+        public void TheEditorOpensTheListEditsAndPlaysALevelAndANewStartReadsTheSavedLevelsBack()
+        {
+            StartEditor();
+            Assert.Equal("LevelList", host.uiFlow.screenStack);
+            Assert.IsType<LevelListView>(host.FindView("LevelList"));
+
+            // Row 1 selected; a new level after it, then a copy of level 1 after it, moved down
+            // twice (the selection follows it) and opened.
+            Type("select 1");
+            foreach (string button in new[] { "OnNew", "OnClone", "OnDown", "OnDown" })
+            {
+                Assert.True(host.Press("LevelList", button));
+            }
+            Assert.Equal(new[] { "level_1", "new_level", "level_1", "level_2" }, _editor.Rows().Take(4).Select(row => row.titleLabel.text));
+            Type("select 3");
+            Assert.Equal("Game|EditorHUD", host.uiFlow.screenStack);
+
+            // The HUD's next brush after the normal field is the spawner; it goes on cell 3,3.
+            Assert.True(host.Press("EditorHUD", "OnAdd"));
+            Type("tap 3 3");
+            Assert.Equal('A', BoardFields()[3][3]);
+
+            Assert.True(host.Press("EditorHUD", "OnSave"));
+            Assert.Equal("LevelList", host.uiFlow.screenStack);
+
+            // Opened again (it is still selected) and played: the screen before the level shows it.
+            Type("select 3");
+            Assert.Equal('A', BoardFields()[3][3]);
+            Assert.True(host.Press("EditorHUD", "OnPlay"));
+            Assert.Contains("PreStart", UIFlow.SplitStack(host.uiFlow.screenStack));
+            Assert.Equal("level_1", levels.level.name);
+            Assert.Equal("A", levels.level.GetFromLayer(ConfigLayerId.FIELDS, ConfigLayerId.TYPES, 3, 3));
+
+            host.Stop();
+            StartEditor();
+            Assert.Equal(new[] { "level_1", "new_level", "level_1", "level_2" }, _editor.Rows().Take(4).Select(row => row.titleLabel.text));
+            Assert.Equal("A", levels.levels[2].GetFromLayer(ConfigLayerId.FIELDS, ConfigLayerId.TYPES, 3, 3));
+        }
+
+        [Fact]
+        public void ASaveTypedOnTheListWithNoLevelOpenChangesNoLevelsGoals()
+        {
+            StartEditor();
+            string goals = Goals();
+            string file = File.ReadAllText(_levelsFile);
+            // Level 3 (whose fields hold background fields that it has no goal for) opened and
+            // left without saving.
+            Type("select 3");
+            Type("select 3");
+            Assert.True(host.Press("EditorHUD", "OnDiscard"));
+
+            // The list has no save button, and the HUD's is not shown.
+            Type("save");
+            Type("press EditorHUD OnSave");
+            Assert.Equal("LevelList", host.uiFlow.screenStack);
+            Assert.Equal(goals, Goals());
+            Assert.Equal(file, File.ReadAllText(_levelsFile));
+        }
+
+        // Every level's item goals.
+        private string Goals()
+        {
+            return string.Join("\n", levels.levels.Select(level => level.name + " " + string.Join(",", level.typeWinningConditions.Select(goal => goal.Key + "=" + goal.Value))));
+        }
+
+        // The board's field codes, row by row, as the game serializes it.
+        private IList<string> BoardFields()
         {
             var layers = new Dictionary<string, IDictionary<string, IList<string>>>();
             host.game.GetInstance<SerializeBoardSignal>().Dispatch(layers);
-            return layers[ConfigLayerId.ITEMS][ConfigLayerId.TYPES];
+            return layers[ConfigLayerId.FIELDS][ConfigLayerId.TYPES];
         }
     }
 }
