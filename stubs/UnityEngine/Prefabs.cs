@@ -67,12 +67,13 @@ namespace UnityEngine
 		// The objects and components of the description (fields are set once every object is there).
 		static GameObject Build(JObject node, string name, GameObject parent)
 		{
-			GameObject go = new GameObject(node.Value<string>("name") ?? name, false, true);
+			// A node that lists a RectTransform is a uGUI object: that is its transform.
+			JObject components = node["components"] as JObject;
+			GameObject go = new GameObject(node.Value<string>("name") ?? name, components != null && components["RectTransform"] != null, true);
 			go.m_activeSelf = node.Value<bool?>("active") ?? true;
 			go.tag = node.Value<string>("tag") ?? "Untagged";
 			if (parent != null)
 				go.transform.SetParent(parent.transform, false);
-			JObject components = node["components"] as JObject;
 			if (components != null)
 				foreach (JProperty p in components.Properties())
 					Add(go, TypeOf(p.Name));
