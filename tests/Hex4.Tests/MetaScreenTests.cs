@@ -343,36 +343,24 @@ namespace Hex4.Tests
         public void AMiniLevelStartsFromItsScreenIsWonAndItsStarsGoToTheMiniData()
         {
             Start();
-            new GameObject("Mask").AddComponent<NGUIMask>();
             var levels = host.app.GetInstance<Alsanor.Hex4.ILevelList>();
-            var miniLevel = Screen<MiniLevelView>("MiniLevel");
-            Mediate(miniLevel);
-            var preStart = Screen<MiniPreStartView>("MiniPreStart");
-            preStart.reachedStars = Objects("Reached", 3);
-            preStart.targetStars = Objects("Target", 3);
-            preStart.runDone = Objects("Done", 3);
-            preStart.runNext = Objects("Next", 3);
-            preStart.buffItemController = Objects("Buff", 4).Select(o => o.AddComponent<BuffItemStateController>()).ToArray();
-            Mediate(preStart);
-            var home = Screen<IntroView>("Intro");
-            Mediate(home);
 
             // Past the home screen (its start ends the loading scene's handler), the map's corner of
             // mini 1 (WorldMapMediator.OnMiniLevelClick), then the mini level screen's start: the
             // mini's first run, level 1001 of configs/minicharinfo.json, opens its pre-start.
-            host.Event("!ShowHome");
-            home.OnStart();
-            host.Frames(2);
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"));
+            host.Press("Intro", "OnStart");
             user.miniLevelData.currentMiniID = 1;
             host.Event("WorldMap!ShowMiniLevel");
-            miniLevel.OnStart();
-            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|MiniPreStart"), 30);
+            Assert.True(host.Press("MiniLevel", "OnStart"));
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|MiniPreStart", host.uiFlow.screenStack);
             Assert.Equal(1000, levels.currentLevelIndex);
+            var preStart = (MiniPreStartView)host.FindView("MiniPreStart");
             Assert.Equal(texts.GetText("minivictory_title", "1"), preStart.titleLabel.text);
             Assert.Equal(new[] { true, false, false }, preStart.runNext.Select(o => o.activeSelf));
 
             // Its start: the heart flies, then the game loads; the game's prefab plays the level.
-            preStart.OnStart();
+            Assert.True(host.Press("MiniPreStart", "OnStart"));
             FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Start"), 200);
             Assert.EndsWith("|Start", host.uiFlow.screenStack);
             Commands.Seed(4);

@@ -186,43 +186,24 @@ namespace Hex4.Tests
         public void ConfirmingANotEnoughCurrencyDialogLeavesTheShopOpenAndADialogWithNoCallbackClosesAlone()
         {
             Start();
-            new GameObject("Mask").AddComponent<NGUIMask>();
             host.app.GetInstance<IUser>().HandleCurrency(-host.app.GetInstance<IUser>().currency);
-
-            // The energy screen and the dialog, with the widgets that their mediators touch.
-            var getEnergy = new GameObject("GetEnergy").AddComponent<GetEnergyView>();
-            getEnergy.viewId = host.uiFlow.screens["GetEnergy"].prefabId;
-            getEnergy.priceLabel = new GameObject("Price").AddComponent<UILabel>();
-            getEnergy.priceBigLabel = new GameObject("PriceBig").AddComponent<UILabel>();
-            host.app.GetInstance<MediateViewSignal>().Dispatch(getEnergy);
-            var dialog = new GameObject("CommonView").AddComponent<CommonView>();
-            dialog.viewId = host.uiFlow.screens["CommonView"].prefabId;
-            dialog.confirmLabels = dialog.cancelLabels = dialog.descLabels = dialog.titleLabels = dialog.numLabels = new UILabel[0];
-            dialog.itemSprites = new UISprite[0];
-            dialog.tipIcons = dialog.confirmBt = dialog.confirmCancleBt = new GameObject[0];
-            dialog.itemConfirmView = dialog.msgConfirmView = dialog.buyConfirmView = new GameObject("Panel");
-            dialog.unlockConfirmView = dialog.rewardConfirmView = dialog.messageView = dialog.buyConfirmView;
-            host.app.GetInstance<MediateViewSignal>().Dispatch(dialog);
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"));
 
             // Buying energy with no currency asks to buy currency; its confirm opens the shop.
             host.Event("!GetEnergy");
-            getEnergy.OnBuyEnergy();
-            host.Frames(30);
-            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|GetEnergy|CommonView", host.uiFlow.screenStack);
-            dialog.OnConfirmClick();
-            host.Frames(30);
-            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|GetEnergy|AddCurrency", host.uiFlow.screenStack);
+            Assert.True(host.Press("GetEnergy", "OnBuyEnergy"));
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|Intro|GetEnergy|CommonView", host.uiFlow.screenStack);
+            Assert.True(host.Press("CommonView", "OnConfirmClick"));
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|Intro|GetEnergy|AddCurrency", host.uiFlow.screenStack);
 
             // A message with no callback (as the recipe book's hint) closes alone on either button.
             host.app.GetInstance<ICommonConfirm>().Reset();
             host.Event("!ShowCommonView");
-            dialog.OnConfirmClick();
-            host.Frames(30);
-            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|GetEnergy|AddCurrency", host.uiFlow.screenStack);
+            Assert.True(host.Press("CommonView", "OnConfirmClick"));
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|Intro|GetEnergy|AddCurrency", host.uiFlow.screenStack);
             host.Event("!ShowCommonView");
-            dialog.OnCancelClick();
-            host.Frames(30);
-            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|GetEnergy|AddCurrency", host.uiFlow.screenStack);
+            Assert.True(host.Press("CommonView", "OnCancelClick"));
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|Intro|GetEnergy|AddCurrency", host.uiFlow.screenStack);
         }
     }
 }
