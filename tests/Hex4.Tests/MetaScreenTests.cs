@@ -11,10 +11,12 @@ using Xunit;
 namespace Hex4.Tests
 {
     /// <summary>
-    /// Screens of the world map on the real start: the gacha, the level unlock, the daily check-in,
-    /// the settings, the invite code and the mini levels. Their mediators run on plain views that
-    /// hold only the widgets the mediators and the pressed buttons touch (or every widget of the
-    /// view, see Widgets).
+    /// Screens of the world map on the real start: the gacha, the avatar screen, my page, the
+    /// inbox, the settings and the invite code open on their events from their prefabs, and the
+    /// player presses their buttons (a button that hands an object of the screen to its method is
+    /// called with that object); the level unlock, the daily check-in and the mini levels run
+    /// their mediators on plain views that hold only the widgets the mediators and the pressed
+    /// buttons touch (or every widget of the view, see Widgets).
     /// </summary>
     public class MetaScreenTests : RealRun
     {
@@ -62,41 +64,38 @@ namespace Hex4.Tests
         }
 
         /// <summary>
-        /// The gacha screen without the avatars' prefabs (Resources/Prefabs/Avatar/ID), which are
-        /// not shipped: the drawn item's avatar is not drawn.
+        /// The real start, with the scene's input mask that the screens' buttons lock (the
+        /// start's NGUI root has none), until the map has shown the home screen over itself; the
+        /// screens of the tests open over that.
         /// </summary>
-        private class GachaViewWithoutAvatars : GachaView, IGachaView
+        private void StartAtHome()
         {
-            public new void RefreshAvatar(ICharacterInfo avatar, System.Collections.Generic.List<int> items, int miniID, IAvatarAnimation animation)
-            {
-            }
+            Start();
+            new GameObject("Mask").AddComponent<NGUIMask>();
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"), 120);
         }
 
         [Fact]
         public void AFirstCoinDrawGivesAFirstDrawItemOfThePoolAndTakesThePrice()
         {
-            Start();
-            new GameObject("Mask").AddComponent<NGUIMask>();
+            StartAtHome();
             var avatarItems = host.app.GetInstance<IAvatarItemDic>();
-            var gacha = Screen<GachaViewWithoutAvatars>("Gacha");
-            gacha.rateUpAvatars = new GameObject[0];
-            gacha.rateUpThemes = new GameObject[0];
-            Mediate(gacha);
             int price = host.app.GetInstance<IPricing>().gachaCoinCost;
             SetCoins(price + 20);
             Assert.False(user.gachaData.hasGachaData);
 
             // Shown to a player below level gacha_pool_open_60: the base pool at the coin price.
             host.Event("!ShowGacha");
+            var gacha = (GachaView)host.FindView("Gacha");
             int pool = host.app.GetInstance<ISettings>().gacha_pool_index_1;
             Assert.Equal(pool, user.gachaData.currentGachaPoolID);
-            Assert.Equal(price, gacha.cost);
+            Assert.Equal(price.ToString(), gacha.costLabel.text);
 
-            // The coin draw, once its animation is over: the view takes the price from its coins
-            // and hands the draw to GachaMediator.OnGachaDone.
-            gacha.isCurrencyGacha = true;
-            gacha.StartGacha();
-            host.Frames(2);
+            // The coin button starts the machine; a tap on it plays the draw, which takes the
+            // price when the capsule opens (the clip's skipFrame) and hands it to the mediator.
+            Assert.True(host.Press("Gacha", "CurrencyGacha"));
+            Assert.True(host.Press("Gacha", "TapSwfMC"));
+            FramesUntil(() => user.gachaData.hasGachaData, 200);
 
             var config = JObject.Parse(File.ReadAllText(Path.Combine(HeadlessHost.FindHostFolder(), "../../configs/gachaconfig.json")));
             var firstDraws = config["content"].Where(i => (int)i["theme_id"] == pool && (int)i["is_first"] == 1).Select(i => (int)i["item_id"]);
@@ -220,7 +219,7 @@ namespace Hex4.Tests
         [Fact]
         public void WithoutFacebookThePlayerStartsWithNoIdentityAndASignInFromTheSettingsEndsLoggedOut()
         {
-            Start();
+            StartAtHome();
             var facebook = host.app.GetInstance<IFacebookService>();
             var identity = host.app.GetInstance<ISocialIdentityService>();
             Assert.Equal(FacebookState.LoggedOut, facebook.state);
@@ -228,30 +227,23 @@ namespace Hex4.Tests
             Assert.False(identity.IsLoggedIn());
             var statuses = new System.Collections.Generic.List<SocialIdentityService.LoginState>();
             host.app.GetInstance<SocialIDLoginStatusChangedSignal>().AddListener(statuses.Add);
-
-            // The settings screen's sign-in buttons (the screen itself held inactive: only the
-            // buttons' paths are wanted here).
-            new GameObject("Mask").AddComponent<NGUIMask>();
-            var settingsObject = new GameObject("Settings");
-            settingsObject.SetActive(false);
-            var settings = settingsObject.AddComponent<SettingsView>();
-            host.app.GetInstance<MediateViewSignal>().Dispatch(settings);
+            host.Event("!ShowSettings");
 
             // Facebook's button only tells that Facebook is not available.
-            settings.OnLoginFacebook();
-            host.Frames(1);
-            Assert.Contains("CommonView", host.uiFlow.screenStack);
+            Assert.True(host.Press("Settings", "OnLoginFacebook"));
+            Assert.EndsWith("|Settings|CommonView", host.uiFlow.screenStack);
+            Assert.Equal(texts.GetText("common_tips_facebook_unavaliable"), host.app.GetInstance<ICommonConfirm>().descLabel);
             Assert.Equal(FacebookState.LoggedOut, facebook.state);
-            host.Event("!Confirm");
-            Assert.DoesNotContain("CommonView", host.uiFlow.screenStack);
+            Assert.True(host.Press("CommonView", "OnConfirmClick"));
+            Assert.EndsWith("|Settings", host.uiFlow.screenStack);
 
-            // The sign-in button asks first; its confirm (the common view runs the context's
-            // callback) validates the identities, and with no platform sign-in the player stays
+            // The sign-in button asks first; its confirm validates the identities (again: the
+            // start's validation is over by now), and with no platform sign-in the player stays
             // logged out.
-            settings.OnGPGCLogin();
-            host.Frames(1);
-            Assert.Contains("CommonView", host.uiFlow.screenStack);
-            host.app.GetInstance<ICommonConfirm>().callback();
+            Assert.True(host.Press("Settings", "OnGPGCLogin"));
+            Assert.EndsWith("|Settings|CommonView", host.uiFlow.screenStack);
+            statuses.Clear();
+            Assert.True(host.Press("CommonView", "OnConfirmClick"));
             FramesUntil(() => statuses.Count > 0, 60);
 
             Assert.Equal(new[] { SocialIdentityService.LoginState.LoggedOut }, statuses);
@@ -259,84 +251,181 @@ namespace Hex4.Tests
             Assert.Equal(FacebookState.LoggedOut, facebook.state);
         }
 
-        private static LangToggleSetButton LangButton(string lang)
-        {
-            var button = new GameObject(lang).AddComponent<LangToggleSetButton>();
-            button.lang = lang;
-            button.on = new GameObject("On");
-            button.off = new GameObject("Off");
-            return button;
-        }
-
         [Fact]
         public void TheSettingsStartOnTheirBaseOpenTheirPanelsAndRefuseANameOnTheBlacklist()
         {
-            Start();
-            new GameObject("Mask").AddComponent<NGUIMask>();
-            var settings = Screen<SettingsView>("Settings");
-            settings.langToggleBtns = new[] { LangButton("en"), LangButton("jp") };
-            Mediate(settings);
+            StartAtHome();
 
             // Shown, the view starts (it reads the blacklist) and brings up its base panel.
             host.Event("!ShowSettings");
             host.Frames(5);
+            var settings = (SettingsView)host.FindView("Settings");
             Assert.True(settings.baseNode.activeSelf);
             Assert.False(settings.RenameNode.activeSelf);
             Assert.StartsWith("Version ", settings.versionLabel.text);
 
-            // The language panel, with the app's language toggled on; back, then the record panel.
-            settings.SwitchToLang();
-            host.Frames(30);
+            // The language panel, with the app's language toggled on; back to the base.
+            Assert.True(host.Press("Settings", "SwitchToLang"));
             Assert.True(settings.langOptionNode.activeSelf);
-            Assert.Equal(new[] { true, false }, settings.langToggleBtns.Select(b => b.isToggle));
-            settings.BackToBase();
-            settings.SwitchTo(settings.RecordNode);
-            host.Frames(30);
-            Assert.True(settings.RecordNode.activeSelf);
+            Assert.Equal(new[] { true, false, false }, settings.langToggleBtns.Select(b => b.isToggle));
+            Assert.True(host.Press("Settings", "BackToBase"));
 
-            // The rename panel: a name that holds a word of Resources/Txt/blacklist.txt is refused
-            // with the warning, and the input goes back to the player's name.
-            settings.BackToBase();
-            settings.SwitchTo(settings.RenameNode);
+            // The rename panel (its button hands the panel to SwitchToWithAudio): a name that
+            // holds a word of Resources/Txt/blacklist.txt is refused with the warning, and the
+            // input goes back to the player's name.
+            settings.SwitchToWithAudio(settings.RenameNode);
             host.Frames(30);
             Assert.True(settings.RenameNode.activeSelf);
             string name = user.userName;
             settings.nameInput.value = "The Admin";
-            settings.OnConfirmRename();
-            host.Frames(1);
-            Assert.Contains("CommonView", host.uiFlow.screenStack);
+            Assert.True(host.Press("Settings", "OnConfirmRename"));
+            Assert.EndsWith("|Settings|CommonView", host.uiFlow.screenStack);
             Assert.Equal(texts.GetText("bad_words_warning"), host.app.GetInstance<ICommonConfirm>().descLabel);
             Assert.Equal(name, settings.nameInput.value);
-            host.Event("!Confirm");
+            Assert.True(host.Press("CommonView", "OnConfirmClick"));
 
             // Another name is taken, and kept as the player's when the settings close.
             settings.nameInput.value = "Polar Bear";
-            settings.OnConfirmRename();
-            host.Frames(30);
-            settings.OnClose();
-            host.Frames(30);
+            Assert.True(host.Press("Settings", "OnConfirmRename"));
+            Assert.Equal("Polar Bear", settings.nameLabel.text);
+            Assert.True(host.Press("Settings", "OnClose"));
+            Assert.DoesNotContain("Settings", host.uiFlow.screenStack);
             Assert.Equal("Polar Bear", user.userName);
         }
 
         [Fact]
         public void TheInviteCodeOfAFriendIsTakenAsTheInvite()
         {
-            Start();
-            new GameObject("Mask").AddComponent<NGUIMask>();
+            StartAtHome();
             string me = DeviceId.uniqueIdentifier;
             Assert.Equal(200, (int)OtherPlayer("second-device", "friend/add", new JObject { { "fid", me } })["status"]);
             string code = (string)OtherPlayer("second-device", "invite/code", new JObject())["code"];
 
-            var dialog = Screen<InviteCodeView>("InviteCode");
-            Mediate(dialog);
             host.Event("!ShowInviteCode");
-            dialog.codeInput.value = code;
-            dialog.OnInviteCode();
+            ((InviteCodeView)host.FindView("InviteCode")).codeInput.value = code;
+            Assert.True(host.Press("InviteCode", "OnInviteCode"));
             FramesUntil(() => host.uiFlow.screenStack.Contains("CommonView"), 60);
 
             Assert.Equal(texts.GetText("invite_tips_invite_success"), host.app.GetInstance<ICommonConfirm>().descLabel);
             Assert.True(user.IsInvited());
             Assert.Contains(user.localMail, mail => mail.StartsWith("be_invite_success"));
+        }
+
+        [Fact]
+        public void ADrawnCharacterIsMadeTheFighterFromTheAvatarScreen()
+        {
+            StartAtHome();
+            SetCoins(host.app.GetInstance<IPricing>().gachaCoinCost);
+            host.Event("!ShowGacha");
+            Assert.True(host.Press("Gacha", "CurrencyGacha"));
+            Assert.True(host.Press("Gacha", "TapSwfMC"));
+            FramesUntil(() => user.gachaData.hasGachaData, 200);
+            int drawn = host.app.GetInstance<IAvatarItemDic>().GetAvatarItemByID(user.gachaData.GetAllItems()[0]).GetAvatarID();
+            Assert.NotEqual(drawn, user.avatarData.currentFightAvatarID);
+            Assert.True(host.Press("Gacha", "OnCancel"));
+
+            // The avatar screen opens on the fighter's type; the drawn character's tab (the tab
+            // hands itself to OnAvatarTab) shows it, and Fight makes it the fighter.
+            host.Event("!ShowAvatar");
+            var avatars = (AvatarView)host.FindView("Avatar");
+            avatars.OnAvatarTab(avatars.avatarTabBar.Single(tab => tab.name == user.avatarData.GetAvatarType(drawn).ToString()));
+            Assert.True(host.Press("Avatar", "OnFight"));
+
+            Assert.Equal(drawn, user.avatarData.currentFightAvatarID);
+            Assert.DoesNotContain("Avatar", host.uiFlow.screenStack);
+        }
+
+        [Fact]
+        public void MyPageOpensOnItsEventItsPlacedItemsBringTheirCharacterWithARecipeThatThePageAndTheRecipeBookPlay()
+        {
+            StartAtHome();
+            // An operator's gift of the two items of configs/mp_recipe.json's recipe 1 (character
+            // 1001 on background 1).
+            host.GMCommand("AddItem", "100101");
+            host.GMCommand("AddItem", "100102");
+
+            // The item button lists the items; the two picked (each row hands itself to
+            // OnClickItem) and saved are placed on the page and kept.
+            host.Event("!ShowMypage");
+            Assert.EndsWith("|Mypage", host.uiFlow.screenStack);
+            Assert.True(host.Press("Mypage", "OnEditItem"));
+            var page = (MypageView)host.FindView("Mypage");
+            foreach (var row in page.GetComponentsInChildren<MyPage_UI_Item>().Where(r => r.itemID == 100101 || r.itemID == 100102))
+            {
+                page.OnClickItem(row);
+            }
+            Assert.True(host.Press("Mypage", "OnItemSave"));
+            Assert.Equal(new[] { 100101, 100102 }, MypageMediater.LoadIntList(MypageMediater.ITEMS_KEY).OrderBy(i => i));
+
+            // On the next visit the items bring 1001 with the recipe's marker: tapped, the recipe
+            // plays full screen and pays its prize (500 coins).
+            Assert.True(host.Press("Mypage", "OnBack"));
+            host.Event("!ShowMypage");
+            page = (MypageView)host.FindView("Mypage");
+            var marker = page.GetComponentsInChildren<MypageRecipeData>().Single();
+            Assert.Equal(1, marker.recipeID);
+            int coins = user.coin;
+            page.OnClickRecipe(marker);
+            host.Frames(HeadlessHost.PressFrames);
+            Assert.EndsWith("|Mypage|MypageRecipeAni|CommonView", host.uiFlow.screenStack);
+            Assert.Equal(coins + 500, user.coin);
+            Assert.True(host.Press("CommonView", "OnConfirmClick"));
+            Assert.True(host.Press("MypageRecipeAni", "OnCancel"));
+            Assert.EndsWith("|Mypage", host.uiFlow.screenStack);
+
+            // The recipe book lists the background's recipes; the seen one plays again.
+            Assert.True(host.Press("Mypage", "OnRecipe"));
+            Assert.EndsWith("|Mypage|MypageRecipe", host.uiFlow.screenStack);
+            var book = (MypageRecipeView)host.FindView("MypageRecipe");
+            book.OnClickRecipe(book.grid.GetComponentsInChildren<MyPage_Recipe_Item>().Single(r => r.recipeID == 1));
+            host.Frames(HeadlessHost.PressFrames);
+            Assert.EndsWith("|Mypage|MypageRecipe|MypageRecipeAni", host.uiFlow.screenStack);
+            Assert.True(host.Press("MypageRecipeAni", "OnCancel"));
+            Assert.True(host.Press("MypageRecipe", "OnCancel"));
+            Assert.True(host.Press("Mypage", "OnBack"));
+            Assert.DoesNotContain("Mypage", host.uiFlow.screenStack);
+        }
+
+        [Fact]
+        public void TheInboxShowsAFacebookGiftAndAcceptingItThanksTheSender()
+        {
+            // A Facebook stand-in of the test's own: one life sent by a friend waits in the
+            // player's requests.
+            var calls = new System.Collections.Generic.List<string>();
+            FacebookService.server = (route, request) =>
+            {
+                calls.Add(route + " " + request);
+                if (route == "login")
+                {
+                    return "{\"user_id\": \"fb1\", \"access_token\": \"token\"}";
+                }
+                if (route == "graph/get" && request.Contains("/me/apprequests"))
+                {
+                    return "{\"data\": [{\"id\": \"r1\", \"from\": {\"id\": \"fb2\", \"first_name\": \"Kuma\"}, \"data\": \"{\\\"type\\\": \\\"send_life\\\"}\"}]}";
+                }
+                return route == "apprequests/send" ? "{\"to\": [\"fb2\"]}" : "{}";
+            };
+            try
+            {
+                StartAtHome();
+                host.app.GetInstance<IFacebookService>().Login();
+                FramesUntil(() => host.app.GetInstance<IFacebookService>().requestService.availableRequestCount > 0, 60);
+
+                host.Event("!ShowInbox");
+                var message = host.FindView("Inbox").GetComponentInChildren<MessageView>();
+                Assert.Equal(texts.GetText("ui_message_label_send_life", "Kuma"), message.header.text);
+
+                // Accepting takes the life, thanks the sender and deletes the request; with no
+                // request left the inbox closes.
+                Assert.True(host.Press("Inbox", "OnAccept"));
+                Assert.Contains(calls, call => call.StartsWith("graph/delete") && call.Contains("/r1"));
+                Assert.Contains(calls, call => call.StartsWith("apprequests/send") && call.Contains("thanks_for_life"));
+                Assert.DoesNotContain("Inbox", host.uiFlow.screenStack);
+            }
+            finally
+            {
+                FacebookService.server = null;
+            }
         }
 
         [Fact]

@@ -1,20 +1,26 @@
 using Alsanor.Hex4;
-using Alsanor.Strange.Mediators;
+using Hex4.Host;
 using UnityEngine;
 using Xunit;
 
 namespace Hex4.Tests
 {
     /// <summary>
-    /// The collection: puzzle pieces won by rounds, as the puzzle book shows them.
+    /// The collection: puzzle pieces won by rounds, as the puzzle screen shows them.
     /// </summary>
-    public class PuzzleBookTests : BoardRun
+    public class PuzzleBookTests : RealRun
     {
         [Fact]
-        public void AWonRoundGivesThePieceOfItsClearMissionAndTheBookShowsItAsNew()
+        public void AWonRoundGivesThePieceOfItsClearMissionAndThePuzzleScreenShowsItAsNewWithTheMissionsProgress()
         {
+            Start();
+            // The scene's input mask, which the screens' buttons lock (the start's NGUI root has
+            // none).
+            new GameObject("Mask").AddComponent<NGUIMask>();
             var user = host.app.GetInstance<IUser>();
-            StartLevel(0);
+            var texts = host.app.GetInstance<ILocalizationService>();
+            Commands.Seed(4);
+            host.StartLevel(0);
             for (int i = 0; i < 20 && !host.uiFlow.screenStack.Contains("WonBanner"); i++)
             {
                 Move move = host.game.GetInstance<IHint>().suggestedMove.move;
@@ -22,37 +28,37 @@ namespace Hex4.Tests
             }
             host.ContinueAfterWin();
             Assert.Contains("Victory", host.uiFlow.screenStack);
-            Assert.False(user.IsGetPuzzlePic(111));
 
-            // The victory screen reports the round to the puzzle missions; puzzle_mission.json's
-            // mission 1001 gives piece 111 for clearing one of levels 1 to 12.
-            host.app.GetInstance<PuzzleMissionDoneSignal>().Dispatch();
+            // The victory screen's reports (as VictoryMediator sends them, once a round) reach
+            // the puzzle missions; puzzle_mission.json's mission 1001 gives piece 111 for clearing
+            // one of levels 1 to 12.
+            host.Victory();
             Assert.True(user.IsGetPuzzlePic(111));
             Assert.True(user.HasPuzzleNew(111));
 
             // Back on the map (the game removed as the app leaves the level), the puzzle screen:
             // the first book's cover has the new mark and counts the piece among its 20.
-            host.Event("Victory!Cancel");
+            host.Event("!Quit");
             host.EndLevel();
-            var puzzle = new GameObject("Puzzle").AddComponent<PuzzleView>();
-            puzzle.viewId = host.uiFlow.screens["Puzzle"].prefabId;
-            puzzle.baseNode = new GameObject("Base");
-            var cover = new GameObject("Book1").AddComponent<PuzzleBookCover>();
-            cover.bookIndex = 1;
-            cover.normalNode = new GameObject("Normal");
-            cover.emptyNode = new GameObject("Empty");
-            cover.clearNode = new GameObject("Clear");
-            cover.newNode = new GameObject("New");
-            cover.newNode.SetActive(false);
-            cover.goalLabel = new GameObject("Goal").AddComponent<UILabel>();
-            puzzle.bookCovers = new[] { cover };
-            host.app.GetInstance<MediateViewSignal>().Dispatch(puzzle);
             host.Event("!ShowPuzzle");
-
+            var puzzle = (PuzzleView)host.FindView("Puzzle");
+            PuzzleBookCover cover = puzzle.bookCovers[0];
             int pieces = user.TotalPuzzlePicOfBook(1);
             Assert.InRange(pieces, 1, 19);
             Assert.True(cover.newNode.activeSelf);
             Assert.Equal(pieces * 100 / 20 + "%", cover.goalLabel.text);
+
+            // The cover opens the book (its button hands the cover to OpenBook); past the
+            // catalog, the first page's pieces show their missions' progress: 1001 done, 1002
+            // (three clears) not yet.
+            puzzle.OpenBook(cover);
+            host.Frames(HeadlessHost.PressFrames);
+            Assert.True(host.Press("PuzzleBook", "ShowNextPage"));
+            PuzzlePic[] pics = puzzle.puzzleBook.puzzlePicsGroup;
+            var missions = host.app.GetInstance<IPuzzleMissionConfigList>();
+            Assert.Equal(texts.GetText("puzzle_mission_ui_progress_total", 1, missions.GetPuzzleMission(111).goalPara1), pics[0].progressLabel.text);
+            Assert.Equal(texts.GetText("puzzle_mission_ui_progress_total", user.missionData.GetMissionData(1002), missions.GetPuzzleMission(112).goalPara1), pics[1].progressLabel.text);
+            Assert.Equal(texts.GetText(missions.GetPuzzleMission(112).desc, missions.GetPuzzleMission(112).goalPara1), pics[1].goalLabel.text);
         }
     }
 }
