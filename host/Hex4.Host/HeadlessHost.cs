@@ -360,8 +360,8 @@ namespace Hex4.Host
 
         /// <summary>
         /// A button of a view pressed, as NGUI's click calls the view's public method that the
-        /// button names (with the button's arguments, read as the method's parameter types); then
-        /// frames run. False when the view is not shown or has no such method.
+        /// button names (with the button's arguments, read as the method's parameter types; an
+        /// object of the screen by its path below the view); then frames run. False when the view is not shown or has no such method.
         /// </summary>
         public bool Press(string target, string method, params string[] args)
         {
@@ -376,7 +376,16 @@ namespace Hex4.Host
             for (int i = 0; i < args.Length; i++)
             {
                 var type = parameters[i].ParameterType;
-                values[i] = type.IsEnum ? Enum.Parse(type, args[i]) : Convert.ChangeType(args[i], type, System.Globalization.CultureInfo.InvariantCulture);
+                if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+                {
+                    // An object of the screen, by its path below the view.
+                    var part = view.transform.FindChild(args[i]);
+                    values[i] = part == null ? null : type == typeof(GameObject) ? (object)part.gameObject : part.GetComponent(type);
+                }
+                else
+                {
+                    values[i] = type.IsEnum ? Enum.Parse(type, args[i]) : Convert.ChangeType(args[i], type, System.Globalization.CultureInfo.InvariantCulture);
+                }
             }
             try
             {

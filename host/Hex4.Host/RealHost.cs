@@ -470,6 +470,8 @@ namespace Hex4.Host
             uiRoot = Inactive("UI Root");
             uiRoot.tag = Alsanor.Strange.Mediators.ViewUtilitites.UI_ROOT_TAG;
             uiRoot.AddComponent<NGUIRootView>();
+            // The mask over the screens that takes the touches while the UI is locked.
+            uiRoot.AddComponent<NGUIMask>().mask = Child(uiRoot, "Mask", false);
 
             var appObject = Inactive("App");
             appRoot = appObject.AddComponent<AppView>();

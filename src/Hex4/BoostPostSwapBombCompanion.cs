@@ -24,8 +24,9 @@ namespace Alsanor.Hex4
 
 		public override void Execute()
 		{
-			// Runs after every swap; when a counter reaches zero, the flags taken away at
-			// placement are put back.
+			// Nothing sends BoostPostSwapCompanionSignal: after a swap the companion's post-swap
+			// command (PostSwapCompanionSignal) counts the delayed items down, and no boost places
+			// one. When a counter reaches zero, the flags taken away at placement are put back.
 			var automatableComponents = board.FindItemsWithComponent(LayerId.Items, CId.DelayMovesShooting);
 			foreach (var entity in automatableComponents)
 			{

@@ -65,9 +65,6 @@ namespace Alsanor.Hex4
 		public TutorialGemSwapSignal tutorialGemSwap { get; set; }
 
 		[Inject]
-		public BoostPostSwapCompanionSignal boostPostSwapCompanion { get; set; }
-
-		[Inject]
 		public PostSwapCompanionSignal postSwapCompanion { get; set; }
 
 		[Inject]
@@ -101,7 +98,6 @@ namespace Alsanor.Hex4
 
 			tutorialGemSwap.Dispatch();
 			postSwapCompanion.Dispatch();
-			boostPostSwapCompanion.Dispatch();
 
 			if (originSpecial && targetSpecial && Merge(originItem, targetItem))
 			{

@@ -60,7 +60,7 @@ namespace UnityEngine
 				f();
 			foreach (Component c in AllComponents(root))
 				if (!IsEngine(c.GetType()))
-					FillEmpty(c, c.GetType(), root, 0);
+					FillEmpty(c, c.GetType(), c.gameObject, 0);
 			return root;
 		}
 

@@ -119,6 +119,14 @@ namespace Hex4.Tests
             Assert.True(host.Press("EditorHUD", "OnAdd"));
             Type("tap 3 3");
             Assert.Equal('A', BoardFields()[3][3]);
+            // A cage on cell 0,5, then the empty field (the brush before the normal one) there: the
+            // cell is left empty.
+            Type("brush 5");
+            Type("tap 0 5");
+            Type("brush 0");
+            Assert.True(host.Press("EditorHUD", "OnSubtract"));
+            Type("tap 0 5");
+            Assert.Equal("--", Board(ConfigLayerId.ITEMS)[5][0] + "" + Board(ConfigLayerId.COVERS)[5][0]);
 
             Assert.True(host.Press("EditorHUD", "OnSave"));
             Assert.Equal("LevelList", host.uiFlow.screenStack);
@@ -135,6 +143,9 @@ namespace Hex4.Tests
             StartEditor();
             Assert.Equal(new[] { "level_1", "new_level", "level_1", "level_2" }, _editor.Rows().Take(4).Select(row => row.titleLabel.text));
             Assert.Equal("A", levels.levels[2].GetFromLayer(ConfigLayerId.FIELDS, ConfigLayerId.TYPES, 3, 3));
+            // The hole is saved as the shipped levels write one: no item, no cover.
+            Assert.Equal("--", levels.levels[2].GetFromLayer(ConfigLayerId.ITEMS, ConfigLayerId.TYPES, 0, 5)
+                + levels.levels[2].GetFromLayer(ConfigLayerId.COVERS, ConfigLayerId.TYPES, 0, 5));
         }
 
         [Fact]
@@ -166,9 +177,15 @@ namespace Hex4.Tests
         // The board's field codes, row by row, as the game serializes it.
         private IList<string> BoardFields()
         {
+            return Board(ConfigLayerId.FIELDS);
+        }
+
+        // The type codes of a layer of the board, row by row, as the game serializes it.
+        private IList<string> Board(string layer)
+        {
             var layers = new Dictionary<string, IDictionary<string, IList<string>>>();
             host.game.GetInstance<SerializeBoardSignal>().Dispatch(layers);
-            return layers[ConfigLayerId.FIELDS][ConfigLayerId.TYPES];
+            return layers[layer][ConfigLayerId.TYPES];
         }
     }
 }

@@ -148,6 +148,25 @@ namespace Hex4.Tests
         }
 
         [Fact]
+        public void ADelayedSkillsBombsCountDownOnceASwapWithTheCompanionsMoves()
+        {
+            host.app.GetInstance<Alsanor.Hex4.ILevelList>().levels[1].companionType = CompanionTypeId.S_ReplaceBomb_R3_S3;
+            StartLevel(1);
+            MoveUntilCompanionIs(CompanionState.Ready);
+            host.ActivateCompanion();
+            // The companion's moves left, then the count of each bomb that waits.
+            string Counts() => companion.remainingMoves + ":" + string.Join(",", board.FindItemsWithComponent(LayerId.Items, CId.DelayMovesShooting)
+                .Select(item => item.GetComponent<DelayMovesShooting>(CId.DelayMovesShooting).deltaMoves));
+            Assert.Equal("3:3,3,3", Counts());
+            foreach (string counts in new[] { "2:2,2,2", "1:1,1,1", "0:" })
+            {
+                Move move = host.game.GetInstance<IHint>().suggestedMove.move;
+                host.Drag(move.origin, move.target);
+                Assert.Equal(counts, Counts());
+            }
+        }
+
+        [Fact]
         public void TheCompanionChargesWithMovesAndItsSkillChangesTheBoard()
         {
             StartLevel(1);
