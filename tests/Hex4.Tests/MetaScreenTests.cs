@@ -11,12 +11,11 @@ using Xunit;
 namespace Hex4.Tests
 {
     /// <summary>
-    /// Screens of the world map on the real start: the gacha, the avatar screen, my page, the
-    /// inbox, the settings and the invite code open on their events from their prefabs, and the
-    /// player presses their buttons (a button that hands an object of the screen to its method is
-    /// called with that object); the level unlock, the daily check-in and the mini levels run
-    /// their mediators on plain views that hold only the widgets the mediators and the pressed
-    /// buttons touch (or every widget of the view, see Widgets).
+    /// Screens of the world map on the real start, opened on their events from their prefabs and
+    /// pressed as a player does (host.Press; a button that hands an object of the screen to its
+    /// method is called with that object): the gacha, the avatar screen, my page, the inbox, the
+    /// settings, the invite code, the level unlock, the daily check-in, the bottom bar and the
+    /// mini levels.
     /// </summary>
     public class MetaScreenTests : RealRun
     {
@@ -106,114 +105,111 @@ namespace Hex4.Tests
             Assert.Equal(texts.GetText("gacha_get_new", avatarItems.GetAvatarItemByID(item).item_name), gacha.itemNameLabel.text);
         }
 
-        private static GameObject Panel(string name)
+        /// <summary>
+        /// A player past level 2 (the operator's SetStars restarts the app), on the map past the
+        /// home screen, with the UI root's input mask that the screens' buttons lock.
+        /// </summary>
+        private void StartPastLevel2()
         {
-            var panel = new GameObject(name);
-            panel.AddComponent<Animator>();
-            return panel;
+            Start();
+            host.GMCommand("SetStars", "3,2");
+            new GameObject("Mask").AddComponent<NGUIMask>();
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"), 60);
+            host.Press("Intro", "OnStart");
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
         }
 
         [Fact]
         public void ALockedLevelIsUnlockedWithTheCoinsOfItsLockConfigOnlyWhenThePlayerHasThem()
         {
-            Start();
-            // The UI root's input mask, which the dialog's buttons lock.
-            new GameObject("Mask").AddComponent<NGUIMask>();
+            StartPastLevel2();
             int? unlocked = null;
             host.app.GetInstance<UnlockLevelSignal>().AddListener(level => unlocked = level);
 
-            // The world map reaches the lock of level 3 (configs/level_lock.json: 500 coins) and
-            // opens the unlock dialog.
-            var dialog = new GameObject("LevelUnlock").AddComponent<LevelUnlockView>();
-            dialog.viewId = host.uiFlow.screens["LevelUnlock"].prefabId;
-            dialog.costFPLabel = Label("CostFP");
-            dialog.costCoinLabel = Label("CostCoin");
-            dialog.totalFPLabel = new[] { Label("TotalFP") };
-            dialog.confirmFPLabel = Label("ConfirmFP");
-            dialog.confirmCoinLabel = Label("ConfirmCoin");
-            dialog.outOfTitle = Label("OutOfTitle");
-            dialog.outOfDesc = Label("OutOfDesc");
-            dialog.startNode = Panel("Start");
-            dialog.fpNode = Panel("FP");
-            dialog.coinNode = Panel("Coin");
-            dialog.outOfNode = Panel("OutOf");
-            host.app.GetInstance<MediateViewSignal>().Dispatch(dialog);
-            host.app.GetInstance<IUIState>().unlockLevel.currentUnlockLevel = 3;
-            host.Event("!ShowLevelUnlock");
+            // The map's lock of level 3 (configs/level_lock.json: 500 coins) opens the unlock dialog.
+            Assert.True(host.Press("WorldMap", "OnLevelLockClicked", "3"));
+            var dialog = (LevelUnlockView)host.FindView("LevelUnlock");
             Assert.Equal("500", dialog.costCoinLabel.text);
 
             // 499 coins: the coin button opens the "not enough" panel; the coin panel's confirm
             // (coins spent meanwhile) spends nothing and closes the dialog.
             SetCoins(499);
-            dialog.UnlockWithCoin();
-            host.Frames(30);
+            host.Press("LevelUnlock", "UnlockWithCoin");
             Assert.True(dialog.outOfNode.activeSelf);
             Assert.False(dialog.coinNode.activeSelf);
-            dialog.ConfirUnlockWithCoin();
-            host.Frames(30);
+            host.Press("LevelUnlock", "ConfirUnlockWithCoin");
             Assert.Equal(499, user.coin);
             Assert.Null(unlocked);
-            Assert.DoesNotContain("LevelUnlock", host.uiFlow.screenStack);
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
 
             // 500 coins: the coin panel, then its confirm: the coins are spent and level 3 unlocks.
             SetCoins(500);
-            host.Event("!ShowLevelUnlock");
-            dialog.UnlockWithCoin();
-            host.Frames(30);
+            host.Press("WorldMap", "OnLevelLockClicked", "3");
+            host.Press("LevelUnlock", "UnlockWithCoin");
             Assert.True(dialog.coinNode.activeSelf);
-            dialog.ConfirUnlockWithCoin();
+            host.Press("LevelUnlock", "ConfirUnlockWithCoin");
             FramesUntil(() => unlocked != null, 60);
             Assert.Equal(3, unlocked);
+            host.Frames(30);
             Assert.Equal(0, user.coin);
-            Assert.DoesNotContain("LevelUnlock", host.uiFlow.screenStack);
+            Assert.Equal(3, user.max_lock_level);
+
+            // Once the map has shown the unlock (its view takes no tap for 0.8 s after), the lock
+            // starts its level.
+            host.Press("WorldMap", "OnLevelLockClicked", "3");
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|PreStart", host.uiFlow.screenStack);
+            Assert.Equal(2, host.app.GetInstance<Alsanor.Hex4.ILevelList>().currentLevelIndex);
         }
 
         [Fact]
         public void TheCheckInPopupChecksInTodayOnTheGameServerAndGivesTheDaysRewardOnce()
         {
             Start();
-            // The popup, inactive until its screen shows it: a frame of widgets for each day of
-            // configs/login_activity_config.json.
-            var popupObject = new GameObject("PopupCheckIn");
-            popupObject.SetActive(false);
-            var popup = popupObject.AddComponent<PopupCheckInView>();
-            popup.viewId = host.uiFlow.screens["PopupCheckIn"].prefabId;
-            popup.closeGO = new GameObject("Close");
-            popup.timeLimit = Label("TimeLimit");
-            int days = host.app.GetInstance<ILoginActivityConfigList>().LoginActivityConfigs.Count;
-            popup.frameList = new CheckInFrame[days];
-            for (int i = 0; i < days; i++)
-            {
-                var frame = new GameObject("Day" + i).AddComponent<CheckInFrame>();
-                frame.frontSprite = new GameObject("Front").AddComponent<UISprite>();
-                frame.clearAnimSprite = new GameObject("Clear").AddComponent<UISprite>();
-                frame.iconSprite = new GameObject("Icon").AddComponent<UISprite>();
-                frame.numLabel = Label("Num");
-                popup.frameList[i] = frame;
-            }
-            host.app.GetInstance<MediateViewSignal>().Dispatch(popup);
 
             // The world map found on the game server that today is not checked in yet, and opens
-            // the popup.
+            // the popup: a frame for each day of configs/login_activity_config.json.
             user.hasCheckInDay = true;
             host.Event("!ShowPopupCheckIn");
             FramesUntil(() => !user.hasCheckInDay, 60);
+            host.Frames(30);
 
             string today = System.DateTime.Now.AddHours(-3).ToString("yyyyMMdd");
             var checkIns = OtherPlayer(DeviceId.uniqueIdentifier, "checkin/list", new JObject())["content"];
             Assert.Equal(new[] { today }, checkIns.Select(d => (string)d));
             Assert.Equal(1, user.checkInCount);
             Assert.StartsWith("checkInActivity_1&", Assert.Single(user.localMail));
+            var popup = (PopupCheckInView)host.FindView("PopupCheckIn");
+            Assert.Equal(new[] { true, false }, popup.frameList.Take(2).Select(f => f.GetComponent<Animator>().enabled));
 
             // Opened again the same day: still one day, and no second reward.
-            popup.CloseClicked();
-            host.Frames(2);
+            Assert.True(host.Press("PopupCheckIn", "CloseClicked"));
             Assert.DoesNotContain("PopupCheckIn", host.uiFlow.screenStack);
             host.Event("!ShowPopupCheckIn");
             Assert.Contains("PopupCheckIn", host.uiFlow.screenStack);
             host.Frames(30);
             Assert.Equal(1, user.checkInCount);
             Assert.Single(user.localMail);
+        }
+
+        [Fact]
+        public void TheBottomBarsButtonsOpenTheirScreens()
+        {
+            // Past level 2: the gacha is open (unlock level 1), the puzzle book not yet (level 3),
+            // so its button tells so in the common dialog.
+            StartPastLevel2();
+            var buttons = new[] { "OnSetting", "OnFriend", "OnBoostShop", "OnAvatar", "OnGacha", "OnPuzzle" };
+            var screens = new[] { "Settings", "Rank", "BoostShop", "Avatar", "Gacha", "CommonView" };
+            for (int i = 0; i < buttons.Length; i++)
+            {
+                Assert.True(host.Press("BottomAppHUD", buttons[i]));
+                Assert.Equal("WorldMap|BottomAppHUD|AppHUD|" + screens[i], host.uiFlow.screenStack);
+                host.Event("!ShowWorldMap");
+            }
+
+            // The missions button slides the bar's mission panel in.
+            var bar = (BottomAppHUDView)host.FindView("BottomAppHUD");
+            Assert.True(host.Press("MissionView", "OnMission"));
+            Assert.True(bar.missionView.bg.activeSelf);
         }
 
         [Fact]
