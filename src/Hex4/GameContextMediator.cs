@@ -59,27 +59,36 @@ namespace Alsanor.Hex4
 
 		/// <summary>
 		/// The NGUI overlays live under the shared UI root, not under this view, so they must be
-		/// removed by hand.
+		/// destroyed by hand.
 		/// </summary>
 		public override void OnRemove()
 		{
 			if(_companionView != null)
 			{
-				_companionView.Remove();
+				Destroy(_companionView);
 				_companionView = null;
 			}
 			if(_tutorialView != null)
 			{
-				_tutorialView.Remove();
+				Destroy(_tutorialView);
 				_tutorialView = null;
 			}
 			if(_companionCharacterView != null)
 			{
-				_companionCharacterView.Remove();
+				Destroy(_companionCharacterView);
 				_companionCharacterView = null;
 			}
 			gameStarted.RemoveListener (OnGameStarted);
 			base.OnRemove ();
+		}
+
+		/// <summary>
+		/// An overlay's Remove (a WireableView's) only resets it; it is made anew for each level,
+		/// so its object goes, and its mediators with it.
+		/// </summary>
+		private static void Destroy(IMediatableView overlay)
+		{
+			Object.Destroy(((Component)overlay).gameObject);
 		}
 
 		private IMediatableView CreateNGUISubView(string viewId)

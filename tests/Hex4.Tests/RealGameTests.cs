@@ -1,0 +1,142 @@
+using System.Linq;
+using Alsanor.Hex4;
+using Alsanor.Strange.Mediators;
+using UnityEngine;
+using Xunit;
+
+namespace Hex4.Tests
+{
+    /// <summary>
+    /// A level on the real start, played through its screens as a player does: the level's own
+    /// views made from their prefabs (the game's screen, its HUD, the companion with the boost bar,
+    /// the tutorial and the character), their buttons pressed, and the screens of its end.
+    /// </summary>
+    public class RealGameTests : RealRun
+    {
+        private IBoard board
+        {
+            get { return host.game.GetInstance<IBoard>(); }
+        }
+
+        private void WaitForTheBoard()
+        {
+            FramesUntil(() => host.uiFlow.screenStack == "Game|GameHUD" && host.phase == PhaseType.ReceivingInput, 1000);
+        }
+
+        private void PlayTheHint()
+        {
+            Move move = host.game.GetInstance<IHint>().suggestedMove.move;
+            host.Drag(move.origin, move.target);
+        }
+
+        /// <summary>
+        /// The views inside the companion's prefab (the boost bar, its buttons, the boost bubble,
+        /// the arrow) are handed to the game's context through the companion's view, as a view's
+        /// sub views are (MediatableView.Mediate): the engine's part does not do it yet.
+        /// </summary>
+        private void MediateTheCompanionsSubViews()
+        {
+            var companion = (CompanionView)host.FindView("CompanionView");
+            foreach (var subView in companion.GetComponentsInChildren<MediatableView>(true).Where(v => v != companion))
+            {
+                companion.Mediate(subView);
+            }
+        }
+
+        [Fact]
+        public void ALevelIsPlayedThroughItsHudCompanionAndBoostBarToItsEndScreens()
+        {
+            Start();
+            Hex4.Host.Commands.Seed(3);
+            // The home screen's start takes the loading screen away. The map's level button and
+            // the screen before the level don't open on this branch, so the Start screen starts
+            // the level list's level: level 1 on a new save.
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("Intro"));
+            host.Press("Intro", "OnStart");
+            host.Event("!LoadingGame");
+            WaitForTheBoard();
+
+            Assert.Equal("Prefabs/Game/Game", ((GameContainerView)host.FindView("Game")).viewId);
+            Assert.IsType<GameHUDView>(host.FindView("GameHUD"));
+            Assert.Single(host.appRoot.GetComponentsInChildren<GameContextView>(true));
+            Assert.Equal("3001", ((CharacterView)host.FindView("CharacterView")).avatarContainer.GetChild(0).name);
+
+            // The tutorial: a touch, the given swap, a touch.
+            var tutorial = host.game.GetInstance<ITutorial>();
+            var tutorialView = (TutorialUIView)host.FindView("TutorialUIView");
+            FramesUntil(() => tutorial.GetCurrentStep() != null);
+            Assert.Equal(host.app.GetInstance<ILocalizationService>().GetText("tutorial_level1_step1"), tutorialView.textLabel.text);
+            host.Tap(board.GetIndex(0, 0));
+            host.Drag(board.GetIndex(3, 5), board.GetIndex(3, 6));
+            FramesUntil(() => tutorial.stepIndex == 2);
+            host.Tap(board.GetIndex(0, 0));
+            Assert.False(tutorial.isActive);
+            Assert.False(tutorialView.panel.activeSelf);
+
+            // The companion's button once it is charged, then its bubble's button fires the skill.
+            var companion = host.game.GetInstance<ICompanion>();
+            for (int i = 0; i < 10 && companion.state != CompanionState.Ready; i++)
+            {
+                PlayTheHint();
+            }
+            Assert.True(host.Press("CompanionView", "OnActivate"));
+            Assert.Equal(CompanionState.Activated, companion.state);
+            Assert.True(host.Press("CompanionView", "OnActivateCompanion"));
+            FramesUntil(() => companion.state != CompanionState.Activated);
+            Assert.Equal(1, host.game.GetInstance<IRoundStats>().companionUsed);
+
+            // Level 1 is won: the won banner goes on by itself to the last hurrah and the victory.
+            host.FramesUntilInput();
+            for (int i = 0; i < 20 && host.uiFlow.screenStack == "Game|GameHUD" && host.phase == PhaseType.ReceivingInput; i++)
+            {
+                PlayTheHint();
+            }
+            FramesUntil(() => host.uiFlow.screenStack.Contains("Victory"), 3000);
+            Assert.StartsWith("Game|GameHUD|Victory", host.uiFlow.screenStack);
+            Assert.True(host.Press("Victory", "OnNext"));
+            FramesUntil(() => host.uiFlow.screenStack.StartsWith("WorldMap"));
+            Assert.StartsWith("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
+
+            // Level 2 has a boost: with none in stock its button opens the boost purchase screen.
+            host.Event("!LoadingGame");
+            WaitForTheBoard();
+            Assert.Equal("level_2", host.game.GetInstance<ILevel>().name);
+            Assert.Single(host.uiRoot.GetComponentsInChildren<CompanionView>(true));
+            MediateTheCompanionsSubViews();
+            var user = host.app.GetInstance<IUser>();
+            Assert.Equal(0, user.boosts[BoostType.TileClear].amount);
+            var boosts = (BoostsView)host.FindView("BoostsView");
+            // The button's click hands its own view to the bar (host.Press takes no view).
+            boosts.TriggerBoost(boosts.GetComponentsInChildren<BoostButtonView>().Single(b => b.index == 1));
+            host.Frames(Hex4.Host.HeadlessHost.PressFrames);
+            Assert.Equal("Game|GameHUD|BoostPurchase", host.uiFlow.screenStack);
+
+            // Bought, the bubble shows, and the boost goes off on the tapped cell.
+            Assert.True(host.Press("BoostPurchase", "OnPurchase"));
+            Assert.Equal("Game|GameHUD", host.uiFlow.screenStack);
+            var bubble = (BoostBubbleView)host.FindView("BoostBubbleView");
+            Assert.True(bubble.visible);
+            Assert.Equal(1, user.boosts[BoostType.TileClear].amount);
+            host.Tap(board.GetIndex(3, 3));
+            Assert.Equal(0, user.boosts[BoostType.TileClear].amount);
+            Assert.False(bubble.visible);
+
+            // Pause and resume; then, after a move, pause and give up: surrender, then defeat.
+            Assert.True(host.Press("GameHUD", "OnPause"));
+            Assert.Equal("Game|GameHUD|Pause", host.uiFlow.screenStack);
+            Assert.True(host.Press("Pause", "OnResume"));
+            Assert.Equal(PhaseType.ReceivingInput, host.phase);
+            PlayTheHint();
+            host.Frames(30);
+            host.Press("GameHUD", "OnPause");
+            Assert.True(host.Press("Pause", "OnQuit"));
+            Assert.Equal("Game|GameHUD|Surrender", host.uiFlow.screenStack);
+            Assert.True(host.Press("Surrender", "OnClose"));
+            Assert.Equal("Game|GameHUD|Defeat", host.uiFlow.screenStack);
+            Assert.Equal(RoundStats.Result.Quit, host.app.GetInstance<IRoundStats>().result);
+            Assert.Equal(host.app.GetInstance<ILocalizationService>().GetText("ui_defeat_title", 2), ((DefeatView)host.FindView("Defeat")).title.text);
+            Assert.True(host.Press("Defeat", "OnQuit"));
+            Assert.StartsWith("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
+        }
+    }
+}
