@@ -91,7 +91,6 @@ namespace Hex4.Host
             gameView = new GameObject("Game").AddComponent<HeadlessGameView>();
             game.GetInstance<CompanionSkilltInputSignal>().AddListener(OnCompanionTarget);
             boostBubble = LayOutBoostBubble(gameView.gameObject);
-            game.GetInstance<Alsanor.Strange.Mediators.MediateViewSignal>().Dispatch(boostBubble);
             game.GetInstance<StartGameSignal>().Dispatch();
             FramesUntilInput();
         }

@@ -18,7 +18,8 @@
 // is "", an array or list is empty, a [Serializable] class is a new instance. Beyond that, as a
 // stand-in, each empty GameObject, Transform or component field of the game's own components gets a
 // blank widget: the child named after the field (made when the description has none), with the
-// field's component on it; a game's own component made so gets its own fields the same way.
+// field's component on it; a game's own component made so gets its own fields the same way. A field
+// that the description sets to null, or one hidden from the editor ([HideInInspector]), stays empty.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -33,6 +34,15 @@ namespace UnityEngine
 		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		const int MaxDepth = 3;
 		static readonly Dictionary<string, Type> s_types = new Dictionary<string, Type>();
+		// The fields that a description sets to null (the component, the field's name).
+		static int s_loading;
+		static readonly HashSet<(object, string)> s_leftEmpty = new HashSet<(object, string)>(new LeftEmptyComparer());
+
+		class LeftEmptyComparer : IEqualityComparer<(object, string)>
+		{
+			public bool Equals((object, string) a, (object, string) b) { return ReferenceEquals(a.Item1, b.Item1) && a.Item2 == b.Item2; }
+			public int GetHashCode((object, string) a) { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(a.Item1) ^ a.Item2.GetHashCode(); }
+		}
 
 		internal static bool Exists(string path)
 		{
@@ -51,6 +61,7 @@ namespace UnityEngine
 			if (!File.Exists(file))
 				return null;
 			JObject node = JObject.Parse(File.ReadAllText(file));
+			s_loading++;
 			GameObject root = Build(node, Path.GetFileName(path), null);
 			root.name = Path.GetFileName(path);
 			root.m_activeSelf = node.Value<bool?>("active") ?? true;
@@ -58,9 +69,12 @@ namespace UnityEngine
 			Fill(root, node, root, fill);
 			foreach (Action f in fill)
 				f();
+			s_loading--;
 			foreach (Component c in AllComponents(root))
 				if (!IsEngine(c.GetType()))
 					FillEmpty(c, c.GetType(), c.gameObject, 0);
+			if (s_loading == 0)
+				s_leftEmpty.Clear();
 			return root;
 		}
 
@@ -101,6 +115,8 @@ namespace UnityEngine
 					{
 						FieldInfo f = FieldOf(type, field.Name);
 						JToken value = field.Value;
+						if (value.Type == JTokenType.Null)
+							s_leftEmpty.Add((c, f.Name));
 						fill.Add(() => f.SetValue(c, Value(f.FieldType, value, f.Name, go, root)));
 					}
 				}
@@ -177,7 +193,7 @@ namespace UnityEngine
 				{
 					if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false) || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)))
 						continue;
-					if (f.GetValue(target) != null)
+					if (f.GetValue(target) != null || s_leftEmpty.Contains((target, f.Name)))
 						continue;
 					Type ft = f.FieldType;
 					Type element = ElementOf(ft);
@@ -191,7 +207,7 @@ namespace UnityEngine
 						FillEmpty(value, ft, owner, depth + 1);
 						f.SetValue(target, value);
 					}
-					else if (owner != null && depth < MaxDepth && Widget(ft))
+					else if (owner != null && depth < MaxDepth && Widget(ft) && !f.IsDefined(typeof(HideInInspector), false))
 						f.SetValue(target, BlankWidget(ft, f.Name, owner, depth));
 				}
 		}
