@@ -30,7 +30,7 @@ namespace Hex4.Host
                 {
                     case "help":
                         _out.WriteLine("event <!Event|Screen!Event>  press <Screen|ViewClass> <Method> [<args>]  type <Screen|ViewClass> <inputField> <text>  frames <n>  ui  level <n>  board  swap <x> <y> <x2> <y2>  tap <x> <y>\n"
-                            + "hint  seed <n>  boost <button>  accept  buyboost <button> <count>  companion  continue  pause  resume  giveup  buymoves  user  quit");
+                            + "hint  seed <n>  boost <button>  accept  companion  show <Screen|ViewClass>  user  quit");
                         break;
                     case "event":
                         _host.Event(words[1]);
@@ -62,6 +62,11 @@ namespace Hex4.Host
                             _out.WriteLine("no level " + words[1]);
                             break;
                         }
+                        if (LevelType.GetLevelType(level - 1) == LevelType.TypeID.Mini)
+                        {
+                            _out.WriteLine("level " + level + " is a mini level: it starts from the mini level screen (MiniLevel, MiniPreStart)");
+                            break;
+                        }
                         _host.StartLevel(level - 1);
                         Print("board");
                         break;
@@ -82,45 +87,19 @@ namespace Hex4.Host
                         Seed(int.Parse(words[1]));
                         break;
                     case "boost":
-                        _out.WriteLine("BOOST " + _host.Boost(int.Parse(words[1])));
+                        _host.Boost(int.Parse(words[1]));
+                        Print("board");
                         break;
                     case "accept":
                         _host.AcceptBoost();
                         Print("board");
                         break;
-                    case "buyboost":
-                        _host.BuyBoosts(int.Parse(words[1]), int.Parse(words[2]));
-                        Print("user");
-                        break;
                     case "companion":
-                        if (!_host.ActivateCompanion())
-                        {
-                            _out.WriteLine("COMPANION NOT READY");
-                        }
+                        _host.ActivateCompanion();
                         Print("board");
                         break;
-                    case "continue":
-                        _host.ContinueAfterWin();
-                        Print("ui");
-                        Print("user");
-                        break;
-                    case "pause":
-                        _host.Pause();
-                        Print("ui");
-                        break;
-                    case "resume":
-                        _host.Resume();
-                        Print("ui");
-                        break;
-                    case "giveup":
-                        _host.GiveUp();
-                        Print("ui");
-                        Print("user");
-                        break;
-                    case "buymoves":
-                        _host.BuyExtraMoves();
-                        Print("ui");
-                        Print("user");
+                    case "show":
+                        Show(_host.FindView(words[1]));
                         break;
                     case "user":
                         Print("user");
@@ -152,6 +131,30 @@ namespace Hex4.Host
         private int Cell(string x, string y)
         {
             return _host.game.GetInstance<IBoard>().GetIndex(int.Parse(x), int.Parse(y));
+        }
+
+        /// <summary>
+        /// What a shown view shows: the text of each of its labels, by its path below the view.
+        /// </summary>
+        private void Show(UnityEngine.Component view)
+        {
+            if (view == null)
+            {
+                _out.WriteLine("not shown");
+                return;
+            }
+            foreach (var label in view.GetComponentsInChildren<UILabel>())
+            {
+                if (!string.IsNullOrEmpty(label.text))
+                {
+                    var path = label.name;
+                    for (var t = label.transform.parent; t != null && t != view.transform; t = t.parent)
+                    {
+                        path = t.name + "/" + path;
+                    }
+                    _out.WriteLine("  " + path + ": " + label.text);
+                }
+            }
         }
 
         public void Print(string what)

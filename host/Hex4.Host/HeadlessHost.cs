@@ -78,8 +78,9 @@ namespace Hex4.Host
 
         /// <summary>
         /// Starts a level as the app does: the chosen level set in the level list, the game's root
-        /// view awakened under the app's context (it builds the game context and the board), then
-        /// StartGameSignal; then frames until the board waits for input.
+        /// view awakened under the app's context (it builds the game context and the board), the
+        /// level's own views laid out under it, then StartGameSignal; then frames until the board
+        /// waits for input.
         /// </summary>
         public virtual void StartLevel(int levelIndex)
         {
@@ -88,9 +89,13 @@ namespace Hex4.Host
                 EndLevel();
             }
             app.GetInstance<Alsanor.Hex4.ILevelList>().currentLevelIndex = levelIndex;
-            gameView = new GameObject("Game").AddComponent<HeadlessGameView>();
-            game.GetInstance<CompanionSkilltInputSignal>().AddListener(OnCompanionTarget);
-            boostBubble = LayOutBoostBubble(gameView.gameObject);
+            // The game's view with the level's own views inside it: the companion with the boost
+            // bar and its bubble, from their prefab; the game's context mediates them with it.
+            var gameObject = new GameObject("Game");
+            gameObject.SetActive(false);
+            UnityEngine.Object.Instantiate(Resources.Load<GameObject>(PrefabAssetPath.COMPANION_VIEW), gameObject.transform);
+            gameView = gameObject.AddComponent<HeadlessGameView>();
+            gameObject.SetActive(true);
             game.GetInstance<StartGameSignal>().Dispatch();
             FramesUntilInput();
         }
@@ -150,174 +155,37 @@ namespace Hex4.Host
             FramesUntilInput();
         }
 
-        // The level's views are not shown headless: for the buttons of the boost bar, its bubble, the
-        // companion, the won banner and the pause and extra-moves screens, the start hands on what
-        // their mediators hand on (BoostBubbleMediator, CompanionMediator, WonBannerMediator,
-        // PauseMediator, ExtraMovesMediator).
-
         /// <summary>
-        /// The skill of the boost bar's button (1-based) for this level, as BoostsMediator finds it.
-        /// </summary>
-        public ISkill BoostSkill(int button)
-        {
-            var level = app.GetInstance<ICustomLevelDic>().GetItemByLevel(app.GetInstance<Alsanor.Hex4.ILevelList>().currentLevelIndex);
-            return app.GetInstance<ISkillDic>().getSkillByID(level.stageItem[button - 1].item_id);
-        }
-
-        /// <summary>
-        /// The level's boost bubble (BoostBubbleMediator's view): its text, icon and buttons.
-        /// </summary>
-        public BoostBubbleView boostBubble { get; private set; }
-
-        private static BoostBubbleView LayOutBoostBubble(GameObject game)
-        {
-            var bubble = new GameObject("BoostBubble");
-            bubble.transform.SetParent(game.transform, false);
-            var view = bubble.AddComponent<BoostBubbleView>();
-            view.infoBubbleLabel = new GameObject("Info").AddComponent<UILabel>();
-            view.acceptButton = new GameObject("Accept").AddComponent<UIButton>();
-            view.cancelButton = new GameObject("Cancel").AddComponent<UIButton>();
-            view.itemIcon = new GameObject("Icon").AddComponent<UISprite>();
-            foreach (var part in new Component[] { view.infoBubbleLabel, view.acceptButton, view.cancelButton, view.itemIcon })
-            {
-                part.transform.SetParent(bubble.transform, false);
-            }
-            return view;
-        }
-
-        /// <summary>
-        /// A boost chosen in the boost bar (BoostsMediator.OnActivate): the bubble shows and
-        /// activates it; cells are then tapped, or the bubble's accept button is pressed (AcceptBoost).
-        /// </summary>
-        public BoostType Boost(int button)
-        {
-            var skill = BoostSkill(button);
-            var type = (BoostType)skill.skill_type;
-            game.GetInstance<ShowBoostBubbleSignal>().Dispatch(true, type, skill);
-            Frames(1);
-            return type;
-        }
-
-        public void AcceptBoost()
-        {
-            boostBubble.AcceptBoost();
-            FramesUntilInput();
-        }
-
-        /// <summary>
-        /// The boost purchase screen's buy button: count boosts of the type, paid from the currency.
-        /// </summary>
-        public void BuyBoosts(int button, int count)
-        {
-            var purchase = app.GetInstance<IBoostPurchase>();
-            purchase.skill = BoostSkill(button);
-            purchase.type = (BoostType)purchase.skill.skill_type;
-            app.GetInstance<BuyBoostsSignal>().Dispatch(count, true);
-            Frames(1);
-        }
-
-        /// <summary>
-        /// The companion's button (CompanionMediator.OnActivating), shown only while the companion is
-        /// Ready and the board takes input (CompanionMediator.ShowButton); false when it is not shown.
+        /// The companion's button (CompanionView.OnActivate); then frames until the board waits for
+        /// the player. False when the companion's view is not shown.
         /// </summary>
         public bool ActivateCompanion()
         {
-            var companion = game.GetInstance<ICompanion>();
-            if (companion.state != CompanionState.Ready || phase != PhaseType.ReceivingInput)
-            {
-                return false;
-            }
-            companion.state = CompanionState.Activated;
-            if (companion.inputType == CompanionInputType.Swap)
-            {
-                game.GetInstance<IGamePhases>().Enter(PhaseType.ActivatingCompanion);
-            }
-            game.GetInstance<MarkCompanionTargetsSignal>().Dispatch();
-            if (companion.inputType != CompanionInputType.Swap)
-            {
-                game.GetInstance<ActivateCompanionSignal>().Dispatch(game.GetInstance<IBoard>().FindFirstCanPlaceSpecial());
-            }
+            return PressAndWait("CompanionView", "OnActivate");
+        }
+
+        /// <summary>
+        /// The boost bar's button (1-based, BoostsView.TriggerBoost); then frames until the board
+        /// waits for the player.
+        /// </summary>
+        public bool Boost(int button)
+        {
+            return PressAndWait("BoostsView", "TriggerBoost", "Boost" + button);
+        }
+
+        /// <summary>
+        /// The boost bubble's accept button; then frames until the board waits for the player.
+        /// </summary>
+        public bool AcceptBoost()
+        {
+            return PressAndWait("BoostBubbleView", "AcceptBoost");
+        }
+
+        private bool PressAndWait(string target, string method, params string[] args)
+        {
+            bool pressed = Press(target, method, args);
             FramesUntilInput();
-            return true;
-        }
-
-        // A tap on the companion's target (CompanionMediator.OnCompanionSkillInput): the skill goes
-        // off there unless the mediator's CanPlaceSpecial refuses the cell or it is blocked.
-        private void OnCompanionTarget(int index)
-        {
-            var board = game.GetInstance<IBoard>();
-            if (!CanPlaceSpecial(index) || game.GetInstance<ICompanion>().state != CompanionState.Activated)
-            {
-                return;
-            }
-            foreach (var item in board.GetItemsAt(index))
-            {
-                if (item.HasComponent(CId.InputBlocking) && game.GetInstance<ILevel>().companionType != CompanionTypeId.ColorCollect)
-                {
-                    return;
-                }
-            }
-            game.GetInstance<ActivateCompanionSignal>().Dispatch(index);
-        }
-
-        // CompanionMediator.CanPlaceSpecial: a skill that selects needs an item with hitpoints there,
-        // any other is not placed on a blocking item or glue.
-        private bool CanPlaceSpecial(int index)
-        {
-            if (app.GetInstance<ISkillDic>().getSkillByID(game.GetInstance<ICompanion>().skillID).selection > 0)
-            {
-                foreach (var item in game.GetInstance<IBoard>().GetItemsAt(index))
-                {
-                    if (item.HasComponent(CId.Hitpoints))
-                    {
-                        return true;
-                    }
-                }
-                return false;
-            }
-            return !game.GetInstance<IItemHelper>().IsBlockingOrGlue(index);
-        }
-
-        /// <summary>
-        /// The won banner's continue: the banner goes, and the last hurrah starts.
-        /// </summary>
-        public void ContinueAfterWin()
-        {
-            Event("WonBanner!Continue");
-            app.GetInstance<DelayedExecutionSignal>().Dispatch(app.GetInstance<ISettings>().wonBannerVisibleDuration * 0.5f,
-                game.GetInstance<StartLastHurrahSignal>().Dispatch);
-            for (int i = 0; i < 6000 && !uiFlow.screenStack.Contains("Victory"); i++)
-            {
-                Frames(1);
-            }
-        }
-
-        public void Pause()
-        {
-            app.GetInstance<PauseGameSignal>().Dispatch();
-            Event("!Pause");
-        }
-
-        public void Resume()
-        {
-            app.GetInstance<ResumeGameSignal>().Dispatch();
-            Event("Pause!Resume");
-        }
-
-        public void GiveUp()
-        {
-            app.GetInstance<HandleGiveUpSignal>().Dispatch();
-            Event("ExtraMoves!Quit");
-        }
-
-        /// <summary>
-        /// The extra-moves screen's buy button; the moves come back through the game if the currency
-        /// pays for them.
-        /// </summary>
-        public void BuyExtraMoves()
-        {
-            app.GetInstance<BuyExtraMovesSignal>().Dispatch(true);
-            Frames(1);
+            return pressed;
         }
 
         /// <summary>

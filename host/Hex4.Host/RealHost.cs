@@ -206,17 +206,17 @@ namespace Hex4.Host
         /// The typed commands of the real start (the others are Commands'); false when the line is
         /// none of them.
         ///   gm NAME [ARG]  the operator's command for this player (ExecuteGMCommand's names:
-        ///                  SetStars 3,2,1, SetCurrency 80 ...), as the world map takes it in
+        ///                  SetStars 3,2,1, SetCurrency 80 ...), which the world map takes in when
+        ///                  it is next shown
         ///   background, foreground   the player leaves the app and comes back; the notifications
         ///                  then scheduled on the device are printed
-        ///   victory, missions, avatar ID   see RunProgress
         /// </summary>
         public bool Run(string line, TextWriter output)
         {
             string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             if (words[0] != "gm" && words[0] != "background" && words[0] != "foreground")
             {
-                return RunProgress(words, output);
+                return false;
             }
             try
             {
@@ -239,16 +239,17 @@ namespace Hex4.Host
 
         /// <summary>
         /// The maker's operator adds the command to the player's "Command" bucket on the backend;
-        /// then the start does the world map's part (WorldMapMediator): it hands new commands on to
-        /// ExecuteGMCommandSignal and syncs the bucket when the map is shown. The commands that
-        /// change the player's progress make the app restart itself; frames run until it is back.
+        /// the world map syncs the bucket when it is shown and hands new commands on. The commands
+        /// that change the player's progress make the app restart itself (the "Restart" scene);
+        /// frames run until it is back, or for a second when nothing takes the command in.
         /// </summary>
         public void GMCommand(string name, string arg)
         {
             string userId = Alsanor.Services.SBS.Authentication.GetUserContext().user_id;
             var read = JObject.Parse(Servers.GameBackend.Handle("kv/read",
                 new JObject { { "bucket", "Command" }, { "user_id", userId } }.ToString()));
-            var commands = (bool)read["found"] ? JArray.Parse((string)read["data"] ?? "[]") : new JArray();
+            // A bucket the app synced empty holds "null".
+            var commands = ((bool)read["found"] ? JToken.Parse((string)read["data"] ?? "[]") : null) as JArray ?? new JArray();
             commands.Add(new JObject {
                 { "id", Guid.NewGuid().ToString("N") },
                 { "name", name },
@@ -261,27 +262,23 @@ namespace Hex4.Host
                 { "bucket", "Command" }, { "user_id", userId }, { "data", commands.ToString(Formatting.None) },
                 { "format_version", CommandBucketService.FORMAT_VERSION }, { "etag", read["etag"] }
             }.ToString());
+            FramesUntilRestarted(30);
+        }
 
-            var bucket = app.GetInstance<ICommandBucketService>();
-            var execute = app.GetInstance<ExecuteGMCommandSignal>();
-            Action onCheck = () => execute.Dispatch();
-            bucket.onCheckNewCommands += onCheck;
+        /// <summary>
+        /// Frames while the app shows no restart, at most maxFrames; after a restart, frames until
+        /// it shows its first screen again.
+        /// </summary>
+        public void FramesUntilRestarted(int maxFrames)
+        {
             int restartsBefore = restarts;
-            bucket.Sync(false);
-            for (int i = 0; i < 300 && restarts == restartsBefore; i++)
+            for (int i = 0; i < maxFrames && restarts == restartsBefore; i++)
             {
                 Frames(1);
             }
-            if (restarts == restartsBefore)
+            for (int i = 0; i < 1000 && restarts != restartsBefore && !started; i++)
             {
-                bucket.onCheckNewCommands -= onCheck;
-            }
-            else
-            {
-                for (int i = 0; i < 1000 && !started; i++)
-                {
-                    Frames(1);
-                }
+                Frames(1);
             }
         }
 
@@ -298,102 +295,6 @@ namespace Hex4.Host
                 _services.SendMessage("OnApplicationPause", paused, SendMessageOptions.DontRequireReceiver);
             }
             Frames(1);
-        }
-
-        /// <summary>
-        /// The player's progress outside the board; false when the line is none of these.
-        ///   victory        the won level's reports that the victory screen sends when it shows
-        ///   missions       each mission's progress and state, and each puzzle mission's progress
-        ///                  as the puzzle page reads it (user.missionData under its id)
-        ///   avatar ID      the avatar screen's Fight button with character ID shown
-        /// </summary>
-        public bool RunProgress(string[] words, TextWriter output)
-        {
-            if (words[0] != "victory" && words[0] != "missions" && words[0] != "avatar")
-            {
-                return false;
-            }
-            try
-            {
-                var user = app.GetInstance<IUser>();
-                if (words[0] == "victory")
-                {
-                    Victory();
-                }
-                else if (words[0] == "avatar")
-                {
-                    int id = int.Parse(words[1]);
-                    output.WriteLine("AVATAR " + id + (ChooseAvatar(id) ? " owned" : " not owned") + "  FIGHTER " + user.avatarData.currentFightAvatarID);
-                }
-                else
-                {
-                    var missions = app.GetInstance<IMissionConfigList>();
-                    var line = new System.Text.StringBuilder("MISSIONS");
-                    foreach (var mission in System.Linq.Enumerable.Concat(missions.MissionConfigs, missions.DailyMissionConfigs))
-                    {
-                        int data = user.missionData.GetMissionData(mission.id);
-                        line.Append("  " + mission.id + ":" + data % 1000 + "/" + mission.goalPara1
-                            + (data / 1000 == MissionData.STATE_DONE ? " to claim" : data / 1000 == MissionData.STATE_COLLECTED ? " claimed" : ""));
-                    }
-                    output.WriteLine(line);
-                    line = new System.Text.StringBuilder("PUZZLE");
-                    foreach (var mission in app.GetInstance<IPuzzleMissionConfigList>().puzzleMissionConfigs)
-                    {
-                        line.Append("  " + mission.id + ":" + user.missionData.GetMissionData(mission.id) + "/" + mission.goalPara1
-                            + (user.IsGetPuzzlePic(mission.picId) ? " got " + mission.picId : ""));
-                    }
-                    output.WriteLine(line);
-                }
-            }
-            catch (Exception e)
-            {
-                output.WriteLine("error: " + e.Message);
-            }
-            return true;
-        }
-
-        /// <summary>
-        /// The victory screen's reports as VictoryMediator sends them when it shows: the cleared
-        /// level (and boss level) and one more cleared level to the missions, then the round to
-        /// the puzzle missions.
-        /// </summary>
-        public void Victory()
-        {
-            var levelList = app.GetInstance<Alsanor.Hex4.ILevelList>();
-            var missionDone = app.GetInstance<MissionDoneSignal>();
-            missionDone.Dispatch(new MissionVO(MissionConfigTypeID.ACCOMPLISH_LEVEL, levelList.currentLevelIndex + 1, 1));
-            if (levelList.level.hasBoss)
-            {
-                missionDone.Dispatch(new MissionVO(MissionConfigTypeID.ACCOMPLISH_BOSS_LEVEL, levelList.currentLevelIndex + 1, 1));
-            }
-            if (levelList.currentLevelIndex < 999)
-            {
-                missionDone.Dispatch(new MissionVO(MissionConfigTypeID.ACCOMPLISH_LEVEL_COUNT));
-            }
-            app.GetInstance<PuzzleMissionDoneSignal>().Dispatch();
-            Frames(1);
-        }
-
-        /// <summary>
-        /// The avatar screen opened from the map, showing character id, and its Fight button: the
-        /// map has added the characters its levels open (WorldMapMediator.UpdateLevelOpenAvatar);
-        /// an owned character becomes the fighter (AvatarMediator.OnFight). Returns whether it is
-        /// owned.
-        /// </summary>
-        public bool ChooseAvatar(int id)
-        {
-            var user = app.GetInstance<IUser>();
-            user.avatarData.AddAvatarByID(app.GetInstance<ICharacterInfoList>().GetOpenAvatarIDByLevel(user.maxLevelIndex));
-            bool owned = user.avatarData.IsGotAvatar(id);
-            if (owned && id != user.avatarData.currentFightAvatarID)
-            {
-                user.avatarData.currentFightAvatarID = id;
-                app.GetInstance<SaveUserSignal>().Dispatch(false);
-                app.GetInstance<UpdateFightAvatarSignal>().Dispatch(id);
-                app.GetInstance<UpdateAvatarProfileSignal>().Dispatch(id);
-            }
-            Frames(1);
-            return owned;
         }
 
         /// <summary>

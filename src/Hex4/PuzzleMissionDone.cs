@@ -38,9 +38,13 @@ namespace Alsanor.Hex4
 		private const int STATE_FACTOR = 1000;
 
 		/// <summary>
-		/// Set once the stage is reported; MissionStageClean clears it.
+		/// The game's context whose stage was reported, so that a stage is reported once;
+		/// MissionStageClean clears it.
 		/// </summary>
-		private static bool _stageReported;
+		private static IHex4Context _reportedStage;
+
+		[Inject]
+		public IHex4Context stage { get; set; }
 
 		[Inject]
 		public IUser user { get; set; }
@@ -62,16 +66,16 @@ namespace Alsanor.Hex4
 
 		public static void CleanStage()
 		{
-			_stageReported = false;
+			_reportedStage = null;
 		}
 
 		public override void Execute()
 		{
-			if (_stageReported)
+			if (_reportedStage == stage)
 			{
 				return;
 			}
-			_stageReported = true;
+			_reportedStage = stage;
 
 			// Only a lost round's defeat screen reports a round that was not won.
 			bool won = roundStats.result != RoundStats.Result.Lost;

@@ -109,10 +109,12 @@ namespace Alsanor.Hex4
 		}
 
 		/// <summary>
-		/// Activates the view and plays its "Show" animation.
+		/// Activates the view and plays its "Show" animation; it takes input again (a lock whose
+		/// timer stopped when the view was deactivated is over).
 		/// </summary>
 		public virtual void Show()
 		{
+			UnlockUI();
 			gameObject.SetActive(true);
 			TriggerAnimation(SHOW_TRIGGER);
 		}

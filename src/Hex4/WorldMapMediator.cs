@@ -377,7 +377,7 @@ namespace Alsanor.Hex4
 				( BuildEnvironmentService.type == BuildEnvironmentTypeId.Staging && !( index > settings.maxLevel - 1 ) ) );
 			
 			if (force_level_index
-			    && Log.Assert(index < levelList.levels.Count, "Try to start level with out of range index = " + index))
+			    && Log.Assert(index < Mathf.Min(levelList.levels.Count, settings.maxLevel), "Try to start level with out of range index = " + index))
 			{
 				levelList.currentLevelIndex = index;
 				currentLevelIndexChanged.Dispatch();				
@@ -461,7 +461,7 @@ namespace Alsanor.Hex4
 			// start; its ID is cleared only when the index passes the range checks.
 			if(newUnlockAvatarID > 0 && user.newLevelIndex > 0){
 				if (force_level_index
-					&& Log.Assert(index < levelList.levels.Count, "Try to start level with out of range index = " + index))
+					&& Log.Assert(index < Mathf.Min(levelList.levels.Count, settings.maxLevel), "Try to start level with out of range index = " + index))
 				{
 					levelList.currentLevelIndex = index;
 					newUnlockAvatarID = 0;
@@ -472,7 +472,7 @@ namespace Alsanor.Hex4
 			else if(!ShowRateUs (maxiLvIndex) && !ShowEntryUnlock (maxiLvIndex) && _autostartNextLevel){
 
 				if (force_level_index
-				    && Log.Assert(index < levelList.levels.Count, "Try to start level with out of range index = " + index))
+				    && Log.Assert(index < Mathf.Min(levelList.levels.Count, settings.maxLevel), "Try to start level with out of range index = " + index))
 				{
 					levelList.currentLevelIndex = index;
 					currentLevelIndexChanged.Dispatch();				

@@ -34,7 +34,7 @@ namespace Spine.Unity
 		}
 
 		// The animation on track 0. Setting a new name plays it (looping as loop says); an empty one
-		// clears the track. A copy of the object starts the name it was given, as on Awake.
+		// clears the track. A copy of the object starts the name it was given when it is enabled.
 		[SerializeField] string _animationName;
 
 		public string AnimationName
@@ -53,7 +53,9 @@ namespace Spine.Unity
 			}
 		}
 
-		void Awake()
+		// Enabled with an empty track (first, or again after a one-shot animation ended), it starts
+		// the name it was given.
+		void OnEnable()
 		{
 			if (state.GetCurrent(0) == null && !string.IsNullOrEmpty(_animationName))
 				state.SetAnimation(0, _animationName, loop);

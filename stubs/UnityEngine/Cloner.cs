@@ -20,7 +20,7 @@ namespace UnityEngine
 		const int MaxDepth = 10;
 		static readonly MethodInfo s_memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
-		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
+		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent = null)
 		{
 			if (original == null)
 				throw new ArgumentException("The Object you want to instantiate is null.");
@@ -43,10 +43,13 @@ namespace UnityEngine
 			foreach (Component[] pair in pairs)
 				CopyFields(pair[0], pair[1], pair[0].GetType(), map, 0);
 
-			// The copy has no parent and keeps the original's place in the world.
-			root.transform.localPosition = position ?? source.transform.position;
-			root.transform.localRotation = rotation ?? source.transform.rotation;
-			root.transform.localScale = source.transform.lossyScale;
+			// The copy has no parent and keeps the original's place in the world; under a parent it
+			// keeps its local place.
+			root.transform.localPosition = position ?? (parent != null ? source.transform.localPosition : source.transform.position);
+			root.transform.localRotation = rotation ?? (parent != null ? source.transform.localRotation : source.transform.rotation);
+			root.transform.localScale = parent != null ? source.transform.localScale : source.transform.lossyScale;
+			if (parent != null)
+				root.transform.SetParent(parent, false);
 
 			foreach (Component[] pair in pairs)
 				if (!pair[1].m_destroyed && pair[1].gameObject != null && !pair[1].gameObject.m_destroyed)

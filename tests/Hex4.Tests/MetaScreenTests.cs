@@ -2,7 +2,6 @@ using System.IO;
 using System.Linq;
 using Alsanor.DeviceInfo;
 using Alsanor.Hex4;
-using Alsanor.Strange.Mediators;
 using Hex4.Host;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -29,49 +28,32 @@ namespace Hex4.Tests
             user.HandleCoin(0, coins - user.coin, 0);
         }
 
-        private static UILabel Label(string name)
-        {
-            return new GameObject(name).AddComponent<UILabel>();
-        }
-
         private ILocalizationService texts
         {
             get { return host.app.GetInstance<ILocalizationService>(); }
         }
 
         /// <summary>
-        /// A screen's view as its prefab holds it (the widgets it does not get from the test
-        /// empty, see Widgets), inactive until its screen shows it.
-        /// </summary>
-        private T Screen<T>(string screen) where T : WireableView
-        {
-            var screenObject = new GameObject(screen);
-            screenObject.SetActive(false);
-            var view = Widgets(screenObject.AddComponent<T>());
-            view.viewId = host.uiFlow.screens[screen].prefabId;
-            return view;
-        }
-
-        private void Mediate(IMediatableView view)
-        {
-            host.app.GetInstance<MediateViewSignal>().Dispatch(view);
-        }
-
-        private static GameObject[] Objects(string name, int count)
-        {
-            return Enumerable.Range(0, count).Select(i => new GameObject(name + i)).ToArray();
-        }
-
-        /// <summary>
-        /// The real start, with the scene's input mask that the screens' buttons lock (the
-        /// start's NGUI root has none), until the map has shown the home screen over itself; the
-        /// screens of the tests open over that.
+        /// The real start, until the map has shown the home screen over itself; the screens of
+        /// the tests open over that.
         /// </summary>
         private void StartAtHome()
         {
             Start();
-            new GameObject("Mask").AddComponent<NGUIMask>();
             FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"), 120);
+        }
+
+        /// <summary>
+        /// A new player past the home screen's start and the opening story: the map, shown, takes
+        /// in the operator's commands waiting in the backend's bucket and opens the screen before
+        /// level 1 by itself, which the player closes.
+        /// </summary>
+        private void PastTheStory()
+        {
+            host.Press("Intro", "OnStart");
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|PreStart"), 1000);
+            Assert.True(host.Press("PreStart", "OnCancel"));
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
         }
 
         [Fact]
@@ -106,14 +88,15 @@ namespace Hex4.Tests
         }
 
         /// <summary>
-        /// A player past level 2 (the operator's SetStars restarts the app), on the map past the
-        /// home screen, with the UI root's input mask that the screens' buttons lock.
+        /// A player past level 2: the operator's SetStars, taken in by the map past the home
+        /// screen and the opening story, restarts the app; then on the map past the home screen.
         /// </summary>
         private void StartPastLevel2()
         {
             Start();
             host.GMCommand("SetStars", "3,2");
-            new GameObject("Mask").AddComponent<NGUIMask>();
+            host.Press("Intro", "OnStart");
+            host.FramesUntilRestarted(1000);
             FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"), 60);
             host.Press("Intro", "OnStart");
             Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
@@ -336,9 +319,10 @@ namespace Hex4.Tests
         {
             StartAtHome();
             // An operator's gift of the two items of configs/mp_recipe.json's recipe 1 (character
-            // 1001 on background 1).
+            // 1001 on background 1), taken in by the map.
             host.GMCommand("AddItem", "100101");
             host.GMCommand("AddItem", "100102");
+            PastTheStory();
 
             // The item button lists the items; the two picked (each row hands itself to
             // OnClickItem) and saved are placed on the page and kept.
@@ -430,11 +414,12 @@ namespace Hex4.Tests
             Start();
             var levels = host.app.GetInstance<Alsanor.Hex4.ILevelList>();
 
-            // Past the home screen (its start ends the loading scene's handler), the map's corner of
-            // mini 1 (WorldMapMediator.OnMiniLevelClick), then the mini level screen's start: the
-            // mini's first run, level 1001 of configs/minicharinfo.json, opens its pre-start.
+            // Past the home screen (its start ends the loading scene's handler) and the story, the
+            // map's corner of mini 1 (WorldMapMediator.OnMiniLevelClick), then the mini level
+            // screen's start: the mini's first run, level 1001 of configs/minicharinfo.json, opens
+            // its pre-start.
             FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"));
-            host.Press("Intro", "OnStart");
+            PastTheStory();
             user.miniLevelData.currentMiniID = 1;
             host.Event("WorldMap!ShowMiniLevel");
             Assert.True(host.Press("MiniLevel", "OnStart"));
@@ -444,23 +429,25 @@ namespace Hex4.Tests
             Assert.Equal(texts.GetText("minivictory_title", "1"), preStart.titleLabel.text);
             Assert.Equal(new[] { true, false, false }, preStart.runNext.Select(o => o.activeSelf));
 
-            // Its start: the heart flies, then the game loads; the game's prefab plays the level.
-            Assert.True(host.Press("MiniPreStart", "OnStart"));
-            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Start"), 200);
-            Assert.EndsWith("|Start", host.uiFlow.screenStack);
+            // Its start: the heart flies, then the start screen loads the game and begins the
+            // level; the hint's moves win it, and the won banner goes on by itself to the mini
+            // victory.
             Commands.Seed(4);
-            host.StartLevel(levels.currentLevelIndex);
-            for (int i = 0; i < 20 && !host.uiFlow.screenStack.Contains("WonBanner"); i++)
-            {
-                Move move = host.game.GetInstance<IHint>().suggestedMove.move;
-                host.Drag(move.origin, move.target);
-            }
-            host.ContinueAfterWin();
+            Assert.True(host.Press("MiniPreStart", "OnStart"));
+            FramesUntil(() => host.uiFlow.screenStack == "Game|GameHUD" && host.phase == PhaseType.ReceivingInput, 1000);
+            Assert.Equal("level_1001", host.game.GetInstance<ILevel>().name);
+            PlayTheHints();
+            Assert.Equal("Game|GameHUD|WonBanner", host.uiFlow.screenStack);
+            FramesUntil(() => host.uiFlow.screenStack.Contains("MiniVictory"), 1000);
 
             Assert.Contains("MiniVictory", host.uiFlow.screenStack);
             Assert.True(user.miniLevelData.GetLevelStarByLevel(1000) >= 1);
             Assert.Single(user.miniLevelData.GetLevelScoresByID(1));
             Assert.Equal(0, user.GetStars(1000));
+
+            // Its quit button leaves the level for the map.
+            Assert.True(host.Press("MiniVictory", "OnQuit"));
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
         }
     }
 }

@@ -6,7 +6,7 @@ namespace Hex4.Tests
 {
     /// <summary>
     /// The player's progress outside the board, from the headless start: lives that come back with
-    /// time, boosts bought with currency, and missions.
+    /// time, and missions.
     /// </summary>
     public class MetaTests : BoardRun
     {
@@ -31,24 +31,6 @@ namespace Hex4.Tests
         }
 
         [Fact]
-        public void BoostsBoughtWithEnoughCurrencyAreAddedAndPaidAndWithTooLittleTheShopOpens()
-        {
-            StartLevel(2);
-            ISkill skill = host.BoostSkill(1);
-            var stock = user.boosts[(BoostType)skill.skill_type];
-            int amount = stock.amount;
-            user.HandleCurrency(skill.cost_3 - user.currency);
-
-            host.BuyBoosts(1, 3);
-            Assert.Equal(amount + 3, stock.amount);
-            Assert.Equal(0, user.currency);
-
-            host.BuyBoosts(1, 1);
-            Assert.Equal(amount + 3, stock.amount);
-            Assert.Contains("AddCurrency", host.uiFlow.screenStack);
-        }
-
-        [Fact]
         public void ClearingALevelCompletesTheMissionForThatLevelOnly()
         {
             IMissionConfig mission = host.app.GetInstance<IMissionConfigList>().MissionConfigs
@@ -61,6 +43,41 @@ namespace Hex4.Tests
 
             missionDone.Dispatch(new MissionVO(MissionConfigTypeID.ACCOMPLISH_LEVEL, mission.goalPara2, mission.goalPara1));
             Assert.Equal(MissionData.STATE_DONE, user.missionData.GetMissionData(mission.id) / 1000);
+        }
+    }
+
+    /// <summary>
+    /// Boosts bought with currency on the real start: a boost of the level's bar with none in
+    /// stock opens the boost purchase screen.
+    /// </summary>
+    public class BoostPurchaseTests : RealLevelRun
+    {
+        [Fact]
+        public void BoostsBoughtWithEnoughCurrencyAreAddedAndPaidAndWithTooLittleTheShopOpens()
+        {
+            StartLevel(1);
+            var stock = user.boosts[BoostType.TileClear];
+            Assert.Equal(0, stock.amount);
+            Assert.True(host.Press("BoostsView", "TriggerBoost", "Boost1"));
+            Assert.Equal("Game|GameHUD|BoostPurchase", host.uiFlow.screenStack);
+            int price = int.Parse(((BoostPurchaseView)host.FindView("BoostPurchase")).price3Label.text);
+
+            // Too little currency: the currency shop opens over it, and nothing is bought.
+            user.HandleCurrency(price - 1 - user.currency);
+            host.Press("BoostPurchase", "OnPurchase3");
+            Assert.Equal("Game|GameHUD|BoostPurchase|AddCurrency", host.uiFlow.screenStack);
+            Assert.Equal(0, stock.amount);
+            Assert.Equal(price - 1, user.currency);
+            Assert.True(host.Press("AddCurrency", "CloseClicked"));
+            Assert.Equal("Game|GameHUD|BoostPurchase", host.uiFlow.screenStack);
+
+            // Enough: three are added and paid, and the boost's bubble shows in the game.
+            user.HandleCurrency(1);
+            host.Press("BoostPurchase", "OnPurchase3");
+            Assert.Equal("Game|GameHUD", host.uiFlow.screenStack);
+            Assert.Equal(3, stock.amount);
+            Assert.Equal(0, user.currency);
+            Assert.True(((BoostBubbleView)host.FindView("BoostBubbleView")).visible);
         }
     }
 }

@@ -4,43 +4,57 @@ using Xunit;
 
 namespace Hex4.Tests
 {
-    public class PauseAndGiveUpTests : BoardRun
+    /// <summary>
+    /// The pause screen of the game's HUD and the give-up of the extra moves screen, on the real
+    /// start.
+    /// </summary>
+    public class PauseAndGiveUpTests : RealLevelRun
     {
+        private System.Collections.Generic.IList<string> Colors()
+        {
+            var layers = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.IDictionary<string, System.Collections.Generic.IList<string>>>();
+            host.game.GetInstance<SerializeBoardSignal>().Dispatch(layers);
+            return layers[ConfigLayerId.ITEMS][ConfigLayerId.COLORS].ToList();
+        }
+
         [Fact]
         public void WhilePausedTheBoardTakesNoMoveAndResumeGivesItBackUnchanged()
         {
             StartLevel(1);
-            var colors = Layer(ConfigLayerId.ITEMS)[ConfigLayerId.COLORS].ToList();
+            var colors = Colors();
             Move move = host.game.GetInstance<IHint>().suggestedMove.move;
 
-            host.Pause();
+            Assert.True(host.Press("GameHUD", "OnPause"));
+            Assert.Equal("Game|GameHUD|Pause", host.uiFlow.screenStack);
             Assert.Equal(PhaseType.Pausing, host.phase);
-            host.game.GetInstance<HandleDragInputSignal>().Dispatch(new PairData(move.origin, move.target));
+            // The player's finger on the board under the pause screen.
+            var board = (BoardView)host.FindView("BoardView");
+            board.OnTouchDown(move.origin);
+            board.OnTouchUp(move.target);
             host.Frames(30);
 
-            host.Resume();
-            Assert.Equal(PhaseType.ReceivingInput, host.phase);
-            Assert.DoesNotContain("Pause", host.uiFlow.screenStack);
-            Assert.Equal(colors, Layer(ConfigLayerId.ITEMS)[ConfigLayerId.COLORS]);
-            Assert.Equal(0, host.game.GetInstance<IRound>().moves);
+            Assert.True(host.Press("Pause", "OnResume"));
+            FramesUntil(() => host.phase == PhaseType.ReceivingInput);
+            Assert.Equal("Game|GameHUD", host.uiFlow.screenStack);
+            Assert.Equal(colors, Colors());
+            Assert.Equal(0, round.moves);
 
             host.Drag(move.origin, move.target);
-            Assert.Equal(1, host.game.GetInstance<IRound>().moves);
+            Assert.Equal(1, round.moves);
         }
 
         [Fact]
-        public void GivingUpWhenTheMovesRanOutEndsTheMatchLostOnTheDefeatScreen()
+        public void GivingUpWhenTheMovesRanOutEndsTheMatchLostOnTheDefeatScreenWithALifeTaken()
         {
             StartLevel(1);
-            host.game.GetInstance<IRound>().maxMoves = 1;
-            Move move = host.game.GetInstance<IHint>().suggestedMove.move;
-            host.Drag(move.origin, move.target);
-            Assert.Equal("Game|GameHUD|ExtraMoves", host.uiFlow.screenStack);
+            int lives = user.lives;
+            RunOutOfMoves();
 
-            host.GiveUp();
+            Assert.True(host.Press("ExtraMoves", "OnContinue"));
 
             Assert.Equal("Game|GameHUD|Defeat", host.uiFlow.screenStack);
             Assert.Equal(RoundStats.Result.Lost, host.app.GetInstance<IRoundStats>().result);
+            Assert.Equal(lives - 1, user.lives);
         }
     }
 }

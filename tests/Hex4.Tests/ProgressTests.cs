@@ -2,15 +2,14 @@ using System;
 using System.Linq;
 using Alsanor.Hex4;
 using Newtonsoft.Json.Linq;
-using UnityEngine;
 using UnityEngine.iOS;
 using Xunit;
 
 namespace Hex4.Tests
 {
     /// <summary>
-    /// The player's progress on the real start: missions beside puzzle missions, the starting
-    /// avatar, a change saved on the device only, and the local notifications.
+    /// The player's progress on the real start: the missions, the starting avatar, a change saved
+    /// on the device only, and the local notifications.
     /// </summary>
     public class ProgressTests : RealRun
     {
@@ -19,48 +18,96 @@ namespace Hex4.Tests
             get { return host.app.GetInstance<IUser>(); }
         }
 
+        private ILocalizationService texts
+        {
+            get { return host.app.GetInstance<ILocalizationService>(); }
+        }
+
+        /// <summary>
+        /// The row of a mission in the mission screen's list of missions (its name is the
+        /// mission's text).
+        /// </summary>
+        private MissionItemView MissionRow(int id)
+        {
+            var missions = ((BottomAppHUDView)host.FindView("BottomAppHUD")).missionView;
+            return missions.normalGrid.GetComponentsInChildren<MissionItemView>().Single(row => row.desc.text == texts.GetText("mission_name_" + id));
+        }
+
         [Fact]
-        public void AfterWinningLevelOneTheMissionsAndThePuzzlePageShowTheirOwnProgress()
+        public void WinningLevelOneCountsOnceForTheMissionsWhenTheVictoryScreenShows()
         {
             Start();
-            host.StartLevel(0);
-            for (int i = 0; i < 20 && !host.uiFlow.screenStack.Contains("WonBanner"); i++)
-            {
-                Move move = host.game.GetInstance<IHint>().suggestedMove.move;
-                host.Drag(move.origin, move.target);
-            }
-            host.ContinueAfterWin();
-            host.Victory();
-            host.EndLevel();
+            StartLevelOneAsANewPlayer(4);
+            PlayTheHints();
 
-            // mission_config.json: mission 2 clears 3 levels, mission 3 a boss level.
-            Assert.Equal(1, user.missionData.GetMissionData(2));
-            Assert.Equal(0, user.missionData.GetMissionData(3));
+            // Won, nothing is counted until the victory screen shows (with the score ranking over
+            // it) and reports the level; then its next button.
+            Assert.Equal("Game|GameHUD|WonBanner", host.uiFlow.screenStack);
+            Assert.Equal(0, user.missionData.GetMissionData(2));
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Victory|ScoreRank"), 1000);
+            Assert.True(host.Press("Victory", "OnNext"));
 
-            // The puzzle page's piece 111 ("clear a level", goal 1), as PuzzlePic shows it.
-            var pic = new GameObject("Pic").AddComponent<PuzzlePic>();
-            pic.emptyNode = new GameObject("Empty");
-            pic.goalLabel = new GameObject("Goal").AddComponent<UILabel>();
-            pic.progressLabel = new GameObject("Progress").AddComponent<UILabel>();
-            pic.tipNode = new GameObject("Tip");
-            pic.tipLabel = new GameObject("TipLabel").AddComponent<UILabel>();
-            pic.tipBt = new GameObject("TipButton");
-            pic.newNode = new GameObject("New");
-            pic.ta = pic.emptyNode.AddComponent<TweenAlpha>();
-            IPuzzleMissionConfig mission = host.app.GetInstance<IPuzzleMissionConfigList>().GetPuzzleMission(111);
-            pic.SetPic(mission, 111, true, false, host.app.GetInstance<ILocalizationService>(), user);
-            Assert.Equal("1/1", pic.progressLabel.text);
+            // Back on the map, past the screens of what level 1 opened (a character, the gacha),
+            // the mission screen on its tab of the missions (mission_config.json): "clear level
+            // 1" waits to be claimed, "clear 3 levels" is at 1 of 3, "defeat a boss" (level 1 has
+            // none) at 0.
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|AvatarUnlock", host.uiFlow.screenStack);
+            Assert.True(host.Press("AvatarUnlock", "OnCancel"));
+            Assert.True(host.Press("CommonView", "OnConfirmClick"));
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
+            Assert.True(host.Press("MissionView", "OnMission"));
+            Assert.True(host.Press("MissionView", "OnShowNormalList"));
+            Assert.True(MissionRow(1).getBt.activeSelf);
+            Assert.Equal("1/3", MissionRow(2).goalLabel.text);
+            Assert.Equal("0/1", MissionRow(3).goalLabel.text);
         }
 
         [Fact]
         public void TheStartingAvatarIsOwnedAndIsChosenAgainAfterAnother()
         {
+            // The operator's SetStars, taken in by the map past the home screen and the opening
+            // story, restarts the app past level 3.
             Start();
             host.GMCommand("SetStars", "3,3,3");
+            host.Press("Intro", "OnStart");
+            host.FramesUntilRestarted(1000);
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"));
+            host.Press("Intro", "OnStart");
+            Assert.Equal(3, user.maxLevelIndex);
 
-            Assert.True(host.ChooseAvatar(1001));
-            Assert.True(host.ChooseAvatar(CharacterConstants.CHARACTER_DEFAULT_ID_PENGUIN));
+            // Level 1 left from its pause screen: the map, shown again, adds the characters that
+            // the cleared levels open (1001 at level 3); its notice is closed.
+            host.StartLevel(0);
+            host.Press("GameHUD", "OnPause");
+            host.Press("Pause", "OnQuit");
+            Assert.True(host.Press("PopupNotice", "CloseClicked"));
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
+
+            // The avatar screen: 1001's tab, 1001 chosen, Fight.
+            var avatars = ChooseOnTheAvatarScreen("1000", "1001");
+            Assert.True(avatars.fightBtn.enabled);
+            Assert.True(host.Press("Avatar", "OnFight"));
+            Assert.Equal(1001, user.avatarData.currentFightAvatarID);
+
+            // Again, the starting penguin: it is owned and fights again.
+            avatars = ChooseOnTheAvatarScreen("3000", CharacterConstants.CHARACTER_DEFAULT_ID_PENGUIN.ToString());
+            Assert.True(avatars.fightBtn.enabled);
+            Assert.True(host.Press("Avatar", "OnFight"));
             Assert.Equal(CharacterConstants.CHARACTER_DEFAULT_ID_PENGUIN, user.avatarData.currentFightAvatarID);
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
+        }
+
+        /// <summary>
+        /// The bottom bar's avatar button (once the screens take touches again), then the tab of a
+        /// character type and a character of it.
+        /// </summary>
+        private AvatarView ChooseOnTheAvatarScreen(string tab, string character)
+        {
+            FramesUntil(() => !NGUIMask.CurrentInstance.isLocked);
+            Assert.True(host.Press("BottomAppHUD", "OnAvatar"));
+            Assert.True(host.Press("Avatar", "OnAvatarTab", tab));
+            Assert.True(host.Press("Avatar", "OnSelectAvatar", "ScrollView/avatarGrid/" + character));
+            return (AvatarView)host.FindView("Avatar");
         }
 
         [Fact]

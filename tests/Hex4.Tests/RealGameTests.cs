@@ -1,7 +1,4 @@
-using System.Linq;
 using Alsanor.Hex4;
-using Alsanor.Strange.Mediators;
-using UnityEngine;
 using Xunit;
 
 namespace Hex4.Tests
@@ -18,43 +15,19 @@ namespace Hex4.Tests
             get { return host.game.GetInstance<IBoard>(); }
         }
 
-        private void WaitForTheBoard()
-        {
-            FramesUntil(() => host.uiFlow.screenStack == "Game|GameHUD" && host.phase == PhaseType.ReceivingInput, 1000);
-        }
-
         private void PlayTheHint()
         {
             Move move = host.game.GetInstance<IHint>().suggestedMove.move;
             host.Drag(move.origin, move.target);
         }
 
-        /// <summary>
-        /// The views inside the companion's prefab (the boost bar, its buttons, the boost bubble,
-        /// the arrow) are handed to the game's context through the companion's view, as a view's
-        /// sub views are (MediatableView.Mediate): the engine's part does not do it yet.
-        /// </summary>
-        private void MediateTheCompanionsSubViews()
-        {
-            var companion = (CompanionView)host.FindView("CompanionView");
-            foreach (var subView in companion.GetComponentsInChildren<MediatableView>(true).Where(v => v != companion))
-            {
-                companion.Mediate(subView);
-            }
-        }
-
         [Fact]
         public void ALevelIsPlayedThroughItsHudCompanionAndBoostBarToItsEndScreens()
         {
+            // A new player: past the home screen and the story, the map opens level 1.
             Start();
-            Hex4.Host.Commands.Seed(3);
-            // The home screen's start takes the loading screen away. The map's level button and
-            // the screen before the level don't open on this branch, so the Start screen starts
-            // the level list's level: level 1 on a new save.
-            FramesUntil(() => host.uiFlow.screenStack.EndsWith("Intro"));
-            host.Press("Intro", "OnStart");
-            host.Event("!LoadingGame");
-            WaitForTheBoard();
+            StartLevelOneAsANewPlayer(3);
+            Assert.Equal("level_1", host.game.GetInstance<ILevel>().name);
 
             Assert.Equal("Prefabs/Game/Game", ((GameContainerView)host.FindView("Game")).viewId);
             Assert.IsType<GameHUDView>(host.FindView("GameHUD"));
@@ -87,10 +60,7 @@ namespace Hex4.Tests
 
             // Level 1 is won: the won banner goes on by itself to the last hurrah and the victory.
             host.FramesUntilInput();
-            for (int i = 0; i < 20 && host.uiFlow.screenStack == "Game|GameHUD" && host.phase == PhaseType.ReceivingInput; i++)
-            {
-                PlayTheHint();
-            }
+            PlayTheHints();
             FramesUntil(() => host.uiFlow.screenStack.Contains("Victory"), 3000);
             Assert.StartsWith("Game|GameHUD|Victory", host.uiFlow.screenStack);
             Assert.True(host.Press("Victory", "OnNext"));
@@ -98,17 +68,13 @@ namespace Hex4.Tests
             Assert.StartsWith("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
 
             // Level 2 has a boost: with none in stock its button opens the boost purchase screen.
-            host.Event("!LoadingGame");
-            WaitForTheBoard();
+            host.StartLevel(1);
+            Assert.Equal("Game|GameHUD", host.uiFlow.screenStack);
             Assert.Equal("level_2", host.game.GetInstance<ILevel>().name);
             Assert.Single(host.uiRoot.GetComponentsInChildren<CompanionView>(true));
-            MediateTheCompanionsSubViews();
             var user = host.app.GetInstance<IUser>();
             Assert.Equal(0, user.boosts[BoostType.TileClear].amount);
-            var boosts = (BoostsView)host.FindView("BoostsView");
-            // The button's click hands its own view to the bar (host.Press takes no view).
-            boosts.TriggerBoost(boosts.GetComponentsInChildren<BoostButtonView>().Single(b => b.index == 1));
-            host.Frames(Hex4.Host.HeadlessHost.PressFrames);
+            Assert.True(host.Press("BoostsView", "TriggerBoost", "Boost1"));
             Assert.Equal("Game|GameHUD|BoostPurchase", host.uiFlow.screenStack);
 
             // Bought, the bubble shows, and the boost goes off on the tapped cell.

@@ -3,10 +3,8 @@ using System.IO;
 using System.Linq;
 using Alsanor.DeviceInfo;
 using Alsanor.Hex4;
-using Alsanor.Strange.Mediators;
 using Newtonsoft.Json.Linq;
 using Pitaya.Services;
-using UnityEngine;
 using Xunit;
 
 namespace Hex4.Tests
@@ -59,16 +57,13 @@ namespace Hex4.Tests
             Assert.Equal(200, (int)OtherPlayer(SecondDevice, "mail/send", new JObject { { "type", "heart" }, { "fids", me }, { "num", 1 } })["status"]);
             int energy = user.energy;
 
-            // The mailbox panel of the bottom HUD, mediated as the app mediates its views; opened,
-            // then its "receive all" button.
-            var mailbox = new GameObject("Mail").AddComponent<MailView>();
-            mailbox.mailNumLabel = new GameObject("MailNum").AddComponent<UILabel>();
-            host.app.GetInstance<MediateViewSignal>().Dispatch(mailbox);
-            mailbox.OnOpen();
+            // The bottom bar's mailbox, opened, then its "receive all" button.
+            Assert.True(host.Press("MailView", "OnOpen"));
+            var mailbox = (MailView)host.FindView("MailView");
             FramesUntil(() => mailbox.mailNumLabel.text == "1");
             Assert.Equal("1", mailbox.mailNumLabel.text);
 
-            mailbox.OnAll();
+            Assert.True(host.Press("MailView", "OnAll"));
             FramesUntil(() => user.energy != energy, 30);
             Assert.Equal(energy + 1, user.energy);
             Assert.Equal(0, (int)OtherPlayer(me, "mail/count", new JObject())["count"]);
@@ -118,10 +113,16 @@ namespace Hex4.Tests
             Start();
             Assert.Equal("Yes", host.app.GetInstance<ILocalizationService>().GetText("code_yes"));
 
-            // The settings' language switch, once confirmed: the language is kept and the app
-            // restarts.
-            LocalFontContainer.Instance.language = "jp";
-            UnityEngine.SceneManagement.SceneManager.LoadScene("Restart");
+            // The settings (on their base panel a few frames after they show), their language
+            // panel: Japanese toggled and set; once its dialog is confirmed, the app restarts.
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"));
+            host.Event("!ShowSettings");
+            host.Frames(5);
+            Assert.True(host.Press("Settings", "SwitchToLang"));
+            var settings = (SettingsView)host.FindView("Settings");
+            Assert.True(host.Press("Settings", "ChangeLang", settings.langToggleBtns.Single(b => b.lang == "jp").name));
+            Assert.True(host.Press("Settings", "SetLang"));
+            Assert.True(host.Press("CommonView", "OnConfirmClick"));
             FramesUntil(() => host.restarts == 1 && host.started, 1000);
 
             Assert.Equal("はい", host.app.GetInstance<ILocalizationService>().GetText("code_yes"));

@@ -1,9 +1,8 @@
 using System;
 using System.IO;
-using System.Reflection;
+using Alsanor.Hex4;
 using Hex4.Host;
 using Newtonsoft.Json.Linq;
-using UnityEngine;
 
 namespace Hex4.Tests
 {
@@ -34,42 +33,32 @@ namespace Hex4.Tests
         }
 
         /// <summary>
-        /// The widgets of a screen's prefab that the test does not set itself: each empty public
-        /// GameObject, Transform or component field of the view gets an object of its own under the
-        /// view (a GameObject one with an Animator, as the screens' panels have), and the game's own
-        /// components among them get theirs. Arrays are left to the test.
+        /// A new player's way into level 1: the home screen's start (it takes the loading screen
+        /// away), the opening story, which ends into the map, and the screen before level 1 that
+        /// the map opens by itself; its play button (the generators seeded first), then frames
+        /// until the board waits for input.
         /// </summary>
-        protected static T Widgets<T>(T view, int depth = 0) where T : Component
+        protected void StartLevelOneAsANewPlayer(int seed)
         {
-            foreach (FieldInfo field in view.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"));
+            host.Press("Intro", "OnStart");
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|PreStart"), 1000);
+            Commands.Seed(seed);
+            host.Press("PreStart", "OnStart");
+            FramesUntil(() => host.uiFlow.screenStack == "Game|GameHUD" && host.phase == PhaseType.ReceivingInput, 1000);
+        }
+
+        /// <summary>
+        /// The hint's moves while the board waits for one (at most maxMoves): until the level is
+        /// won or lost.
+        /// </summary>
+        protected void PlayTheHints(int maxMoves = 20)
+        {
+            for (int i = 0; i < maxMoves && host.uiFlow.screenStack == "Game|GameHUD" && host.phase == PhaseType.ReceivingInput; i++)
             {
-                Type type = field.FieldType;
-                if (field.GetValue(view) != null || type.IsAbstract || (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type)))
-                {
-                    continue;
-                }
-                var widget = new GameObject(field.Name);
-                widget.transform.SetParent(view.transform, false);
-                if (type == typeof(GameObject))
-                {
-                    widget.AddComponent<Animator>();
-                    field.SetValue(view, widget);
-                }
-                else if (type == typeof(Transform))
-                {
-                    field.SetValue(view, widget.transform);
-                }
-                else
-                {
-                    Component component = widget.AddComponent(type);
-                    field.SetValue(view, component);
-                    if (type.Assembly != typeof(GameObject).Assembly && depth < 2)
-                    {
-                        Widgets(component, depth + 1);
-                    }
-                }
+                Move move = host.game.GetInstance<IHint>().suggestedMove.move;
+                host.Drag(move.origin, move.target);
             }
-            return view;
         }
 
         /// <summary>

@@ -25,7 +25,15 @@ namespace Hex4.Tests
             Assert.Equal("WorldMap|BottomAppHUD|AppHUD", _host.uiFlow.screenStack);
             Assert.True(_host.app.GetInstance<IPaymentService>().hasProductDetails);
 
+            // The operator's command waits in the backend's bucket until the map is next shown:
+            // past the home screen and the opening story, the map takes it in, and the app
+            // restarts with it applied.
             _host.GMCommand("SetStars", "3,2,1");
+            Assert.Equal(0, _host.app.GetInstance<IUser>().GetStars(0));
+            Assert.True(_host.Press("Intro", "OnStart"));
+            _host.FramesUntilRestarted(1000);
+            Assert.Equal(1, _host.restarts);
+            Assert.Equal(3, _host.app.GetInstance<IUser>().GetStars(0));
             _host.Pause(true);
             _host.Stop();
 

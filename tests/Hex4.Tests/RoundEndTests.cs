@@ -3,60 +3,67 @@ using Xunit;
 
 namespace Hex4.Tests
 {
-    public class RoundEndTests : BoardRun
+    /// <summary>
+    /// The end of a round on the real start, through its screens: the won banner, the last
+    /// hurrah and the victory; the extra moves screen when the moves run out.
+    /// </summary>
+    public class RoundEndTests : RealLevelRun
     {
-        private void PlayHint()
-        {
-            Move move = host.game.GetInstance<IHint>().suggestedMove.move;
-            host.Drag(move.origin, move.target);
-        }
-
         [Fact]
         public void ALevelPlayedToItsGoalIsWonAndTheLastHurrahEndsInTheVictoryWithItsStars()
         {
-            StartLevel(0);
+            StartLevel(1);
             for (int i = 0; i < 20 && !host.uiFlow.screenStack.Contains("WonBanner"); i++)
             {
-                PlayHint();
+                PlayTheHint();
             }
             Assert.Equal("Game|GameHUD|WonBanner", host.uiFlow.screenStack);
-            var round = host.game.GetInstance<IRound>();
+            var hud = (GameHUDView)host.FindView("GameHUD");
             int movesLeft = round.maxMoves - round.moves;
+            Assert.True(movesLeft > 0);
+            Assert.Equal(movesLeft.ToString(), hud.movesAmountLabel.text);
             int score = host.game.GetInstance<IScore>().amount;
 
-            host.ContinueAfterWin();
+            // The banner goes on by itself to the last hurrah, which plays out the moves left,
+            // then the victory.
+            FramesUntil(() => host.uiFlow.screenStack.Contains("Victory"), 3000);
 
-            Assert.Contains("Victory", host.uiFlow.screenStack);
-            var user = host.app.GetInstance<IUser>();
-            Assert.True(user.GetStars(0) >= 1);
-            Assert.True(movesLeft == 0 || user.GetScore(0) > score, "the last hurrah scored nothing");
+            Assert.StartsWith("Game|GameHUD|Victory", host.uiFlow.screenStack);
+            Assert.Equal("0", hud.movesAmountLabel.text);
+            Assert.True(user.GetStars(1) >= 1);
+            Assert.True(user.GetScore(1) > score, "the last hurrah scored nothing");
         }
 
         [Fact]
-        public void RunningOutOfMovesLosesALifeAndExtraMovesNeedCurrencyAfterTheFreeOne()
+        public void RunningOutOfMovesLosesALifeAndExtraMovesAreFreeOnceThenPaidWithCurrencyAndRefusedWithout()
         {
             StartLevel(1);
-            var user = host.app.GetInstance<IUser>();
             int lives = user.lives;
-            host.game.GetInstance<IRound>().maxMoves = 1;
-            PlayHint();
-
-            Assert.Equal("Game|GameHUD|ExtraMoves", host.uiFlow.screenStack);
+            int currency = user.currency;
+            RunOutOfMoves();
             Assert.Equal(lives - 1, user.lives);
 
-            // The first extra moves are free; the game goes on.
-            host.BuyExtraMoves();
-            host.Event("ExtraMoves!Resume");
-            host.FramesUntilInput();
-            var round = host.game.GetInstance<IRound>();
+            // The first extra moves are free; the screen resumes the game.
+            var screen = (ExtraMovesView)host.FindView("ExtraMoves");
+            Assert.Equal("Free", screen.priceLabel.text);
+            Assert.True(host.Press("ExtraMoves", "OnBuyMoves"));
+            FramesUntil(() => host.uiFlow.screenStack == "Game|GameHUD" && host.phase == PhaseType.ReceivingInput);
+            Assert.Equal(currency, user.currency);
             Assert.True(round.maxMoves > round.moves);
 
-            // With no currency the next ones are refused.
-            round.maxMoves = round.moves + 1;
-            PlayHint();
-            Assert.Equal(0, user.currency);
-            host.BuyExtraMoves();
-            Assert.Contains("AddCurrency", host.uiFlow.screenStack);
+            // The next ones cost the price the screen shows.
+            RunOutOfMoves();
+            int price = int.Parse(screen.priceLabel.text);
+            host.Press("ExtraMoves", "OnBuyMoves");
+            FramesUntil(() => host.uiFlow.screenStack == "Game|GameHUD" && host.phase == PhaseType.ReceivingInput);
+            Assert.Equal(currency - price, user.currency);
+            Assert.True(round.maxMoves > round.moves);
+
+            // With too little currency they are refused, and the currency shop opens.
+            RunOutOfMoves();
+            user.HandleCurrency(int.Parse(screen.priceLabel.text) - 1 - user.currency);
+            host.Press("ExtraMoves", "OnBuyMoves");
+            Assert.Equal("Game|GameHUD|ExtraMoves|AddCurrency", host.uiFlow.screenStack);
             Assert.Equal(round.maxMoves, round.moves);
         }
     }

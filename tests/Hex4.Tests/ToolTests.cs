@@ -23,7 +23,7 @@ namespace Hex4.Tests
             int dirt = board.GetIndex(2, 5);
             int hitpoints = Item(dirt).GetComponent<Hitpoints>(CId.Hitpoints).amount;
 
-            Assert.Equal(BoostType.TileClear, host.Boost(1));
+            Assert.True(host.Boost(1));
             host.Tap(dirt);
 
             Assert.Equal(hitpoints - 1, Item(dirt).GetComponent<Hitpoints>(CId.Hitpoints).amount);
@@ -32,16 +32,18 @@ namespace Hex4.Tests
         }
 
         [Fact]
-        public void ABoostWithNoStockIsTakenBackAndHitsNothing()
+        public void ABoostWithNoStockOpensThePurchaseScreenAndHitsNothing()
         {
             StartLevel(2);
             int dirt = board.GetIndex(2, 5);
             int hitpoints = Item(dirt).GetComponent<Hitpoints>(CId.Hitpoints).amount;
 
-            host.Boost(1);
+            Assert.True(host.Boost(1));
+            Assert.Equal("BoostPurchase", host.uiFlow.screenStack.Split('|').Last());
+            Assert.Equal(PhaseType.Pausing, host.phase);
+            Assert.Null(host.FindView("BoostBubbleView"));
             host.Tap(dirt);
 
-            Assert.Equal(PhaseType.ReceivingInput, host.phase);
             Assert.Equal(hitpoints, Item(dirt).GetComponent<Hitpoints>(CId.Hitpoints).amount);
         }
 
@@ -51,7 +53,7 @@ namespace Hex4.Tests
             StartLevel(2);
             Stock(BoostType.Hailstorm).amount = 1;
 
-            Assert.Equal(BoostType.Hailstorm, host.Boost(2));
+            Assert.True(host.Boost(2));
             host.AcceptBoost();
 
             Assert.True(Collected("Caged") + Collected("Dirt") + Collected("Layered") > 0);
@@ -67,7 +69,7 @@ namespace Hex4.Tests
             host.app.GetInstance<TrackBoostSignalCrossContex>().AddListener(data => tracked.Add(data.action_made + " " + data.boost_name));
 
             host.Boost(1);
-            Assert.True(host.boostBubble.visible);
+            Assert.True(((BoostBubbleView)host.FindView("BoostBubbleView")).visible);
             host.Tap(board.GetIndex(2, 5));
 
             Assert.Equal(new[] { "use TileClear" }, tracked);
@@ -84,6 +86,29 @@ namespace Hex4.Tests
             return board.allIndices.First(i => board.IsOnBoard(i) && Item(i).GetComponent<ItemType>(CId.ItemType).id == ItemTypeId.Normal);
         }
 
+        /// <summary>
+        /// The companion's button is shown to be pressed: its object active and its button enabled.
+        /// </summary>
+        private bool CompanionButtonShown()
+        {
+            var button = ((CompanionView)host.FindView("CompanionView")).activateButton;
+            return button.gameObject.activeInHierarchy && button.activateButton.isEnabled;
+        }
+
+        /// <summary>
+        /// Frames while the companion stays activated (its skill goes off a moment after the
+        /// bubble's button or the tap, once the head has flown), at most maxFrames; then frames
+        /// until the board waits for the player.
+        /// </summary>
+        private void UntilTheSkillWentOff(int maxFrames = 300)
+        {
+            for (int i = 0; i < maxFrames && companion.state == CompanionState.Activated; i++)
+            {
+                host.Frames(1);
+            }
+            host.FramesUntilInput();
+        }
+
         private void MoveUntilCompanionIs(CompanionState state, int moves = 20)
         {
             for (int i = 0; i < moves && companion.state != state; i++)
@@ -98,15 +123,16 @@ namespace Hex4.Tests
         public void AnUnchargedCompanionAndARefusedTargetChangeNothing()
         {
             StartLevel(5);
-            Assert.False(host.ActivateCompanion());
             Assert.Equal(CompanionState.Charging, companion.state);
-            Assert.Equal(PhaseType.ReceivingInput, host.phase);
+            Assert.False(CompanionButtonShown());
 
             MoveUntilCompanionIs(CompanionState.Ready);
+            Assert.True(CompanionButtonShown());
             Assert.True(host.ActivateCompanion());
             int cell = board.GetIndex(3, 5);
             Item(cell).GetComponent<ItemType>(CId.ItemType).id = ItemTypeId.Blocking;
             host.Tap(cell);
+            UntilTheSkillWentOff();
 
             Assert.Equal(CompanionState.Activated, companion.state);
             Assert.Equal(0, host.app.GetInstance<IRoundStats>().companionUsed);
@@ -119,11 +145,13 @@ namespace Hex4.Tests
             MoveUntilCompanionIs(CompanionState.Ready);
             host.ActivateCompanion();
             host.Tap(PlainGem());
+            UntilTheSkillWentOff();
             Assert.Equal(1, host.app.GetInstance<IRoundStats>().companionUsed);
 
             MoveUntilCompanionIs(CompanionState.Ready);
             host.ActivateCompanion();
             host.Tap(PlainGem());
+            UntilTheSkillWentOff();
 
             Assert.Equal(2, host.app.GetInstance<IRoundStats>().companionUsed);
         }
@@ -136,6 +164,7 @@ namespace Hex4.Tests
             MoveUntilCompanionIs(CompanionState.Ready);
             host.ActivateCompanion();
             host.Tap(PlainGem());
+            UntilTheSkillWentOff();
             ColorId color = companion.currentColor;
             var round = host.game.GetInstance<IRound>();
             Assert.Equal(CompanionState.Running, companion.state);
@@ -154,6 +183,9 @@ namespace Hex4.Tests
             StartLevel(1);
             MoveUntilCompanionIs(CompanionState.Ready);
             host.ActivateCompanion();
+            // The skill needs no target: the bubble's button fires it.
+            Assert.True(host.Press("CompanionView", "OnActivateCompanion"));
+            UntilTheSkillWentOff();
             // The companion's moves left, then the count of each bomb that waits.
             string Counts() => companion.remainingMoves + ":" + string.Join(",", board.FindItemsWithComponent(LayerId.Items, CId.DelayMovesShooting)
                 .Select(item => item.GetComponent<DelayMovesShooting>(CId.DelayMovesShooting).deltaMoves));
@@ -175,11 +207,9 @@ namespace Hex4.Tests
             int score = host.game.GetInstance<IScore>().amount;
 
             host.ActivateCompanion();
-            if (host.phase == PhaseType.ActivatingCompanion)
-            {
-                // The skill hits every gem of the colour of the gem tapped, so a gem (not a droid) is tapped.
-                host.Tap(PlainGem());
-            }
+            // The skill hits every gem of the colour of the gem tapped, so a gem (not a droid) is tapped.
+            host.Tap(PlainGem());
+            UntilTheSkillWentOff();
 
             Assert.Equal(1, host.app.GetInstance<IRoundStats>().companionUsed);
             Assert.True(host.game.GetInstance<IScore>().amount > score);

@@ -9,8 +9,7 @@ namespace Alsanor.Strange.Mediators
     /// MediateView hooks the view's mediate event (so Mediate(subView) reaches the same context)
     /// and its cleanUp event (so its mediators are removed with it), then calls Init.
     /// A sub view given to Mediate before this view is itself mediated waits and is passed on as
-    /// soon as the hook is there; a sub view is passed on once. A view inside another view's
-    /// prefab (not right under a root view) hands itself to that view on Awake.
+    /// soon as the hook is there; a sub view is passed on once.
     /// Remove raises cleanUp and destroys the GameObject; a destroyed view raises cleanUp too.
     /// </summary>
     public class MediatableView : MonoBehaviour, IMediatableView
@@ -55,13 +54,6 @@ namespace Alsanor.Strange.Mediators
             if (string.IsNullOrEmpty(viewId))
             {
                 viewId = name;
-            }
-            // A view inside another view's prefab is mediated with it, in the same context; the
-            // views right under a root view are mediated by whoever makes them.
-            IMediatableView parent = transform.parent == null ? null : transform.parent.GetComponentInParent(typeof(IMediatableView)) as IMediatableView;
-            if (parent != null && !(parent is Alsanor.Hex4.IUIRootView))
-            {
-                parent.Mediate(this);
             }
         }
 

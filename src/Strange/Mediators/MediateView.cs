@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 using System.Collections.Generic;
 using strange.extensions.command.impl;
 
@@ -7,9 +8,9 @@ namespace Alsanor.Strange.Mediators
     /// <summary>
     /// Gives the dispatched view the mediators registered for its type (GetViewType) in this
     /// context: each is made, handed the view, injected and registered, and kept in the cache.
-    /// The view's sub views (view.Mediate) are mediated in this context too, and when the view is
-    /// cleaned up its mediators are removed. A null view (e.g. from a headless root view) is
-    /// skipped.
+    /// The view's sub views (view.Mediate, and the views inside its prefab) are mediated in this
+    /// context too, and when the view is cleaned up its mediators are removed. A null view (e.g.
+    /// from a headless root view) is skipped.
     /// </summary>
     public class MediateView : Command
     {
@@ -62,7 +63,38 @@ namespace Alsanor.Strange.Mediators
             // Hooked after the view's own mediators, so sub views the view asked for earlier are
             // mediated once their parent's mediators are in place.
             mediatedView.mediate += subView => subViewSignal.Dispatch(subView);
+            // The views inside this view's prefab are mediated with it; a root view's are made and
+            // mediated by whoever needs them.
+            Component component = mediatedView as Component;
+            if (component != null && component.gameObject != null && !(mediatedView is Alsanor.Hex4.IUIRootView))
+            {
+                foreach (Transform child in component.transform)
+                {
+                    MediateNested(mediatedView, child);
+                }
+            }
             mediatedView.Init();
+        }
+
+        /// <summary>
+        /// The first views on each active path below the view (each mediates its own in turn).
+        /// </summary>
+        private static void MediateNested(IMediatableView parent, Transform t)
+        {
+            if (!t.gameObject.activeInHierarchy)
+            {
+                return;
+            }
+            IMediatableView nested = t.GetComponent(typeof(IMediatableView)) as IMediatableView;
+            if (nested != null)
+            {
+                parent.Mediate(nested);
+                return;
+            }
+            foreach (Transform child in t)
+            {
+                MediateNested(parent, child);
+            }
         }
     }
 }

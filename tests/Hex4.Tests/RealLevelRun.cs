@@ -1,0 +1,52 @@
+using Alsanor.Hex4;
+using Hex4.Host;
+
+namespace Hex4.Tests
+{
+    /// <summary>
+    /// The real start for a player who cleared level 1 (the operator's SetStars, which the map
+    /// takes in after the home screen and the opening story, restarting the app), back on the map
+    /// past the home screen; a level is started from the map's button and the screen before it.
+    /// </summary>
+    public abstract class RealLevelRun : RealRun
+    {
+        protected IUser user
+        {
+            get { return host.app.GetInstance<IUser>(); }
+        }
+
+        protected IRound round
+        {
+            get { return host.game.GetInstance<IRound>(); }
+        }
+
+        protected void StartLevel(int levelIndex)
+        {
+            Start();
+            host.GMCommand("SetStars", "3,0");
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"));
+            host.Press("Intro", "OnStart");
+            host.FramesUntilRestarted(1000);
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"));
+            host.Press("Intro", "OnStart");
+            Commands.Seed(4);
+            host.StartLevel(levelIndex);
+        }
+
+        protected void PlayTheHint()
+        {
+            Move move = host.game.GetInstance<IHint>().suggestedMove.move;
+            host.Drag(move.origin, move.target);
+        }
+
+        /// <summary>
+        /// The level's last move played: the moves run out and the extra moves screen shows.
+        /// </summary>
+        protected void RunOutOfMoves()
+        {
+            round.maxMoves = round.moves + 1;
+            PlayTheHint();
+            FramesUntil(() => host.uiFlow.screenStack == "Game|GameHUD|ExtraMoves");
+        }
+    }
+}
