@@ -93,13 +93,29 @@ namespace Hex4.Tests
         /// </summary>
         private void StartPastLevel2()
         {
+            StartPast("3,2");
+        }
+
+        // A player with these stars (the operator's SetStars, taken in by the map after the story).
+        private void StartPast(string stars)
+        {
             Start();
-            host.GMCommand("SetStars", "3,2");
+            host.GMCommand("SetStars", stars);
             host.Press("Intro", "OnStart");
             host.FramesUntilRestarted(1000);
             FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"), 60);
             host.Press("Intro", "OnStart");
             Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
+        }
+
+        [Fact]
+        public void AfterTheLastStoryLevelTheMapsNextLevelIsNoMiniLevel()
+        {
+            StartPast("3,3,3,3,3,3");
+            var levels = host.app.GetInstance<Alsanor.Hex4.ILevelList>();
+            Assert.True(host.Press("WorldMap", "OnLevelClicked", "6"));
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
+            Assert.NotEqual(6, levels.currentLevelIndex);
         }
 
         [Fact]
