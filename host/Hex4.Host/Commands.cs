@@ -95,7 +95,10 @@ namespace Hex4.Host
                         Print("board");
                         break;
                     case "companion":
-                        _host.ActivateCompanion();
+                        if (!_host.ActivateCompanion())
+                        {
+                            _out.WriteLine("COMPANION NOT READY (its button takes no click)");
+                        }
                         Print("board");
                         break;
                     case "show":

@@ -157,10 +157,16 @@ namespace Hex4.Host
 
         /// <summary>
         /// The companion's button (CompanionView.OnActivate); then frames until the board waits for
-        /// the player. False when the companion's view is not shown.
+        /// the player. False when the button is not shown or not enabled (it takes no click then).
         /// </summary>
         public bool ActivateCompanion()
         {
+            var companion = FindView("CompanionView") as CompanionView;
+            var button = companion == null ? null : companion.activateButton;
+            if (button == null || !button.gameObject.activeInHierarchy || !button.activateButton.isEnabled)
+            {
+                return false;
+            }
             return PressAndWait("CompanionView", "OnActivate");
         }
 
