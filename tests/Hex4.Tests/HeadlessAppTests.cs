@@ -46,8 +46,8 @@ namespace Hex4.Tests
         [Fact]
         public void TheRecipeBookAndItsAnimationOpenOverMyPageAndCloseBackToIt()
         {
-            // Nothing sends an event that opens my page; the player is on it.
-            host.uiFlow.screenStack = "WorldMap|BottomAppHUD|AppHUD|Mypage";
+            host.Event("!ShowMypage");
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|Mypage", host.uiFlow.screenStack);
 
             // The events of MypageMediater, MypageRecipeMediator and MypageRecipeAniMediator.
             host.Event("!ShowMypageRecipe");
