@@ -128,14 +128,22 @@ namespace Hex4.Host
         /// </summary>
         public int FramesUntilInput(int maxFrames = 3000)
         {
+            // A target given to the companion or a boost goes off after its flight: while the
+            // game still waits for the target, frames run for that long.
+            PhaseType target = phase == PhaseType.ActivatingCompanion || phase == PhaseType.ActivatingBoost ? phase : PhaseType.None;
             int frames = 0;
             do
             {
                 Frames(1);
                 frames++;
-            } while (Array.IndexOf(WaitingForPlayer, phase) < 0 && frames < maxFrames);
+            } while ((Array.IndexOf(WaitingForPlayer, phase) < 0 || (phase == target && frames < TargetFrames)) && frames < maxFrames);
             return frames;
         }
+
+        /// <summary>
+        /// The longest flight of a skill to its target: five seconds.
+        /// </summary>
+        private const int TargetFrames = 150;
 
         /// <summary>
         /// A drag from one cell to its neighbour, as the board view hands it on.
