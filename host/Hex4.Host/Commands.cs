@@ -45,7 +45,8 @@ namespace Hex4.Host
                         break;
                     case "type":
                         // The keyboard's text in the input field of the shown view.
-                        var input = (UIInput)_host.FindView(words[1]).GetType().GetField(words[2]).GetValue(_host.FindView(words[1]));
+                        var typedInto = _host.FindView(words[1]);
+                        var input = (UIInput)typedInto.GetType().GetField(words[2]).GetValue(typedInto);
                         input.value = string.Join(" ", words.Skip(3));
                         break;
                     case "frames":

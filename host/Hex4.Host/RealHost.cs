@@ -53,13 +53,11 @@ namespace Hex4.Host
         {
             Press("WorldMap", "OnLevelClicked", levelIndex.ToString());
             Press("PreStart", "OnStart");
-            for (int i = 0; i < 1000 && !(uiFlow.screenStack == "Game|GameHUD" && Array.IndexOf(WaitingForInput, phase) >= 0); i++)
+            for (int i = 0; i < 1000 && !(uiFlow.screenStack == "Game|GameHUD" && phase == PhaseType.ReceivingInput); i++)
             {
                 Frames(1);
             }
         }
-
-        private static readonly PhaseType[] WaitingForInput = { PhaseType.ReceivingInput };
 
         private new PhaseType phase
         {
@@ -71,10 +69,7 @@ namespace Hex4.Host
         /// </summary>
         public override void Drag(int fromIndex, int toIndex)
         {
-            var board = (BoardView)FindView("BoardView");
-            board.OnTouchDown(fromIndex);
-            board.OnTouchUp(toIndex);
-            FramesUntilInput();
+            Touch(fromIndex, toIndex);
         }
 
         /// <summary>
@@ -82,9 +77,14 @@ namespace Hex4.Host
         /// </summary>
         public override void Tap(int index)
         {
+            Touch(index, index);
+        }
+
+        private void Touch(int downIndex, int upIndex)
+        {
             var board = (BoardView)FindView("BoardView");
-            board.OnTouchDown(index);
-            board.OnTouchUp(index);
+            board.OnTouchDown(downIndex);
+            board.OnTouchUp(upIndex);
             FramesUntilInput();
         }
 

@@ -44,11 +44,6 @@ namespace UnityEngine
 			public int GetHashCode((object, string) a) { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(a.Item1) ^ a.Item2.GetHashCode(); }
 		}
 
-		internal static bool Exists(string path)
-		{
-			return File.Exists(FileOf(path));
-		}
-
 		static string FileOf(string path)
 		{
 			return Path.Combine(EngineLoop.ResourcesRoot, path + ".prefab");

@@ -22,11 +22,10 @@ namespace UnityEngine
 		{
 			if (typeof(ScriptableObject).IsAssignableFrom(systemTypeInstance))
 				return LoadScriptableObject(path, systemTypeInstance);
-			if ((systemTypeInstance.IsAssignableFrom(typeof(GameObject)) || typeof(Component).IsAssignableFrom(systemTypeInstance)) && Prefabs.Exists(path))
-			{
-				GameObject prefab = Prefabs.Load(path);
-				return typeof(Component).IsAssignableFrom(systemTypeInstance) ? prefab.GetComponent(systemTypeInstance) : prefab;
-			}
+			bool component = typeof(Component).IsAssignableFrom(systemTypeInstance);
+			GameObject prefab = component || systemTypeInstance.IsAssignableFrom(typeof(GameObject)) ? Prefabs.Load(path) : null;
+			if (prefab != null)
+				return component ? prefab.GetComponent(systemTypeInstance) : prefab;
 			if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
 				return null;
 			foreach (string ext in s_textExtensions)
