@@ -13,8 +13,8 @@ namespace Hex4.Tests
     /// Screens of the world map on the real start, opened on their events from their prefabs and
     /// pressed as a player does (host.Press; a button that hands an object of the screen to its
     /// method is called with that object): the gacha, the avatar screen, my page, the inbox, the
-    /// settings, the invite code, the level unlock, the daily check-in, the bottom bar and the
-    /// mini levels.
+    /// settings, the invite code, the level unlock, the daily check-in, the bottom bar (with its
+    /// mailbox) and the mini levels.
     /// </summary>
     public class MetaScreenTests : RealRun
     {
@@ -209,6 +209,32 @@ namespace Hex4.Tests
             var bar = (BottomAppHUDView)host.FindView("BottomAppHUD");
             Assert.True(host.Press("MissionView", "OnMission"));
             Assert.True(bar.missionView.bg.activeSelf);
+        }
+
+        [Fact]
+        public void AnOperatorsGiftIsAMailRowWithItsTextWhoseClaimPaysItOnceAndRemovesIt()
+        {
+            // The operator's AddCoin, taken in by the map past the story: a message for the
+            // player, listed by the bottom bar's mailbox.
+            StartAtHome();
+            host.GMCommand("AddCoin", "50");
+            PastTheStory();
+            int coins = user.coin;
+
+            Assert.True(host.Press("MailView", "OnOpen"));
+            var mailbox = (MailView)host.FindView("MailView");
+            MailItem row = Assert.Single(mailbox.mailGrid.GetComponentsInChildren<MailItem>());
+            Assert.Equal(texts.GetText("mail_desc_AddCoin"), row.desc_label.text);
+
+            // The row's reward button pays it and shows what it gave; the row is gone, so a second
+            // press has nothing to pay.
+            string path = "mailGrid/" + row.name;
+            Assert.True(host.Press("MailView", "OnReceiveAward", path));
+            Assert.Equal(coins + 50, user.coin);
+            Assert.True(host.Press("CommonView", "OnConfirmClick"));
+            Assert.Empty(mailbox.mailGrid.GetComponentsInChildren<MailItem>());
+            host.Press("MailView", "OnReceiveAward", path);
+            Assert.Equal(coins + 50, user.coin);
         }
 
         [Fact]
