@@ -30,5 +30,10 @@ namespace Alsanor.Hex4
 		/// Builds the list from configs, progress and rewards.
 		/// </summary>
 		void SetMissionList(IMissionConfigList missionConfigs, MissionData missionData, IRewardDic rewardDic, ILocalizationService localService);
+
+		/// <summary>
+		/// Claims the ready missions of the chosen list and shows their rewards.
+		/// </summary>
+		void GetAllAward();
 	}
 }

@@ -49,6 +49,7 @@ namespace Alsanor.Hex4
             view.onRefreshMissionNum += OnRefreshMissionNum;
             view.onEnableMap += OnEnableMap;
             base.OnRegister();
+            Show();
         }
 
         public override void OnRemove()
@@ -71,6 +72,7 @@ namespace Alsanor.Hex4
             {
                 view.isDailyMission = (int)x == 1;
             }
+            view.GetAllAward();
         }
 
 
@@ -151,6 +153,8 @@ namespace Alsanor.Hex4
                 needSave = false;
             }
             managedViewEvent.Dispatch("!Cancel");
+            // The screen's view goes with it; the next claim-all makes it anew.
+            view.Remove();
         }
 
     }

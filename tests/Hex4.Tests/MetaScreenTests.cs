@@ -14,7 +14,7 @@ namespace Hex4.Tests
     /// pressed as a player does (host.Press; a button that hands an object of the screen to its
     /// method is called with that object): the gacha, the avatar screen, my page, the inbox, the
     /// settings, the invite code, the level unlock, the daily check-in, the bottom bar (with its
-    /// mailbox) and the mini levels.
+    /// mailbox and the missions' claim-all) and the mini levels.
     /// </summary>
     public class MetaScreenTests : RealRun
     {
@@ -235,6 +235,42 @@ namespace Hex4.Tests
             Assert.Empty(mailbox.mailGrid.GetComponentsInChildren<MailItem>());
             host.Press("MailView", "OnReceiveAward", path);
             Assert.Equal(coins + 50, user.coin);
+        }
+
+        [Fact]
+        public void TheMissionsClaimAllListsTheReadyMissionsAwardsPaysEachOnceAndCloses()
+        {
+            // A first coin draw makes the daily mission "play the gacha" (mission_config.json 101,
+            // a ticket) ready.
+            StartAtHome();
+            SetCoins(host.app.GetInstance<IPricing>().gachaCoinCost);
+            host.Event("!ShowGacha");
+            Assert.True(host.Press("Gacha", "CurrencyGacha"));
+            Assert.True(host.Press("Gacha", "TapSwfMC"));
+            FramesUntil(() => user.gachaData.hasGachaData, 200);
+            host.Event("!ShowWorldMap");
+            int tickets = user.gachaData.gachaTicket;
+
+            // The mission panel opens on its daily tab; its claim-all shows the award list.
+            var missions = ((BottomAppHUDView)host.FindView("BottomAppHUD")).missionView;
+            Assert.True(host.Press("MissionView", "OnMission"));
+            Assert.True(missions.getAllBt.activeSelf);
+            Assert.True(host.Press("MissionView", "GetAllAward"));
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|MissionAward", host.uiFlow.screenStack);
+            var awards = (MissionAwardView)host.FindView("MissionAward");
+            MissionRewardItem award = Assert.Single(awards.rewardGrid.GetComponentsInChildren<MissionRewardItem>());
+            Assert.Equal(texts.GetText("mission_name_101"), award.desc.text);
+            Assert.Equal(tickets + 1, user.gachaData.gachaTicket);
+            Assert.False(missions.getAllBt.activeSelf);
+
+            // Close returns to the map, the list gone with its screen; the next claim-all has
+            // nothing left to pay.
+            Assert.True(host.Press("MissionAward", "Close"));
+            FramesUntil(() => host.uiFlow.screenStack == "WorldMap|BottomAppHUD|AppHUD", 60);
+            Assert.Null(host.FindView("MissionAward"));
+            host.Event("!MissionAwards");
+            Assert.Empty(((MissionAwardView)host.FindView("MissionAward")).rewardGrid.GetComponentsInChildren<MissionRewardItem>());
+            Assert.Equal(tickets + 1, user.gachaData.gachaTicket);
         }
 
         [Fact]

@@ -44,7 +44,8 @@ namespace Hex4.Tests
                     "event !ShowAvatar", "event !ShowInbox", "event !ShowItemShop", "event !BoostPurchaseSuccessful", "event !AddCurrency",
                     "event !AddCoin", "event !AddEnergy", "event !AddLives", "event !LivesAdded", "event !GetEnergy", "event !PaymentStarted",
                     "press AppHUD OnInviteFriend", "event !ShowHeartFriend", "event !SeadHeartRequest", "event !ShowCommonView",
-                    "event !ShowDice", "event !ShowMypage;press Mypage OnRecipe;event !ShowMypageRecipeAni",
+                    "event !ShowDice", "event !MissionAwards;press MissionAward Close;frames 30",
+                    "event !ShowMypage;press Mypage OnRecipe;event !ShowMypageRecipeAni",
                     "press WorldMap OnMiniLevelClick mapList/Map1/miniLevel;press MiniLevel OnStart;event !ShowMiniResult" })
                 {
                     Type(opening.Split(';'));
