@@ -21,8 +21,9 @@ namespace Alsanor.Hex4
 			}
 		}
 
-		private void Start()
+		protected override void Start()
 		{
+			base.Start();
 			for (int i = 0; this.lockObj != null && i < this.lockObj.Length; i++)
 			{
 				// Reparented to the node's parent so the lock objects keep their place and

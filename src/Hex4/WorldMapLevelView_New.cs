@@ -52,7 +52,7 @@ namespace Alsanor.Hex4
 			base.transform.localScale = Vector3.one;
 		}
 
-		private void Start()
+		protected virtual void Start()
 		{
 			this.worldMapView = base.GetComponentInParent<WorldMapView_New>();
 		}
