@@ -340,8 +340,9 @@ namespace Hex4.Host
             introObject.SetActive(true);
         }
 
-        // The main scene: the services object, the board's sprite registry, the NGUI root (tagged
-        // "UIRoot") that the screens are made under, and the app's root view.
+        // The main scene: the services object, the board's sprite registry, the help desk's object
+        // (tagged "Helpshift"), the NGUI root (tagged "UIRoot") that the screens are made under, and
+        // the app's root view.
         private void LayOutMain()
         {
             var services = _services = Inactive("Services");
@@ -368,6 +369,11 @@ namespace Hex4.Host
             sprites.tag = RegistryView.SPRITE_REGISTRY_TAG;
             sprites.AddComponent<SpriteRegistry>();
 
+            // The help desk (the Helpshift SDK's script), found by its tag.
+            var helpshift = Inactive("Helpshift");
+            helpshift.tag = "Helpshift";
+            helpshift.AddComponent<HelpshiftExampleScript>();
+
             uiRoot = Inactive("UI Root");
             uiRoot.tag = Alsanor.Strange.Mediators.ViewUtilitites.UI_ROOT_TAG;
             uiRoot.AddComponent<NGUIRootView>();
@@ -380,6 +386,7 @@ namespace Hex4.Host
             appRoot.uiAnimationView_ugui = LayOutUIAnimation(appObject);
 
             services.SetActive(true);
+            helpshift.SetActive(true);
             uiRoot.SetActive(true);
             appObject.SetActive(true);
         }
