@@ -3,8 +3,9 @@
 // it was told to play and the ones queued after it, and moves them on in Update(delta): a queued entry
 // starts when the current one has run for its delay; Complete is raised when an entry reaches its end
 // (each loop, for a looping one) and End when it is replaced, cleared, or, for a one-shot animation with
-// nothing queued after it, when it has reached its end. Without skeleton data an animation lasts the static
-// AnimationState.Durations[name] seconds, or DefaultDuration when its name is not there.
+// nothing queued after it, when it has reached its end (its track is then cleared). Without skeleton
+// data an animation lasts the static AnimationState.Durations[name] seconds, or DefaultDuration when its
+// name is not there.
 using System.Collections.Generic;
 
 namespace Spine
@@ -108,8 +109,8 @@ namespace Spine
 				}
 				else if (current[i] == entry && entry.completed && !entry.Loop && queue.Count == 0)
 				{
-					// A one-shot animation with nothing after it has ended: it stays on its last frame.
-					EndEntry(i);
+					// A one-shot animation with nothing after it has ended: its track is cleared.
+					ClearTrack(i);
 				}
 			}
 		}

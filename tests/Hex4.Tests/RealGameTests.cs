@@ -104,5 +104,22 @@ namespace Hex4.Tests
             Assert.True(host.Press("Defeat", "OnQuit"));
             Assert.StartsWith("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
         }
+
+        [Fact]
+        public void LevelOneWonTwiceInOneRunGoesFromTheWonBannerToTheVictoryEachTime()
+        {
+            Start();
+            StartLevelOneAsANewPlayer(4);
+            for (int win = 1; win <= 2; win++)
+            {
+                PlayTheHints();
+                Assert.Equal("Game|GameHUD|WonBanner", host.uiFlow.screenStack);
+                FramesUntil(() => host.uiFlow.screenStack.Contains("Victory"), 3000);
+                Assert.StartsWith("Game|GameHUD|Victory", host.uiFlow.screenStack);
+                Assert.True(host.Press("Victory", "OnClose"));
+                FramesUntil(() => host.uiFlow.screenStack.StartsWith("WorldMap"));
+                host.StartLevel(0);
+            }
+        }
     }
 }
