@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Alsanor.Hex4;
+using Hex4.Host;
 using Newtonsoft.Json.Linq;
 using UnityEngine.iOS;
 using Xunit;
@@ -65,14 +66,7 @@ namespace Hex4.Tests
         [Fact]
         public void TheStartingAvatarIsOwnedAndIsChosenAgainAfterAnother()
         {
-            // The operator's SetStars, taken in by the map past the home screen and the opening
-            // story, restarts the app past level 3.
-            Start();
-            host.GMCommand("SetStars", "3,3,3");
-            host.Press("Intro", "OnStart");
-            host.FramesUntilRestarted(1000);
-            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"));
-            host.Press("Intro", "OnStart");
+            StartPast("3,3,3");
             Assert.Equal(3, user.maxLevelIndex);
 
             // Level 1 left from its pause screen: the map, shown again, adds the characters that
@@ -95,6 +89,42 @@ namespace Hex4.Tests
             Assert.True(host.Press("Avatar", "OnFight"));
             Assert.Equal(CharacterConstants.CHARACTER_DEFAULT_ID_PENGUIN, user.avatarData.currentFightAvatarID);
             Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
+        }
+
+        /// <summary>
+        /// A player with these stars: the operator's SetStars, taken in by the map past the home
+        /// screen and the opening story, restarts the app; then on the map past the home screen.
+        /// </summary>
+        private void StartPast(string stars)
+        {
+            Start();
+            host.GMCommand("SetStars", stars);
+            host.Press("Intro", "OnStart");
+            host.FramesUntilRestarted(1000);
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"));
+            host.Press("Intro", "OnStart");
+        }
+
+        [Fact]
+        public void TheSwitchOnALevelOfATypeNotOwnedShowsTheTypesCharacterAndTheScreenShowsAgain()
+        {
+            // Level 4 recommends type 4000 (levels_custom.json), of which no character is owned.
+            StartPast("3,3,3");
+            Assert.True(host.Press("WorldMap", "OnLevelClicked", "3"));
+            var preStart = (PreStartView)host.FindView("PreStart");
+            Assert.Equal(texts.GetText("start_talk_unrecom", "Lizard"), preStart.recommendTalk.text);
+
+            // The switch makes the type's own character the fighter and shows it.
+            Assert.True(host.Press("PreStart", "OnSwitcAvatar"));
+            Assert.Equal(4000, user.avatarData.currentFightAvatarID);
+            Assert.NotNull(preStart.avatarShowContainer.transform.FindChild("4000"));
+
+            // Closed and opened again, the screen shows with it.
+            host.Frames(HeadlessHost.PressFrames);
+            Assert.True(host.Press("PreStart", "OnCancel"));
+            Assert.True(host.Press("WorldMap", "OnLevelClicked", "3"));
+            Assert.EndsWith("|PreStart", host.uiFlow.screenStack);
+            Assert.Equal(texts.GetText("start_talk_recom", "Lizard"), preStart.recommendTalk.text);
         }
 
         /// <summary>
