@@ -307,7 +307,7 @@ namespace Hex4.Tests
         }
 
         [Fact]
-        public void ADrawnCharacterIsMadeTheFighterFromTheAvatarScreen()
+        public void ADrawnCharacterShowsItsItemsAndIsMadeTheFighterFromTheAvatarScreen()
         {
             StartAtHome();
             SetCoins(host.app.GetInstance<IPricing>().gachaCoinCost);
@@ -315,15 +315,19 @@ namespace Hex4.Tests
             Assert.True(host.Press("Gacha", "CurrencyGacha"));
             Assert.True(host.Press("Gacha", "TapSwfMC"));
             FramesUntil(() => user.gachaData.hasGachaData, 200);
-            int drawn = host.app.GetInstance<IAvatarItemDic>().GetAvatarItemByID(user.gachaData.GetAllItems()[0]).GetAvatarID();
+            int item = user.gachaData.GetAllItems()[0];
+            int drawn = host.app.GetInstance<IAvatarItemDic>().GetAvatarItemByID(item).GetAvatarID();
             Assert.NotEqual(drawn, user.avatarData.currentFightAvatarID);
             Assert.True(host.Press("Gacha", "OnCancel"));
 
             // The avatar screen opens on the fighter's type; the drawn character's tab (the tab
-            // hands itself to OnAvatarTab) shows it, and Fight makes it the fighter.
+            // hands itself to OnAvatarTab) shows it with the slots of its two items
+            // (characterinfo.json), the drawn one owned, and Fight makes it the fighter.
             host.Event("!ShowAvatar");
             var avatars = (AvatarView)host.FindView("Avatar");
             avatars.OnAvatarTab(avatars.avatarTabBar.Single(tab => tab.name == user.avatarData.GetAvatarType(drawn).ToString()));
+            Assert.Equal(2, avatars.avatarItems.Count(slot => slot.id > 0));
+            Assert.Equal(new[] { item }, avatars.avatarItems.Where(slot => slot.isGotItem).Select(slot => slot.id));
             Assert.True(host.Press("Avatar", "OnFight"));
 
             Assert.Equal(drawn, user.avatarData.currentFightAvatarID);
