@@ -245,6 +245,9 @@ namespace Alsanor.Hex4
 				commandBucketService.Sync(false);
 				RefreshData();
 				SetWorldMapDrag();
+				// Before the map is drawn: the avatar's walk to a new level, when it has no way to go,
+				// ends at once and opens the unlock screen (DoHandleStartLevel) for what this finds.
+				UpdateLevelOpenAvatar ();
 				RefreshViewMap();
 				var managedViewEvent_ = managedViewEvent;
 				// Captured into a local so the handler keeps dispatching through the same event
@@ -273,7 +276,6 @@ namespace Alsanor.Hex4
 					syncCheckInData ();
 				}
 					
-				UpdateLevelOpenAvatar ();
 				ShowFriendsOnMap ();
 				view.Refresh ();
 			}

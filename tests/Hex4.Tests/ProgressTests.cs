@@ -48,12 +48,11 @@ namespace Hex4.Tests
             FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Victory|ScoreRank"), 1000);
             Assert.True(host.Press("Victory", "OnNext"));
 
-            // Back on the map, past the screens of what level 1 opened (a character, the gacha),
-            // the mission screen on its tab of the missions (mission_config.json): "clear level
-            // 1" waits to be claimed, "clear 3 levels" is at 1 of 3, "defeat a boss" (level 1 has
-            // none) at 0.
-            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|AvatarUnlock", host.uiFlow.screenStack);
-            Assert.True(host.Press("AvatarUnlock", "OnCancel"));
+            // Back on the map, past the screen of what level 1 opened (the gacha; no character
+            // unlock, the starting one is owned), the mission screen on its tab of the missions
+            // (mission_config.json): "clear level 1" waits to be claimed, "clear 3 levels" is at 1
+            // of 3, "defeat a boss" (level 1 has none) at 0.
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|CommonView", host.uiFlow.screenStack);
             Assert.True(host.Press("CommonView", "OnConfirmClick"));
             Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
             Assert.True(host.Press("MissionView", "OnMission"));
@@ -125,6 +124,24 @@ namespace Hex4.Tests
             Assert.True(host.Press("WorldMap", "OnLevelClicked", "3"));
             Assert.EndsWith("|PreStart", host.uiFlow.screenStack);
             Assert.Equal(texts.GetText("start_talk_recom", "Lizard"), preStart.recommendTalk.text);
+        }
+
+        [Fact]
+        public void LevelThreesFirstWinOpensTheUnlockScreenOfTheCharacterItOpens()
+        {
+            // Level 3, with moves enough for the hints to win it.
+            StartPast("3,3");
+            Commands.Seed(4);
+            host.StartLevel(2);
+            host.game.GetInstance<IRound>().maxMoves = 200;
+            PlayTheHints(200);
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Victory|ScoreRank"), 1000);
+            Assert.True(host.Press("Victory", "OnNext"));
+
+            // Back on the map, the unlock screen shows 1001 (unlock_level 3 in characterinfo.json).
+            Assert.Contains("|AvatarUnlock", host.uiFlow.screenStack);
+            Assert.Equal("1000_unlock", ((AvatarUnlockView)host.FindView("AvatarUnlock")).avatarName);
+            Assert.True(user.avatarData.IsGotAvatar(1001));
         }
 
         /// <summary>

@@ -21,12 +21,11 @@ namespace Hex4.Tests
 
             // The victory screen's report of the round (once a round) reaches the puzzle
             // missions: puzzle_mission.json's mission 1001 gives piece 111 for clearing one of
-            // levels 1 to 12. Its next button goes back to the map, past the screens of what level
-            // 1 opened.
+            // levels 1 to 12. Its next button goes back to the map, past the screen of what level 1
+            // opened.
             FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Victory|ScoreRank"), 1000);
             Assert.True(user.IsGetPuzzlePic(111));
             Assert.True(host.Press("Victory", "OnNext"));
-            host.Press("AvatarUnlock", "OnCancel");
             host.Press("CommonView", "OnConfirmClick");
             Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
 
