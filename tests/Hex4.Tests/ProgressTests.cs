@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Alsanor.Hex4;
+using Hex4.Host;
 using Newtonsoft.Json.Linq;
 using UnityEngine.iOS;
 using Xunit;
@@ -47,12 +48,11 @@ namespace Hex4.Tests
             FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Victory|ScoreRank"), 1000);
             Assert.True(host.Press("Victory", "OnNext"));
 
-            // Back on the map, past the screens of what level 1 opened (a character, the gacha),
-            // the mission screen on its tab of the missions (mission_config.json): "clear level
-            // 1" waits to be claimed, "clear 3 levels" is at 1 of 3, "defeat a boss" (level 1 has
-            // none) at 0.
-            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|AvatarUnlock", host.uiFlow.screenStack);
-            Assert.True(host.Press("AvatarUnlock", "OnCancel"));
+            // Back on the map, past the screen of what level 1 opened (the gacha; no character
+            // unlock, the starting one is owned), the mission screen on its tab of the missions
+            // (mission_config.json): "clear level 1" waits to be claimed, "clear 3 levels" is at 1
+            // of 3, "defeat a boss" (level 1 has none) at 0.
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|CommonView", host.uiFlow.screenStack);
             Assert.True(host.Press("CommonView", "OnConfirmClick"));
             Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
             Assert.True(host.Press("MissionView", "OnMission"));
@@ -65,14 +65,7 @@ namespace Hex4.Tests
         [Fact]
         public void TheStartingAvatarIsOwnedAndIsChosenAgainAfterAnother()
         {
-            // The operator's SetStars, taken in by the map past the home screen and the opening
-            // story, restarts the app past level 3.
-            Start();
-            host.GMCommand("SetStars", "3,3,3");
-            host.Press("Intro", "OnStart");
-            host.FramesUntilRestarted(1000);
-            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"));
-            host.Press("Intro", "OnStart");
+            StartPast("3,3,3");
             Assert.Equal(3, user.maxLevelIndex);
 
             // Level 1 left from its pause screen: the map, shown again, adds the characters that
@@ -95,6 +88,60 @@ namespace Hex4.Tests
             Assert.True(host.Press("Avatar", "OnFight"));
             Assert.Equal(CharacterConstants.CHARACTER_DEFAULT_ID_PENGUIN, user.avatarData.currentFightAvatarID);
             Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
+        }
+
+        /// <summary>
+        /// A player with these stars: the operator's SetStars, taken in by the map past the home
+        /// screen and the opening story, restarts the app; then on the map past the home screen.
+        /// </summary>
+        private void StartPast(string stars)
+        {
+            Start();
+            host.GMCommand("SetStars", stars);
+            host.Press("Intro", "OnStart");
+            host.FramesUntilRestarted(1000);
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"));
+            host.Press("Intro", "OnStart");
+        }
+
+        [Fact]
+        public void TheSwitchOnALevelOfATypeNotOwnedShowsTheTypesCharacterAndTheScreenShowsAgain()
+        {
+            // Level 4 recommends type 4000 (levels_custom.json), of which no character is owned.
+            StartPast("3,3,3");
+            Assert.True(host.Press("WorldMap", "OnLevelClicked", "3"));
+            var preStart = (PreStartView)host.FindView("PreStart");
+            Assert.Equal(texts.GetText("start_talk_unrecom", "Lizard"), preStart.recommendTalk.text);
+
+            // The switch makes the type's own character the fighter and shows it.
+            Assert.True(host.Press("PreStart", "OnSwitcAvatar"));
+            Assert.Equal(4000, user.avatarData.currentFightAvatarID);
+            Assert.NotNull(preStart.avatarShowContainer.transform.FindChild("4000"));
+
+            // Closed and opened again, the screen shows with it.
+            host.Frames(HeadlessHost.PressFrames);
+            Assert.True(host.Press("PreStart", "OnCancel"));
+            Assert.True(host.Press("WorldMap", "OnLevelClicked", "3"));
+            Assert.EndsWith("|PreStart", host.uiFlow.screenStack);
+            Assert.Equal(texts.GetText("start_talk_recom", "Lizard"), preStart.recommendTalk.text);
+        }
+
+        [Fact]
+        public void LevelThreesFirstWinOpensTheUnlockScreenOfTheCharacterItOpens()
+        {
+            // Level 3, with moves enough for the hints to win it.
+            StartPast("3,3");
+            Commands.Seed(4);
+            host.StartLevel(2);
+            host.game.GetInstance<IRound>().maxMoves = 200;
+            PlayTheHints(200);
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Victory|ScoreRank"), 1000);
+            Assert.True(host.Press("Victory", "OnNext"));
+
+            // Back on the map, the unlock screen shows 1001 (unlock_level 3 in characterinfo.json).
+            Assert.Contains("|AvatarUnlock", host.uiFlow.screenStack);
+            Assert.Equal("1000_unlock", ((AvatarUnlockView)host.FindView("AvatarUnlock")).avatarName);
+            Assert.True(user.avatarData.IsGotAvatar(1001));
         }
 
         /// <summary>
