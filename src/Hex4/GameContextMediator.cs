@@ -59,36 +59,27 @@ namespace Alsanor.Hex4
 
 		/// <summary>
 		/// The NGUI overlays live under the shared UI root, not under this view, so they must be
-		/// destroyed by hand.
+		/// removed by hand.
 		/// </summary>
 		public override void OnRemove()
 		{
 			if(_companionView != null)
 			{
-				Destroy(_companionView);
+				_companionView.Remove();
 				_companionView = null;
 			}
 			if(_tutorialView != null)
 			{
-				Destroy(_tutorialView);
+				_tutorialView.Remove();
 				_tutorialView = null;
 			}
 			if(_companionCharacterView != null)
 			{
-				Destroy(_companionCharacterView);
+				_companionCharacterView.Remove();
 				_companionCharacterView = null;
 			}
 			gameStarted.RemoveListener (OnGameStarted);
 			base.OnRemove ();
-		}
-
-		/// <summary>
-		/// An overlay's Remove (a WireableView's) only resets it; it is made anew for each level,
-		/// so its object goes, and its mediators with it.
-		/// </summary>
-		private static void Destroy(IMediatableView overlay)
-		{
-			Object.Destroy(((Component)overlay).gameObject);
 		}
 
 		private IMediatableView CreateNGUISubView(string viewId)

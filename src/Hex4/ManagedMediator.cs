@@ -97,8 +97,9 @@ namespace Alsanor.Hex4
 		}
 
 		/// <summary>
-		/// The screen leaves the stack: the view plays "Hide" and is deactivated, then Remove resets
-		/// it for the next time.
+		/// The screen leaves the stack: the view plays "Hide" and is deactivated, then Remove takes
+		/// it down (its mediators go with it; the next showing makes a new view) unless the view
+		/// overrides Remove to stay.
 		/// </summary>
 		protected virtual void OnHide()
 		{

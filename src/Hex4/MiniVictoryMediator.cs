@@ -135,7 +135,6 @@ namespace Alsanor.Hex4
 
 		protected override void OnHide()
 		{
-			view.Remove();
 			base.OnHide();
 			worldMapDragSignal.Dispatch();
 		}

@@ -79,15 +79,6 @@ namespace Alsanor.Hex4
 			UnlockUI();
 		}
 
-		public override void Remove()
-		{
-			StopAllCoroutines();
-			ShowStars(0);
-			NGUITools.SetActive(nextCornerNode, false);
-			NGUITools.SetActive(nextAvatarNode, false);
-			base.Remove();
-		}
-
 		/// <summary>
 		/// Animated, the victory sound plays and the stars light one by one; otherwise they are
 		/// all shown at once.

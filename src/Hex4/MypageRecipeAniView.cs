@@ -41,12 +41,6 @@ namespace Alsanor.Hex4
 			}
 		}
 
-		public override void Remove()
-		{
-			Clear();
-			base.Remove();
-		}
-
 		public void OnCancel()
 		{
 			if (!LockUI(0.4f))

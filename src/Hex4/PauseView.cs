@@ -14,8 +14,8 @@ namespace Alsanor.Hex4
 		public OptionButtonView musicOption;
 
 		/// <summary>
-		/// Once set, no other pause button acts until the screen has closed (Remove resets it), so
-		/// each showing accepts a single action.
+		/// Once set, no other pause button acts; it is reset only in Start, so the view accepts a
+		/// single action.
 		/// </summary>
 		private bool _inTransition;
 		
@@ -26,12 +26,6 @@ namespace Alsanor.Hex4
 
 		void Start()
 		{
-			_inTransition = false;
-		}
-
-		public override void Remove()
-		{
-			base.Remove();
 			_inTransition = false;
 		}
 

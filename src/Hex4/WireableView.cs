@@ -9,8 +9,8 @@ namespace Alsanor.Hex4
 	/// Base of the game's screen views. A screen view is its own managed view (one layout for
 	/// every orientation), so its ManagedMediator shows and hides it through Show, Hide and
 	/// TriggerAnimation; a container for several orientations can set itself as orientatedView.
-	/// The view is kept while hidden and shown again later: Remove only resets it (subclasses
-	/// clear their own state there); the GameObject goes when it is destroyed.
+	/// Remove (MediatableView's) cleans up and destroys the view when its screen closes, so the
+	/// next showing makes a new one; a view that is to stay overrides Remove.
 	/// LockUI guards buttons against double taps; DelayInvoke runs a button's action a moment
 	/// later in a coroutine.
 	/// </summary>
@@ -75,14 +75,6 @@ namespace Alsanor.Hex4
 
 		public virtual void Refresh()
 		{
-		}
-
-		/// <summary>
-		/// Resets the view when its screen closes; the view stays for the next time.
-		/// </summary>
-		public override void Remove()
-		{
-			UnlockUI();
 		}
 
 		/// <summary>

@@ -145,6 +145,7 @@ namespace Hex4.Tests
             SetCoins(500);
             host.Press("WorldMap", "OnLevelLockClicked", "3");
             host.Press("LevelUnlock", "UnlockWithCoin");
+            dialog = (LevelUnlockView)host.FindView("LevelUnlock");
             Assert.True(dialog.coinNode.activeSelf);
             host.Press("LevelUnlock", "ConfirUnlockWithCoin");
             FramesUntil(() => unlocked != null, 60);

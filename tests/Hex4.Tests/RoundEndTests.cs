@@ -53,6 +53,7 @@ namespace Hex4.Tests
 
             // The next ones cost the price the screen shows.
             RunOutOfMoves();
+            screen = (ExtraMovesView)host.FindView("ExtraMoves");
             int price = int.Parse(screen.priceLabel.text);
             host.Press("ExtraMoves", "OnBuyMoves");
             FramesUntil(() => host.uiFlow.screenStack == "Game|GameHUD" && host.phase == PhaseType.ReceivingInput);
@@ -61,6 +62,7 @@ namespace Hex4.Tests
 
             // With too little currency they are refused, and the currency shop opens.
             RunOutOfMoves();
+            screen = (ExtraMovesView)host.FindView("ExtraMoves");
             user.HandleCurrency(int.Parse(screen.priceLabel.text) - 1 - user.currency);
             host.Press("ExtraMoves", "OnBuyMoves");
             Assert.Equal("Game|GameHUD|ExtraMoves|AddCurrency", host.uiFlow.screenStack);

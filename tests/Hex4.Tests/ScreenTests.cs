@@ -13,7 +13,9 @@ namespace Hex4.Tests
     /// Every screen of configs/ui.json, opened on the real start as the program opens it (on its
     /// event, or from the screen or the level that opens it; the editor's screens on the editor's
     /// start): each is made from its prefab when it enters the UI flow's stack, its mediator is
-    /// registered, and nothing logs an exception or an error on the way.
+    /// registered, and nothing logs an exception or an error on the way; every screen of the stack
+    /// shows its view, also one opened again after it closed (the settings, the common dialog, the
+    /// pause).
     /// </summary>
     public class ScreenTests : RealRun
     {
@@ -45,7 +47,8 @@ namespace Hex4.Tests
                     "event !AddCoin", "event !AddEnergy", "event !AddLives", "event !LivesAdded", "event !GetEnergy", "event !PaymentStarted",
                     "press AppHUD OnInviteFriend", "event !ShowHeartFriend", "event !SeadHeartRequest", "event !ShowCommonView",
                     "event !ShowDice", "event !ShowMypage;press Mypage OnRecipe;event !ShowMypageRecipeAni",
-                    "press WorldMap OnMiniLevelClick mapList/Map1/miniLevel;press MiniLevel OnStart;event !ShowMiniResult" })
+                    "press WorldMap OnMiniLevelClick mapList/Map1/miniLevel;press MiniLevel OnStart;event !ShowMiniResult",
+                    "event !ShowSettings;event !ShowCommonView" })
                 {
                     Type(opening.Split(';'));
                     Type("event !ShowWorldMap");
@@ -109,6 +112,11 @@ namespace Hex4.Tests
                 if (!EditorLoader.isActive || !editor.Run(line))
                 {
                     commands.Run(line);
+                }
+                // Every screen of the stack shows its view, also one that opens again.
+                foreach (string screen in UIFlow.SplitStack(host.uiFlow.screenStack))
+                {
+                    Assert.True(host.FindView(screen) != null, screen + " not shown after " + line);
                 }
             }
         }
