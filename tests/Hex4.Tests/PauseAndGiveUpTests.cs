@@ -5,8 +5,8 @@ using Xunit;
 namespace Hex4.Tests
 {
     /// <summary>
-    /// The pause screen of the game's HUD and the give-up of the extra moves screen, on the real
-    /// start.
+    /// The pause screen of the game's HUD (resumed, and quit through the surrender) and the give-up
+    /// of the extra moves screen, on the real start.
     /// </summary>
     public class PauseAndGiveUpTests : RealLevelRun
     {
@@ -18,7 +18,7 @@ namespace Hex4.Tests
         }
 
         [Fact]
-        public void WhilePausedTheBoardTakesNoMoveAndResumeGivesItBackUnchanged()
+        public void WhilePausedTheBoardTakesNoMoveResumeGivesItBackUnchangedAndASecondPauseQuitsThroughTheSurrender()
         {
             StartLevel(1);
             var colors = Colors();
@@ -41,6 +41,17 @@ namespace Hex4.Tests
 
             host.Drag(move.origin, move.target);
             Assert.Equal(1, round.moves);
+
+            // Paused again in the same round, the quit goes to the surrender, then the defeat.
+            Assert.True(host.Press("GameHUD", "OnPause"));
+            Assert.True(host.Press("Pause", "OnQuit"));
+            Assert.Equal("Game|GameHUD|Surrender", host.uiFlow.screenStack);
+            Assert.True(host.Press("Surrender", "OnClose"));
+            Assert.Equal("Game|GameHUD|Defeat", host.uiFlow.screenStack);
+            Assert.Equal(RoundStats.Result.Quit, host.app.GetInstance<IRoundStats>().result);
+            Assert.Equal(host.app.GetInstance<ILocalizationService>().GetText("ui_defeat_title", 2), ((DefeatView)host.FindView("Defeat")).title.text);
+            Assert.True(host.Press("Defeat", "OnQuit"));
+            Assert.StartsWith("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
         }
 
         [Fact]

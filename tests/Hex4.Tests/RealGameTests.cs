@@ -5,8 +5,8 @@ namespace Hex4.Tests
 {
     /// <summary>
     /// A level on the real start, played through its screens as a player does: the level's own
-    /// views made from their prefabs (the game's screen, its HUD, the companion with the boost bar,
-    /// the tutorial and the character), their buttons pressed, and the screens of its end.
+    /// views made from their prefabs (the game's screen, its HUD, the companion, the tutorial and
+    /// the character), their buttons pressed, to the victory; then the next level.
     /// </summary>
     public class RealGameTests : RealRun
     {
@@ -22,7 +22,7 @@ namespace Hex4.Tests
         }
 
         [Fact]
-        public void ALevelIsPlayedThroughItsHudCompanionAndBoostBarToItsEndScreens()
+        public void ALevelIsPlayedThroughItsHudTutorialAndCompanionToTheVictoryAndTheNextLevelStartsAnew()
         {
             // A new player: past the home screen and the story, the map opens level 1.
             Start();
@@ -67,42 +67,11 @@ namespace Hex4.Tests
             FramesUntil(() => host.uiFlow.screenStack.StartsWith("WorldMap"));
             Assert.StartsWith("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
 
-            // Level 2 has a boost: with none in stock its button opens the boost purchase screen.
+            // The next level starts anew: the overlays of level 1 went with it.
             host.StartLevel(1);
             Assert.Equal("Game|GameHUD", host.uiFlow.screenStack);
             Assert.Equal("level_2", host.game.GetInstance<ILevel>().name);
             Assert.Single(host.uiRoot.GetComponentsInChildren<CompanionView>(true));
-            var user = host.app.GetInstance<IUser>();
-            Assert.Equal(0, user.boosts[BoostType.TileClear].amount);
-            Assert.True(host.Press("BoostsView", "TriggerBoost", "Boost1"));
-            Assert.Equal("Game|GameHUD|BoostPurchase", host.uiFlow.screenStack);
-
-            // Bought, the bubble shows, and the boost goes off on the tapped cell.
-            Assert.True(host.Press("BoostPurchase", "OnPurchase"));
-            Assert.Equal("Game|GameHUD", host.uiFlow.screenStack);
-            var bubble = (BoostBubbleView)host.FindView("BoostBubbleView");
-            Assert.True(bubble.visible);
-            Assert.Equal(1, user.boosts[BoostType.TileClear].amount);
-            host.Tap(board.GetIndex(3, 3));
-            Assert.Equal(0, user.boosts[BoostType.TileClear].amount);
-            Assert.False(bubble.visible);
-
-            // Pause and resume; then, after a move, pause and give up: surrender, then defeat.
-            Assert.True(host.Press("GameHUD", "OnPause"));
-            Assert.Equal("Game|GameHUD|Pause", host.uiFlow.screenStack);
-            Assert.True(host.Press("Pause", "OnResume"));
-            Assert.Equal(PhaseType.ReceivingInput, host.phase);
-            PlayTheHint();
-            host.Frames(30);
-            host.Press("GameHUD", "OnPause");
-            Assert.True(host.Press("Pause", "OnQuit"));
-            Assert.Equal("Game|GameHUD|Surrender", host.uiFlow.screenStack);
-            Assert.True(host.Press("Surrender", "OnClose"));
-            Assert.Equal("Game|GameHUD|Defeat", host.uiFlow.screenStack);
-            Assert.Equal(RoundStats.Result.Quit, host.app.GetInstance<IRoundStats>().result);
-            Assert.Equal(host.app.GetInstance<ILocalizationService>().GetText("ui_defeat_title", 2), ((DefeatView)host.FindView("Defeat")).title.text);
-            Assert.True(host.Press("Defeat", "OnQuit"));
-            Assert.StartsWith("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
         }
     }
 }

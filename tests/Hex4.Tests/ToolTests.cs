@@ -16,19 +16,25 @@ namespace Hex4.Tests
         }
 
         [Fact]
-        public void ATileClearHitsTheTappedCellAndTakesOneFromTheStock()
+        public void ATileClearTappedThroughTheBubbleHitsTheCellTakesOneFromTheStockAndIsTrackedAsUsed()
         {
             StartLevel(2);
             Stock(BoostType.TileClear).amount = 1;
+            var tracked = new List<string>();
+            host.app.GetInstance<TrackBoostSignalCrossContex>().AddListener(data => tracked.Add(data.action_made + " " + data.boost_name));
             int dirt = board.GetIndex(2, 5);
             int hitpoints = Item(dirt).GetComponent<Hitpoints>(CId.Hitpoints).amount;
 
             Assert.True(host.Boost(1));
+            var bubble = (BoostBubbleView)host.FindView("BoostBubbleView");
+            Assert.True(bubble.visible);
             host.Tap(dirt);
 
             Assert.Equal(hitpoints - 1, Item(dirt).GetComponent<Hitpoints>(CId.Hitpoints).amount);
             Assert.Equal(0, Stock(BoostType.TileClear).amount);
             Assert.Equal(0, host.game.GetInstance<IRound>().moves);
+            Assert.Equal(new[] { "use TileClear" }, tracked);
+            Assert.False(bubble.visible);
         }
 
         [Fact]
@@ -58,21 +64,6 @@ namespace Hex4.Tests
 
             Assert.True(Collected("Caged") + Collected("Dirt") + Collected("Layered") > 0);
             Assert.Equal(0, Stock(BoostType.Hailstorm).amount);
-        }
-
-        [Fact]
-        public void ABoostTappedThroughTheBubbleIsTrackedAsUsed()
-        {
-            StartLevel(2);
-            Stock(BoostType.TileClear).amount = 1;
-            var tracked = new List<string>();
-            host.app.GetInstance<TrackBoostSignalCrossContex>().AddListener(data => tracked.Add(data.action_made + " " + data.boost_name));
-
-            host.Boost(1);
-            Assert.True(((BoostBubbleView)host.FindView("BoostBubbleView")).visible);
-            host.Tap(board.GetIndex(2, 5));
-
-            Assert.Equal(new[] { "use TileClear" }, tracked);
         }
 
         private ICompanion companion
@@ -139,24 +130,6 @@ namespace Hex4.Tests
         }
 
         [Fact]
-        public void AfterAOneShotSkillTheCompanionChargesAgainAndCanBeUsedAgain()
-        {
-            StartLevel(5);
-            MoveUntilCompanionIs(CompanionState.Ready);
-            host.ActivateCompanion();
-            host.Tap(PlainGem());
-            UntilTheSkillWentOff();
-            Assert.Equal(1, host.app.GetInstance<IRoundStats>().companionUsed);
-
-            MoveUntilCompanionIs(CompanionState.Ready);
-            host.ActivateCompanion();
-            host.Tap(PlainGem());
-            UntilTheSkillWentOff();
-
-            Assert.Equal(2, host.app.GetInstance<IRoundStats>().companionUsed);
-        }
-
-        [Fact]
         public void TheColorLimitersColorComesBackAfterTheMovesTheSettingsGiveIt()
         {
             host.app.GetInstance<Alsanor.Hex4.ILevelList>().levels[5].companionType = CompanionTypeId.ColorLimiter;
@@ -199,21 +172,28 @@ namespace Hex4.Tests
         }
 
         [Fact]
-        public void TheCompanionChargesWithMovesAndItsSkillChangesTheBoard()
+        public void TheCompanionChargesWithMovesItsSkillChangesTheBoardAndItChargesAgainForASecondUse()
         {
-            StartLevel(1);
+            StartLevel(5);
             MoveUntilCompanionIs(CompanionState.Ready);
             var before = Layer(ConfigLayerId.ITEMS)[ConfigLayerId.COLORS].ToList();
             int score = host.game.GetInstance<IScore>().amount;
 
             host.ActivateCompanion();
-            // The skill hits every gem of the colour of the gem tapped, so a gem (not a droid) is tapped.
+            // Its skill's target is a gem (not a droid).
             host.Tap(PlainGem());
             UntilTheSkillWentOff();
 
             Assert.Equal(1, host.app.GetInstance<IRoundStats>().companionUsed);
             Assert.True(host.game.GetInstance<IScore>().amount > score);
             Assert.NotEqual(before, Layer(ConfigLayerId.ITEMS)[ConfigLayerId.COLORS]);
+
+            MoveUntilCompanionIs(CompanionState.Ready);
+            host.ActivateCompanion();
+            host.Tap(PlainGem());
+            UntilTheSkillWentOff();
+
+            Assert.Equal(2, host.app.GetInstance<IRoundStats>().companionUsed);
         }
     }
 }
