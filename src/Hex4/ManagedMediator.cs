@@ -10,7 +10,9 @@ namespace Alsanor.Hex4
 	/// Hidden to Visible or Background runs OnShow (show the view, then RefreshView); back to
 	/// Hidden runs OnHide (play "Hide", deactivate, then the view's Remove). Visible and
 	/// Background only change _viewState, which mediators read to ignore input while another
-	/// screen is on top.
+	/// screen is on top; but a screen shown while the loading screen was up (LoadingHandler),
+	/// which its RefreshView keeps hidden, runs RefreshView again once it is Visible with the
+	/// loading screen gone (the map and the HUDs under the home screen).
 	/// </summary>
 	public abstract class ManagedMediator<T> : OrientatedMediator<T> where T : class, IWireableView
 	{
@@ -54,6 +56,8 @@ namespace Alsanor.Hex4
 		protected IManagedView _managedView;
 
 		private string _prefabId;
+
+		private bool _shownWhileLoading;
 
 		public override void SetView(IMediatableView view)
 		{
@@ -124,11 +128,17 @@ namespace Alsanor.Hex4
 			_viewState = state;
 			if (previous == UIFlow.ViewState.Hidden)
 			{
+				_shownWhileLoading = LoadingHandler.CurrentInstance != null;
 				OnShow();
 			}
 			else if (state == UIFlow.ViewState.Hidden)
 			{
 				OnHide();
+			}
+			else if (state == UIFlow.ViewState.Visible && _shownWhileLoading && LoadingHandler.CurrentInstance == null)
+			{
+				_shownWhileLoading = false;
+				RefreshView();
 			}
 		}
 

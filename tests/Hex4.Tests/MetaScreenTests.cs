@@ -96,7 +96,8 @@ namespace Hex4.Tests
             StartPast("3,2");
         }
 
-        // A player with these stars (the operator's SetStars, taken in by the map after the story).
+        // A player with these stars (the operator's SetStars, taken in by the map after the story);
+        // past the home screen, the notice that the map shows is closed.
         private void StartPast(string stars)
         {
             Start();
@@ -105,6 +106,7 @@ namespace Hex4.Tests
             host.FramesUntilRestarted(1000);
             FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"), 60);
             host.Press("Intro", "OnStart");
+            host.Press("PopupNotice", "CloseClicked");
             Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
         }
 

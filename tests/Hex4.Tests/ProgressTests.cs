@@ -8,8 +8,8 @@ using Xunit;
 namespace Hex4.Tests
 {
     /// <summary>
-    /// The player's progress on the real start: the missions, the starting avatar, a change saved
-    /// on the device only, and the local notifications.
+    /// The player's progress on the real start: the missions, the returning player's map, the
+    /// starting avatar, a change saved on the device only, and the local notifications.
     /// </summary>
     public class ProgressTests : RealRun
     {
@@ -63,10 +63,33 @@ namespace Hex4.Tests
         }
 
         [Fact]
+        public void AReturningPlayersMapAndBarsComeBackPastTheHomeScreenAndTheMapTakesInWhatWaitsForIt()
+        {
+            // Level 1 won in a first run (the victory screen saves it); the app is killed.
+            Start();
+            StartLevelOneAsANewPlayer(4);
+            PlayTheHints();
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Victory|ScoreRank"), 1000);
+            host.Stop();
+
+            // The next run, an operator's command waiting: the home screen's start takes the
+            // loading screen away; the map and both bars come back on screen, and the map takes the
+            // command in and syncs the check-in, which shows the day's notice.
+            Start();
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"));
+            host.GMCommand("SetCoin", "777");
+            Assert.True(host.Press("Intro", "OnStart"));
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|PopupNotice", host.uiFlow.screenStack);
+            Assert.All(new[] { "WorldMap", "BottomAppHUD", "AppHUD" }, screen => Assert.NotEqual(10000f, host.FindView(screen).transform.localPosition.x));
+            Assert.Equal(777, user.coin);
+        }
+
+        [Fact]
         public void TheStartingAvatarIsOwnedAndIsChosenAgainAfterAnother()
         {
             // The operator's SetStars, taken in by the map past the home screen and the opening
-            // story, restarts the app past level 3.
+            // story, restarts the app past level 3. Past the home screen, the map adds the
+            // characters that the cleared levels open (1001 at level 3); its notice is closed.
             Start();
             host.GMCommand("SetStars", "3,3,3");
             host.Press("Intro", "OnStart");
@@ -74,12 +97,6 @@ namespace Hex4.Tests
             FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"));
             host.Press("Intro", "OnStart");
             Assert.Equal(3, user.maxLevelIndex);
-
-            // Level 1 left from its pause screen: the map, shown again, adds the characters that
-            // the cleared levels open (1001 at level 3); its notice is closed.
-            host.StartLevel(0);
-            host.Press("GameHUD", "OnPause");
-            host.Press("Pause", "OnQuit");
             Assert.True(host.Press("PopupNotice", "CloseClicked"));
             Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
 

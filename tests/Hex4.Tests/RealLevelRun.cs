@@ -6,7 +6,8 @@ namespace Hex4.Tests
     /// <summary>
     /// The real start for a player who cleared level 1 (the operator's SetStars, which the map
     /// takes in after the home screen and the opening story, restarting the app), back on the map
-    /// past the home screen; a level is started from the map's button and the screen before it.
+    /// past the home screen and the notice that the map shows; a level is started from the map's
+    /// button and the screen before it.
     /// </summary>
     public abstract class RealLevelRun : RealRun
     {
@@ -29,6 +30,7 @@ namespace Hex4.Tests
             host.FramesUntilRestarted(1000);
             FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"));
             host.Press("Intro", "OnStart");
+            host.Press("PopupNotice", "CloseClicked");
             Commands.Seed(4);
             host.StartLevel(levelIndex);
         }

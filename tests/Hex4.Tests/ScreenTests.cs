@@ -53,7 +53,8 @@ namespace Hex4.Tests
 
                 // A level: its screens, the boost purchase of a boost with no stock, the pause, a
                 // won round to the victory; a level given up after a move; the end screens on
-                // their events. Then the map takes in a third level cleared, and the app restarts.
+                // their events. Then the operator's command of a third level cleared, which the map
+                // takes in when the player starts the app again, restarts it.
                 Type("level 2", "boost 1", "press BoostPurchase OnClose", "press GameHUD OnPause", "press Pause OnResume");
                 for (int i = 0; i < 30 && host.uiFlow.screenStack == "Game|GameHUD"; i++)
                 {
@@ -64,8 +65,12 @@ namespace Hex4.Tests
                 Move();
                 Type("press GameHUD OnPause", "press Pause OnQuit", "press Surrender OnClose", "press Defeat OnQuit", "level 2",
                     "event Game!Lost", "event Game!LostClimber", "event Game!MiniVictory");
-                host.GMCommand("SetStars", "3,3,3");
                 Type("event !ShowWorldMap");
+                host.GMCommand("SetStars", "3,3,3");
+                host.Stop();
+                Watch(Start());
+                FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"));
+                Type("press Intro OnStart");
                 host.FramesUntilRestarted(300);
                 // The avatar that the third level opens.
                 Watch(host);
