@@ -47,10 +47,19 @@ namespace Hex4.Host
 
         /// <summary>
         /// A level started as a player starts it: the map's button of the level, then the play
-        /// button of the screen before the level; frames run until the board waits for input.
+        /// button of the screen before the level; frames run until the board waits for input. The
+        /// map's button is reached only while the map is the screen on top (Visible) and the
+        /// loading screen is gone; else what is on top is told.
         /// </summary>
         public override void StartLevel(int levelIndex)
         {
+            string stack = uiFlow.screenStack;
+            string top = uiFlow.GetViewState("WorldMap") != UIFlow.ViewState.Visible ? stack.Substring(stack.LastIndexOf(UIFlow.SCREEN_SEPARATOR) + 1)
+                : LoadingHandler.CurrentInstance != null ? "the loading screen" : null;
+            if (top != null)
+            {
+                throw new InvalidOperationException("the map is not on top: " + top + " is");
+            }
             Press("WorldMap", "OnLevelClicked", levelIndex.ToString());
             Press("PreStart", "OnStart");
             for (int i = 0; i < 1000 && !(uiFlow.screenStack == "Game|GameHUD" && phase == PhaseType.ReceivingInput); i++)

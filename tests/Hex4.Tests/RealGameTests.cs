@@ -58,14 +58,17 @@ namespace Hex4.Tests
             FramesUntil(() => companion.state != CompanionState.Activated);
             Assert.Equal(1, host.game.GetInstance<IRoundStats>().companionUsed);
 
-            // Level 1 is won: the won banner goes on by itself to the last hurrah and the victory.
+            // Level 1 is won: the won banner goes on by itself to the last hurrah and the victory
+            // (the score ranking over it); its next button goes back to the map, past the screens of
+            // what level 1 opened.
             host.FramesUntilInput();
             PlayTheHints();
-            FramesUntil(() => host.uiFlow.screenStack.Contains("Victory"), 3000);
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Victory|ScoreRank"), 3000);
             Assert.StartsWith("Game|GameHUD|Victory", host.uiFlow.screenStack);
             Assert.True(host.Press("Victory", "OnNext"));
-            FramesUntil(() => host.uiFlow.screenStack.StartsWith("WorldMap"));
-            Assert.StartsWith("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
+            host.Press("AvatarUnlock", "OnCancel");
+            host.Press("CommonView", "OnConfirmClick");
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
 
             // Level 2 has a boost: with none in stock its button opens the boost purchase screen.
             host.StartLevel(1);

@@ -94,7 +94,7 @@ namespace Hex4.Tests
             Alsanor.Tracking.Tracking.sender = events.Add;
             try
             {
-                host.StartLevel(0);
+                StartLevelOneAsANewPlayer(4);
             }
             finally
             {
