@@ -44,8 +44,7 @@ namespace Hex4.Tests
                     "event !ShowAvatar", "event !ShowInbox", "event !ShowItemShop", "event !BoostPurchaseSuccessful", "event !AddCurrency",
                     "event !AddCoin", "event !AddEnergy", "event !AddLives", "event !LivesAdded", "event !GetEnergy", "event !PaymentStarted",
                     "press AppHUD OnInviteFriend", "event !ShowHeartFriend", "event !SeadHeartRequest", "event !ShowCommonView",
-                    "event !ShowDice", "event !ShowMypage;press Mypage OnRecipe;event !ShowMypageRecipeAni",
-                    "press WorldMap OnMiniLevelClick mapList/Map1/miniLevel;press MiniLevel OnStart;event !ShowMiniResult" })
+                    "event !ShowDice", "event !ShowMypage;press Mypage OnRecipe;event !ShowMypageRecipeAni" })
                 {
                     Type(opening.Split(';'));
                     Type("event !ShowWorldMap");
@@ -53,8 +52,8 @@ namespace Hex4.Tests
 
                 // A level: its screens, the boost purchase of a boost with no stock, the pause, a
                 // won round to the victory; a level given up after a move; the end screens on
-                // their events. Then the operator's command of a third level cleared, which the map
-                // takes in when the player starts the app again, restarts it.
+                // their events. Then the operator's command of the six story levels cleared, which
+                // the map takes in when the player starts the app again, restarts it.
                 Type("level 2", "boost 1", "press BoostPurchase OnClose", "press GameHUD OnPause", "press Pause OnResume");
                 for (int i = 0; i < 30 && host.uiFlow.screenStack == "Game|GameHUD"; i++)
                 {
@@ -66,16 +65,18 @@ namespace Hex4.Tests
                 Type("press GameHUD OnPause", "press Pause OnQuit", "press Surrender OnClose", "press Defeat OnQuit", "level 2",
                     "event Game!Lost", "event Game!LostClimber", "event Game!MiniVictory");
                 Type("event !ShowWorldMap");
-                host.GMCommand("SetStars", "3,3,3");
+                host.GMCommand("SetStars", "3,3,3,3,3,3");
                 host.Stop();
                 Watch(Start());
                 FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"));
                 Type("press Intro OnStart");
                 host.FramesUntilRestarted(300);
-                // The avatar that the third level opens.
+                // The avatar that the sixth level opens; the map's mini corner, open with these
+                // stars (its unlock shows the mini level screen two seconds later).
                 Watch(host);
                 FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"));
-                Type("press Intro OnStart", "event !Avatar_Unlock");
+                Type("press Intro OnStart", "event !Avatar_Unlock", "event !ShowWorldMap", "press WorldMapMiniLevelView OnMiniLevelClick",
+                    "frames 60", "press MiniLevel OnStart", "event !ShowMiniResult");
 
                 host.Stop();
                 EditorLoader.isActive = true;
