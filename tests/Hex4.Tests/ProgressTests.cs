@@ -9,8 +9,9 @@ using Xunit;
 namespace Hex4.Tests
 {
     /// <summary>
-    /// The player's progress on the real start: the missions, the starting avatar, a change saved
-    /// on the device only, and the local notifications.
+    /// The player's progress on the real start: a won level's missions and puzzle piece, the
+    /// returning player's map, the starting avatar, a change saved on the device only, and the
+    /// local notifications.
     /// </summary>
     public class ProgressTests : RealRun
     {
@@ -35,17 +36,21 @@ namespace Hex4.Tests
         }
 
         [Fact]
-        public void WinningLevelOneCountsOnceForTheMissionsWhenTheVictoryScreenShows()
+        public void WinningLevelOneCountsOnceForTheMissionsAndThePuzzleWhenTheVictoryScreenShows()
         {
             Start();
             StartLevelOneAsANewPlayer(4);
             PlayTheHints();
 
             // Won, nothing is counted until the victory screen shows (with the score ranking over
-            // it) and reports the level; then its next button.
+            // it) and reports the level, once a round: to the missions, and to the puzzle missions
+            // (puzzle_mission.json's mission 1001 gives piece 111 for clearing one of levels 1 to
+            // 12). Then its next button, back on the map past the screens of what level 1 opened.
             Assert.Equal("Game|GameHUD|WonBanner", host.uiFlow.screenStack);
             Assert.Equal(0, user.missionData.GetMissionData(2));
+            Assert.False(user.IsGetPuzzlePic(111));
             FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Victory|ScoreRank"), 1000);
+            Assert.True(user.IsGetPuzzlePic(111));
             Assert.True(host.Press("Victory", "OnNext"));
 
             // Back on the map, past the screen of what level 1 opened (the gacha; no character
@@ -60,21 +65,56 @@ namespace Hex4.Tests
             Assert.True(MissionRow(1).getBt.activeSelf);
             Assert.Equal("1/3", MissionRow(2).goalLabel.text);
             Assert.Equal("0/1", MissionRow(3).goalLabel.text);
+
+            // The puzzle screen: the first book's cover has the new mark and counts the piece
+            // among its 20. The cover opens the book (its button hands the cover to OpenBook);
+            // past the catalog, the first page's pieces show their missions' progress: 1001 done,
+            // 1002 (three stars) at the stars of the round.
+            host.Event("!ShowPuzzle");
+            var puzzle = (PuzzleView)host.FindView("Puzzle");
+            PuzzleBookCover cover = puzzle.bookCovers[0];
+            int pieces = user.TotalPuzzlePicOfBook(1);
+            Assert.InRange(pieces, 1, 19);
+            Assert.True(cover.newNode.activeSelf);
+            Assert.Equal(pieces * 100 / 20 + "%", cover.goalLabel.text);
+            Assert.True(host.Press("Puzzle", "OpenBook", cover.name));
+            Assert.True(host.Press("PuzzleBook", "ShowNextPage"));
+            PuzzlePic[] pics = puzzle.puzzleBook.puzzlePicsGroup;
+            var missions = host.app.GetInstance<IPuzzleMissionConfigList>();
+            Assert.Equal(texts.GetText("puzzle_mission_ui_progress_total", 1, missions.GetPuzzleMission(111).goalPara1), pics[0].progressLabel.text);
+            Assert.Equal(texts.GetText("puzzle_mission_ui_progress_total", user.GetStars(0), missions.GetPuzzleMission(112).goalPara1), pics[1].progressLabel.text);
+            Assert.Equal(texts.GetText(missions.GetPuzzleMission(112).desc, missions.GetPuzzleMission(112).goalPara1), pics[1].goalLabel.text);
+        }
+
+        [Fact]
+        public void AReturningPlayersMapAndBarsComeBackPastTheHomeScreenAndTheMapTakesInWhatWaitsForIt()
+        {
+            // Level 1 won in a first run (the victory screen saves it); the app is killed.
+            Start();
+            StartLevelOneAsANewPlayer(4);
+            PlayTheHints();
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Victory|ScoreRank"), 1000);
+            host.Stop();
+
+            // The next run, an operator's command waiting: the home screen's start takes the
+            // loading screen away; the map and both bars come back on screen, and the map takes the
+            // command in and syncs the check-in, which shows the day's notice.
+            Start();
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"));
+            host.GMCommand("SetCoin", "777");
+            Assert.True(host.Press("Intro", "OnStart"));
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|PopupNotice", host.uiFlow.screenStack);
+            Assert.All(new[] { "WorldMap", "BottomAppHUD", "AppHUD" }, screen => Assert.NotEqual(10000f, host.FindView(screen).transform.localPosition.x));
+            Assert.Equal(777, user.coin);
         }
 
         [Fact]
         public void TheStartingAvatarIsOwnedAndIsChosenAgainAfterAnother()
         {
+            // Past the home screen, the map adds the characters that the cleared levels open (1001
+            // at level 3).
             StartPast("3,3,3");
             Assert.Equal(3, user.maxLevelIndex);
-
-            // Level 1 left from its pause screen: the map, shown again, adds the characters that
-            // the cleared levels open (1001 at level 3); its notice is closed.
-            host.StartLevel(0);
-            host.Press("GameHUD", "OnPause");
-            host.Press("Pause", "OnQuit");
-            Assert.True(host.Press("PopupNotice", "CloseClicked"));
-            Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
 
             // The avatar screen: 1001's tab, 1001 chosen, Fight.
             var avatars = ChooseOnTheAvatarScreen("1000", "1001");
@@ -92,7 +132,8 @@ namespace Hex4.Tests
 
         /// <summary>
         /// A player with these stars: the operator's SetStars, taken in by the map past the home
-        /// screen and the opening story, restarts the app; then on the map past the home screen.
+        /// screen and the opening story, restarts the app; then on the map past the home screen,
+        /// its notice closed.
         /// </summary>
         private void StartPast(string stars)
         {
@@ -102,6 +143,8 @@ namespace Hex4.Tests
             host.FramesUntilRestarted(1000);
             FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"));
             host.Press("Intro", "OnStart");
+            Assert.True(host.Press("PopupNotice", "CloseClicked"));
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
         }
 
         [Fact]
