@@ -28,6 +28,19 @@ namespace Hex4.Tests
             user.HandleCoin(0, coins - user.coin, 0);
         }
 
+        /// <summary>
+        /// A coin draw on the gacha screen: the coin button, a tap on the machine, frames until
+        /// the draw is in.
+        /// </summary>
+        private void DrawWithCoins()
+        {
+            SetCoins(host.app.GetInstance<IPricing>().gachaCoinCost);
+            host.Event("!ShowGacha");
+            Assert.True(host.Press("Gacha", "CurrencyGacha"));
+            Assert.True(host.Press("Gacha", "TapSwfMC"));
+            FramesUntil(() => user.gachaData.hasGachaData, 200);
+        }
+
         private ILocalizationService texts
         {
             get { return host.app.GetInstance<ILocalizationService>(); }
@@ -94,20 +107,6 @@ namespace Hex4.Tests
         private void StartPastLevel2()
         {
             StartPast("3,2");
-        }
-
-        // A player with these stars (the operator's SetStars, taken in by the map after the story);
-        // past the home screen, the notice that the map shows is closed.
-        private void StartPast(string stars)
-        {
-            Start();
-            host.GMCommand("SetStars", stars);
-            host.Press("Intro", "OnStart");
-            host.FramesUntilRestarted(1000);
-            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"), 60);
-            host.Press("Intro", "OnStart");
-            host.Press("PopupNotice", "CloseClicked");
-            Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
         }
 
         [Fact]
@@ -246,11 +245,7 @@ namespace Hex4.Tests
             // A first coin draw makes the daily mission "play the gacha" (mission_config.json 101,
             // a ticket) ready.
             StartAtHome();
-            SetCoins(host.app.GetInstance<IPricing>().gachaCoinCost);
-            host.Event("!ShowGacha");
-            Assert.True(host.Press("Gacha", "CurrencyGacha"));
-            Assert.True(host.Press("Gacha", "TapSwfMC"));
-            FramesUntil(() => user.gachaData.hasGachaData, 200);
+            DrawWithCoins();
             host.Event("!ShowWorldMap");
             int tickets = user.gachaData.gachaTicket;
 
@@ -375,11 +370,7 @@ namespace Hex4.Tests
         public void ADrawnCharacterShowsItsItemsAndIsMadeTheFighterFromTheAvatarScreen()
         {
             StartAtHome();
-            SetCoins(host.app.GetInstance<IPricing>().gachaCoinCost);
-            host.Event("!ShowGacha");
-            Assert.True(host.Press("Gacha", "CurrencyGacha"));
-            Assert.True(host.Press("Gacha", "TapSwfMC"));
-            FramesUntil(() => user.gachaData.hasGachaData, 200);
+            DrawWithCoins();
             int item = user.gachaData.GetAllItems()[0];
             int drawn = host.app.GetInstance<IAvatarItemDic>().GetAvatarItemByID(item).GetAvatarID();
             Assert.NotEqual(drawn, user.avatarData.currentFightAvatarID);

@@ -130,23 +130,6 @@ namespace Hex4.Tests
             Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
         }
 
-        /// <summary>
-        /// A player with these stars: the operator's SetStars, taken in by the map past the home
-        /// screen and the opening story, restarts the app; then on the map past the home screen,
-        /// its notice closed.
-        /// </summary>
-        private void StartPast(string stars)
-        {
-            Start();
-            host.GMCommand("SetStars", stars);
-            host.Press("Intro", "OnStart");
-            host.FramesUntilRestarted(1000);
-            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"));
-            host.Press("Intro", "OnStart");
-            Assert.True(host.Press("PopupNotice", "CloseClicked"));
-            Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
-        }
-
         [Fact]
         public void TheSwitchOnALevelOfATypeNotOwnedShowsTheTypesCharacterAndTheScreenShowsAgain()
         {

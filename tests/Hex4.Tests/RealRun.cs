@@ -3,6 +3,7 @@ using System.IO;
 using Alsanor.Hex4;
 using Hex4.Host;
 using Newtonsoft.Json.Linq;
+using Xunit;
 
 namespace Hex4.Tests
 {
@@ -46,6 +47,23 @@ namespace Hex4.Tests
             Commands.Seed(seed);
             host.Press("PreStart", "OnStart");
             FramesUntil(() => host.uiFlow.screenStack == "Game|GameHUD" && host.phase == PhaseType.ReceivingInput, 1000);
+        }
+
+        /// <summary>
+        /// A player with these stars: the operator's SetStars, taken in by the map past the home
+        /// screen and the opening story, restarts the app; then on the map past the home screen,
+        /// its notice closed.
+        /// </summary>
+        protected void StartPast(string stars)
+        {
+            Start();
+            host.GMCommand("SetStars", stars);
+            host.Press("Intro", "OnStart");
+            host.FramesUntilRestarted(1000);
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"));
+            host.Press("Intro", "OnStart");
+            Assert.True(host.Press("PopupNotice", "CloseClicked"));
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
         }
 
         /// <summary>
