@@ -46,10 +46,11 @@ namespace Hex4.Host
         }
 
         /// <summary>
-        /// A level started as a player starts it: the map's button of the level, then the play
+        /// A level started as a player starts it: the level's own node on the map, then the play
         /// button of the screen before the level; frames run until the board waits for input. The
-        /// map's button is reached only while the map is the screen on top (Visible) and the
-        /// loading screen is gone; else what is on top is told.
+        /// node is reached only while the map is the screen on top (Visible) and the loading screen
+        /// is gone, and the play button only when the node opened the screen before the level (a
+        /// locked level's node asks for its unlock); else what is on top is told.
         /// </summary>
         public override void StartLevel(int levelIndex)
         {
@@ -60,12 +61,42 @@ namespace Hex4.Host
             {
                 throw new InvalidOperationException("the map is not on top: " + top + " is");
             }
-            Press("WorldMap", "OnLevelClicked", levelIndex.ToString());
+            PressLevelNode(levelIndex + 1);
+            stack = uiFlow.screenStack;
+            if (!stack.EndsWith(UIFlow.SCREEN_SEPARATOR + "PreStart"))
+            {
+                throw new InvalidOperationException("level " + (levelIndex + 1) + "'s node opened no PreStart: " + stack.Substring(stack.LastIndexOf(UIFlow.SCREEN_SEPARATOR) + 1) + " is on top");
+            }
             Press("PreStart", "OnStart");
             for (int i = 0; i < 1000 && !(uiFlow.screenStack == "Game|GameHUD" && phase == PhaseType.ReceivingInput); i++)
             {
                 Frames(1);
             }
+        }
+
+        /// <summary>
+        /// The map's node of the level (1-based) pressed, as its button calls: a lock node's
+        /// WorldMapPath_New.OnLevelLockClicked, a boss node's OnBossLevelClicked, any other's
+        /// WorldMapRoot_New.OnLevelClick; then frames run.
+        /// </summary>
+        public void PressLevelNode(int level)
+        {
+            var map = (WorldMapView_New)FindView("WorldMap");
+            var node = Array.Find(map.GetComponentsInChildren<WorldMapLevelView_New>(), n => n.levelIndex == level);
+            var path = node.GetComponentInParent<WorldMapPath_New>();
+            if (node is WorldMapLevelLockView)
+            {
+                path.OnLevelLockClicked((WorldMapLevelLockView)node);
+            }
+            else if (node is WorldMapBossLevelView)
+            {
+                path.OnBossLevelClicked((WorldMapBossLevelView)node);
+            }
+            else
+            {
+                map.worldmap.OnLevelClick(node);
+            }
+            Frames(PressFrames);
         }
 
         private new PhaseType phase
@@ -215,8 +246,8 @@ namespace Hex4.Host
         /// The typed commands of the real start (the others are Commands'); false when the line is
         /// none of them.
         ///   gm NAME [ARG]  the operator's command for this player (ExecuteGMCommand's names:
-        ///                  SetStars 3,2,1, SetCurrency 80 ...), which the world map takes in when
-        ///                  it is next shown
+        ///                  SetStars 3,2,1, SetCurrency 80 ...), which the world map takes in at
+        ///                  every other showing (CommandBucketService.Sync)
         ///   background, foreground   the player leaves the app and comes back; the notifications
         ///                  then scheduled on the device are printed
         /// </summary>
@@ -248,9 +279,10 @@ namespace Hex4.Host
 
         /// <summary>
         /// The maker's operator adds the command to the player's "Command" bucket on the backend;
-        /// the world map syncs the bucket when it is shown and hands new commands on. The commands
-        /// that change the player's progress make the app restart itself (the "Restart" scene);
-        /// frames run until it is back, or for a second when nothing takes the command in.
+        /// the world map syncs the bucket when it is shown and hands new commands on at every other
+        /// showing. The commands that change the player's progress make the app restart itself
+        /// (the "Restart" scene); frames run until it is back, or for a second when nothing takes
+        /// the command in.
         /// </summary>
         public void GMCommand(string name, string arg)
         {

@@ -120,14 +120,15 @@ namespace Hex4.Tests
         }
 
         [Fact]
-        public void ALockedLevelIsUnlockedWithTheCoinsOfItsLockConfigOnlyWhenThePlayerHasThem()
+        public void ALockedLevelIsUnlockedWithTheCoinsOfItsLockConfigOnlyWhenThePlayerHasThemAndItsFirstWinOpensTheUnlockScreenOfTheCharacterItOpens()
         {
             StartPastLevel2();
             int? unlocked = null;
             host.app.GetInstance<UnlockLevelSignal>().AddListener(level => unlocked = level);
 
-            // The map's lock of level 3 (configs/level_lock.json: 500 coins) opens the unlock dialog.
-            Assert.True(host.Press("WorldMap", "OnLevelLockClicked", "3"));
+            // Level 3's node on the map is its lock (configs/level_lock.json: 500 coins): the level
+            // doesn't start, the unlock dialog shows.
+            Assert.Throws<System.InvalidOperationException>(() => host.StartLevel(2));
             var dialog = (LevelUnlockView)host.FindView("LevelUnlock");
             Assert.Equal("500", dialog.costCoinLabel.text);
 
@@ -144,7 +145,7 @@ namespace Hex4.Tests
 
             // 500 coins: the coin panel, then its confirm: the coins are spent and level 3 unlocks.
             SetCoins(500);
-            host.Press("WorldMap", "OnLevelLockClicked", "3");
+            host.PressLevelNode(3);
             host.Press("LevelUnlock", "UnlockWithCoin");
             dialog = (LevelUnlockView)host.FindView("LevelUnlock");
             Assert.True(dialog.coinNode.activeSelf);
@@ -155,11 +156,28 @@ namespace Hex4.Tests
             Assert.Equal(0, user.coin);
             Assert.Equal(3, user.max_lock_level);
 
-            // Once the map has shown the unlock (its view takes no tap for 0.8 s after), the lock
-            // starts its level.
-            host.Press("WorldMap", "OnLevelLockClicked", "3");
-            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|PreStart", host.uiFlow.screenStack);
-            Assert.Equal(2, host.app.GetInstance<Alsanor.Hex4.ILevelList>().currentLevelIndex);
+            // Past the notice that the missions are open, once the map has shown the unlock (its
+            // view takes no tap for 0.8 s after), the lock starts its level, which the hints and
+            // the companion win.
+            Assert.True(host.Press("CommonView", "OnConfirmClick"));
+            Commands.Seed(7);
+            host.StartLevel(2);
+            Assert.Equal("level_3", host.game.GetInstance<ILevel>().name);
+            for (int i = 0; i < 30 && host.uiFlow.screenStack == "Game|GameHUD" && host.phase == PhaseType.ReceivingInput; i++)
+            {
+                if (host.ActivateCompanion())
+                {
+                    host.Tap(host.game.GetInstance<IBoard>().GetIndex(3, 3));
+                }
+                PlayTheHints(1);
+            }
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Victory|ScoreRank"), 1000);
+            Assert.True(host.Press("Victory", "OnNext"));
+
+            // Back on the map, the unlock screen shows 1001 (unlock_level 3 in characterinfo.json).
+            Assert.Contains("|AvatarUnlock", host.uiFlow.screenStack);
+            Assert.Equal("1000_unlock", ((AvatarUnlockView)host.FindView("AvatarUnlock")).avatarName);
+            Assert.True(user.avatarData.IsGotAvatar(1001));
         }
 
         [Fact]

@@ -135,7 +135,7 @@ namespace Hex4.Tests
         {
             // Level 4 recommends type 4000 (levels_custom.json), of which no character is owned.
             StartPast("3,3,3");
-            Assert.True(host.Press("WorldMap", "OnLevelClicked", "3"));
+            host.PressLevelNode(4);
             var preStart = (PreStartView)host.FindView("PreStart");
             Assert.Equal(texts.GetText("start_talk_unrecom", "Lizard"), preStart.recommendTalk.text);
 
@@ -147,27 +147,9 @@ namespace Hex4.Tests
             // Closed and opened again, the screen shows with it.
             host.Frames(HeadlessHost.PressFrames);
             Assert.True(host.Press("PreStart", "OnCancel"));
-            Assert.True(host.Press("WorldMap", "OnLevelClicked", "3"));
+            host.PressLevelNode(4);
             Assert.EndsWith("|PreStart", host.uiFlow.screenStack);
             Assert.Equal(texts.GetText("start_talk_recom", "Lizard"), preStart.recommendTalk.text);
-        }
-
-        [Fact]
-        public void LevelThreesFirstWinOpensTheUnlockScreenOfTheCharacterItOpens()
-        {
-            // Level 3, with moves enough for the hints to win it.
-            StartPast("3,3");
-            Commands.Seed(4);
-            host.StartLevel(2);
-            host.game.GetInstance<IRound>().maxMoves = 200;
-            PlayTheHints(200);
-            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Victory|ScoreRank"), 1000);
-            Assert.True(host.Press("Victory", "OnNext"));
-
-            // Back on the map, the unlock screen shows 1001 (unlock_level 3 in characterinfo.json).
-            Assert.Contains("|AvatarUnlock", host.uiFlow.screenStack);
-            Assert.Equal("1000_unlock", ((AvatarUnlockView)host.FindView("AvatarUnlock")).avatarName);
-            Assert.True(user.avatarData.IsGotAvatar(1001));
         }
 
         /// <summary>
