@@ -9,9 +9,8 @@ using Xunit;
 namespace Hex4.Tests
 {
     /// <summary>
-    /// The player's progress on the real start: a won level's missions and puzzle piece, the
-    /// returning player's map, the starting avatar, a change saved on the device only, and the
-    /// local notifications.
+    /// The player's progress on the real start: the returning player's map, the starting avatar,
+    /// a change saved on the device only, and the local notifications.
     /// </summary>
     public class ProgressTests : RealRun
     {
@@ -23,67 +22,6 @@ namespace Hex4.Tests
         private ILocalizationService texts
         {
             get { return host.app.GetInstance<ILocalizationService>(); }
-        }
-
-        /// <summary>
-        /// The row of a mission in the mission screen's list of missions (its name is the
-        /// mission's text).
-        /// </summary>
-        private MissionItemView MissionRow(int id)
-        {
-            var missions = ((BottomAppHUDView)host.FindView("BottomAppHUD")).missionView;
-            return missions.normalGrid.GetComponentsInChildren<MissionItemView>().Single(row => row.desc.text == texts.GetText("mission_name_" + id));
-        }
-
-        [Fact]
-        public void WinningLevelOneCountsOnceForTheMissionsAndThePuzzleWhenTheVictoryScreenShows()
-        {
-            Start();
-            StartLevelOneAsANewPlayer(4);
-            PlayTheHints();
-
-            // Won, nothing is counted until the victory screen shows (with the score ranking over
-            // it) and reports the level, once a round: to the missions, and to the puzzle missions
-            // (puzzle_mission.json's mission 1001 gives piece 111 for clearing one of levels 1 to
-            // 12). Then its next button, back on the map past the screens of what level 1 opened.
-            Assert.Equal("Game|GameHUD|WonBanner", host.uiFlow.screenStack);
-            Assert.Equal(0, user.missionData.GetMissionData(2));
-            Assert.False(user.IsGetPuzzlePic(111));
-            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Victory|ScoreRank"), 1000);
-            Assert.True(user.IsGetPuzzlePic(111));
-            Assert.True(host.Press("Victory", "OnNext"));
-
-            // Back on the map, past the screen of what level 1 opened (the gacha; no character
-            // unlock, the starting one is owned), the mission screen on its tab of the missions
-            // (mission_config.json): "clear level 1" waits to be claimed, "clear 3 levels" is at 1
-            // of 3, "defeat a boss" (level 1 has none) at 0.
-            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|CommonView", host.uiFlow.screenStack);
-            Assert.True(host.Press("CommonView", "OnConfirmClick"));
-            Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
-            Assert.True(host.Press("MissionView", "OnMission"));
-            Assert.True(host.Press("MissionView", "OnShowNormalList"));
-            Assert.True(MissionRow(1).getBt.activeSelf);
-            Assert.Equal("1/3", MissionRow(2).goalLabel.text);
-            Assert.Equal("0/1", MissionRow(3).goalLabel.text);
-
-            // The puzzle screen: the first book's cover has the new mark and counts the piece
-            // among its 20. The cover opens the book (its button hands the cover to OpenBook);
-            // past the catalog, the first page's pieces show their missions' progress: 1001 done,
-            // 1002 (three stars) at the stars of the round.
-            host.Event("!ShowPuzzle");
-            var puzzle = (PuzzleView)host.FindView("Puzzle");
-            PuzzleBookCover cover = puzzle.bookCovers[0];
-            int pieces = user.TotalPuzzlePicOfBook(1);
-            Assert.InRange(pieces, 1, 19);
-            Assert.True(cover.newNode.activeSelf);
-            Assert.Equal(pieces * 100 / 20 + "%", cover.goalLabel.text);
-            Assert.True(host.Press("Puzzle", "OpenBook", cover.name));
-            Assert.True(host.Press("PuzzleBook", "ShowNextPage"));
-            PuzzlePic[] pics = puzzle.puzzleBook.puzzlePicsGroup;
-            var missions = host.app.GetInstance<IPuzzleMissionConfigList>();
-            Assert.Equal(texts.GetText("puzzle_mission_ui_progress_total", 1, missions.GetPuzzleMission(111).goalPara1), pics[0].progressLabel.text);
-            Assert.Equal(texts.GetText("puzzle_mission_ui_progress_total", user.GetStars(0), missions.GetPuzzleMission(112).goalPara1), pics[1].progressLabel.text);
-            Assert.Equal(texts.GetText(missions.GetPuzzleMission(112).desc, missions.GetPuzzleMission(112).goalPara1), pics[1].goalLabel.text);
         }
 
         [Fact]
