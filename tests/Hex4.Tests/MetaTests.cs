@@ -60,6 +60,12 @@ namespace Hex4.Tests
             Assert.Equal(0, stock.amount);
             Assert.True(host.Press("BoostsView", "TriggerBoost", "Boost1"));
             Assert.Equal("Game|GameHUD|BoostPurchase", host.uiFlow.screenStack);
+            // Under it the game pauses, no bubble shows, and a tap on the board hits nothing.
+            Assert.Equal(PhaseType.Pausing, host.phase);
+            Assert.Null(host.FindView("BoostBubbleView"));
+            var colors = Colors();
+            host.Tap(host.game.GetInstance<IBoard>().GetIndex(3, 5));
+            Assert.Equal(colors, Colors());
             int price = int.Parse(((BoostPurchaseView)host.FindView("BoostPurchase")).price3Label.text);
 
             // Too little currency: the currency shop opens over it, and nothing is bought.

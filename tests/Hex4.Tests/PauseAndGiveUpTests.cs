@@ -1,22 +1,14 @@
-using System.Linq;
 using Alsanor.Hex4;
 using Xunit;
 
 namespace Hex4.Tests
 {
     /// <summary>
-    /// The pause screen of the game's HUD (resumed, and quit through the surrender) and the give-up
-    /// of the extra moves screen, on the real start.
+    /// The pause screen of the game's HUD (resumed, and quit through the surrender), on the real
+    /// start.
     /// </summary>
     public class PauseAndGiveUpTests : RealLevelRun
     {
-        private System.Collections.Generic.IList<string> Colors()
-        {
-            var layers = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.IDictionary<string, System.Collections.Generic.IList<string>>>();
-            host.game.GetInstance<SerializeBoardSignal>().Dispatch(layers);
-            return layers[ConfigLayerId.ITEMS][ConfigLayerId.COLORS].ToList();
-        }
-
         [Fact]
         public void WhilePausedTheBoardTakesNoMoveResumeGivesItBackUnchangedAndASecondPauseQuitsThroughTheSurrender()
         {
@@ -52,20 +44,6 @@ namespace Hex4.Tests
             Assert.Equal(host.app.GetInstance<ILocalizationService>().GetText("ui_defeat_title", 2), ((DefeatView)host.FindView("Defeat")).title.text);
             Assert.True(host.Press("Defeat", "OnQuit"));
             Assert.StartsWith("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
-        }
-
-        [Fact]
-        public void GivingUpWhenTheMovesRanOutEndsTheMatchLostOnTheDefeatScreenWithALifeTaken()
-        {
-            StartLevel(1);
-            int lives = user.lives;
-            RunOutOfMoves();
-
-            Assert.True(host.Press("ExtraMoves", "OnContinue"));
-
-            Assert.Equal("Game|GameHUD|Defeat", host.uiFlow.screenStack);
-            Assert.Equal(RoundStats.Result.Lost, host.app.GetInstance<IRoundStats>().result);
-            Assert.Equal(lives - 1, user.lives);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using Alsanor.Hex4;
 using Hex4.Host;
 
@@ -33,6 +34,16 @@ namespace Hex4.Tests
             host.Press("PopupNotice", "CloseClicked");
             Commands.Seed(4);
             host.StartLevel(levelIndex);
+        }
+
+        /// <summary>
+        /// The colours of the board's items, row by row, as the game serializes it.
+        /// </summary>
+        protected System.Collections.Generic.IList<string> Colors()
+        {
+            var layers = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.IDictionary<string, System.Collections.Generic.IList<string>>>();
+            host.game.GetInstance<SerializeBoardSignal>().Dispatch(layers);
+            return layers[ConfigLayerId.ITEMS][ConfigLayerId.COLORS].ToList();
         }
 
         protected void PlayTheHint()

@@ -5,7 +5,7 @@ namespace Hex4.Tests
 {
     /// <summary>
     /// The end of a round on the real start, through its screens: the won banner, the last
-    /// hurrah and the victory; the extra moves screen when the moves run out.
+    /// hurrah and the victory; the extra moves screen when the moves run out, bought or given up.
     /// </summary>
     public class RoundEndTests : RealLevelRun
     {
@@ -35,7 +35,7 @@ namespace Hex4.Tests
         }
 
         [Fact]
-        public void RunningOutOfMovesLosesALifeAndExtraMovesAreFreeOnceThenPaidWithCurrencyAndRefusedWithout()
+        public void RunningOutOfMovesLosesALifeAndExtraMovesAreFreeOnceThenPaidWithCurrencyAndRefusedWithoutAndGivingUpEndsTheMatchLost()
         {
             StartLevel(1);
             int lives = user.lives;
@@ -67,6 +67,15 @@ namespace Hex4.Tests
             host.Press("ExtraMoves", "OnBuyMoves");
             Assert.Equal("Game|GameHUD|ExtraMoves|AddCurrency", host.uiFlow.screenStack);
             Assert.Equal(round.maxMoves, round.moves);
+
+            // Given up (the screen takes no press for two seconds after the buy), the match ends
+            // lost on the defeat screen, with no second life taken.
+            Assert.True(host.Press("AddCurrency", "CloseClicked"));
+            host.Frames(Hex4.Host.HeadlessHost.PressFrames);
+            Assert.True(host.Press("ExtraMoves", "OnContinue"));
+            Assert.Equal("Game|GameHUD|Defeat", host.uiFlow.screenStack);
+            Assert.Equal(RoundStats.Result.Lost, host.app.GetInstance<IRoundStats>().result);
+            Assert.Equal(lives - 1, user.lives);
         }
     }
 }

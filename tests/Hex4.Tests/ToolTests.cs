@@ -38,22 +38,6 @@ namespace Hex4.Tests
         }
 
         [Fact]
-        public void ABoostWithNoStockOpensThePurchaseScreenAndHitsNothing()
-        {
-            StartLevel(2);
-            int dirt = board.GetIndex(2, 5);
-            int hitpoints = Item(dirt).GetComponent<Hitpoints>(CId.Hitpoints).amount;
-
-            Assert.True(host.Boost(1));
-            Assert.Equal("BoostPurchase", host.uiFlow.screenStack.Split('|').Last());
-            Assert.Equal(PhaseType.Pausing, host.phase);
-            Assert.Null(host.FindView("BoostBubbleView"));
-            host.Tap(dirt);
-
-            Assert.Equal(hitpoints, Item(dirt).GetComponent<Hitpoints>(CId.Hitpoints).amount);
-        }
-
-        [Fact]
         public void AHailstormHitsTheGoalsItemsAndTakesOneFromTheStock()
         {
             StartLevel(2);
