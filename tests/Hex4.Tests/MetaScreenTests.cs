@@ -367,9 +367,11 @@ namespace Hex4.Tests
         }
 
         [Fact]
-        public void ADrawnCharacterShowsItsItemsAndIsMadeTheFighterFromTheAvatarScreen()
+        public void ADrawnCharacterShowsItsItemsAndIsMadeTheFighterFromTheAvatarScreenAndTheStartingOneAfterIt()
         {
+            // Past the story, the map has added the characters that the player starts with.
             StartAtHome();
+            PastTheStory();
             DrawWithCoins();
             int item = user.gachaData.GetAllItems()[0];
             int drawn = host.app.GetInstance<IAvatarItemDic>().GetAvatarItemByID(item).GetAvatarID();
@@ -387,6 +389,16 @@ namespace Hex4.Tests
             Assert.True(host.Press("Avatar", "OnFight"));
 
             Assert.Equal(drawn, user.avatarData.currentFightAvatarID);
+            Assert.DoesNotContain("Avatar", host.uiFlow.screenStack);
+
+            // Then the starting penguin, on its tab: it is owned, and fights again.
+            FramesUntil(() => !NGUIMask.CurrentInstance.isLocked);
+            Assert.True(host.Press("BottomAppHUD", "OnAvatar"));
+            Assert.True(host.Press("Avatar", "OnAvatarTab", "3000"));
+            Assert.True(host.Press("Avatar", "OnSelectAvatar", "ScrollView/avatarGrid/" + CharacterConstants.CHARACTER_DEFAULT_ID_PENGUIN));
+            Assert.True(((AvatarView)host.FindView("Avatar")).fightBtn.enabled);
+            Assert.True(host.Press("Avatar", "OnFight"));
+            Assert.Equal(CharacterConstants.CHARACTER_DEFAULT_ID_PENGUIN, user.avatarData.currentFightAvatarID);
             Assert.DoesNotContain("Avatar", host.uiFlow.screenStack);
         }
 

@@ -9,8 +9,8 @@ using Xunit;
 namespace Hex4.Tests
 {
     /// <summary>
-    /// The player's progress on the real start: the returning player's map, the starting avatar,
-    /// a change saved on the device only, and the local notifications.
+    /// The player's progress on the real start: the returning player's map, the characters that
+    /// levels open, a change saved on the device only, and the local notifications.
     /// </summary>
     public class ProgressTests : RealRun
     {
@@ -47,32 +47,11 @@ namespace Hex4.Tests
         }
 
         [Fact]
-        public void TheStartingAvatarIsOwnedAndIsChosenAgainAfterAnother()
-        {
-            // Past the home screen, the map adds the characters that the cleared levels open (1001
-            // at level 3).
-            StartPast("3,3,3");
-            Assert.Equal(3, user.maxLevelIndex);
-
-            // The avatar screen: 1001's tab, 1001 chosen, Fight.
-            var avatars = ChooseOnTheAvatarScreen("1000", "1001");
-            Assert.True(avatars.fightBtn.enabled);
-            Assert.True(host.Press("Avatar", "OnFight"));
-            Assert.Equal(1001, user.avatarData.currentFightAvatarID);
-
-            // Again, the starting penguin: it is owned and fights again.
-            avatars = ChooseOnTheAvatarScreen("3000", CharacterConstants.CHARACTER_DEFAULT_ID_PENGUIN.ToString());
-            Assert.True(avatars.fightBtn.enabled);
-            Assert.True(host.Press("Avatar", "OnFight"));
-            Assert.Equal(CharacterConstants.CHARACTER_DEFAULT_ID_PENGUIN, user.avatarData.currentFightAvatarID);
-            Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
-        }
-
-        [Fact]
         public void TheSwitchOnALevelOfATypeNotOwnedShowsTheTypesCharacterAndTheScreenShowsAgain()
         {
             // Level 4 recommends type 4000 (levels_custom.json), of which no character is owned.
             StartPast("3,3,3");
+            Assert.Equal(3, user.maxLevelIndex);
             Assert.True(host.Press("WorldMap", "OnLevelClicked", "3"));
             var preStart = (PreStartView)host.FindView("PreStart");
             Assert.Equal(texts.GetText("start_talk_unrecom", "Lizard"), preStart.recommendTalk.text);
@@ -106,19 +85,6 @@ namespace Hex4.Tests
             Assert.Contains("|AvatarUnlock", host.uiFlow.screenStack);
             Assert.Equal("1000_unlock", ((AvatarUnlockView)host.FindView("AvatarUnlock")).avatarName);
             Assert.True(user.avatarData.IsGotAvatar(1001));
-        }
-
-        /// <summary>
-        /// The bottom bar's avatar button (once the screens take touches again), then the tab of a
-        /// character type and a character of it.
-        /// </summary>
-        private AvatarView ChooseOnTheAvatarScreen(string tab, string character)
-        {
-            FramesUntil(() => !NGUIMask.CurrentInstance.isLocked);
-            Assert.True(host.Press("BottomAppHUD", "OnAvatar"));
-            Assert.True(host.Press("Avatar", "OnAvatarTab", tab));
-            Assert.True(host.Press("Avatar", "OnSelectAvatar", "ScrollView/avatarGrid/" + character));
-            return (AvatarView)host.FindView("Avatar");
         }
 
         [Fact]
