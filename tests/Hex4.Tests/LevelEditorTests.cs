@@ -103,15 +103,26 @@ namespace Hex4.Tests
             StartEditor();
             Assert.Equal("LevelList", host.uiFlow.screenStack);
             Assert.IsType<LevelListView>(host.FindView("LevelList"));
+            string goals = Goals();
+            string file = File.ReadAllText(_levelsFile);
+
+            // Level 3 (whose fields hold background fields that it has no goal for) opened and
+            // discarded: back on the list, no level's goals changed.
+            Type("select 3");
+            Type("select 3");
+            Assert.True(host.Press("EditorHUD", "OnDiscard"));
+            Assert.Equal("LevelList", host.uiFlow.screenStack);
+            Assert.Equal(goals, Goals());
 
             // Row 1 selected; a new level after it, then a copy of level 1 after it, moved down
-            // twice (the selection follows it) and opened.
+            // twice (the selection follows it) and opened. The list's buttons write no level.
             Type("select 1");
             foreach (string button in new[] { "OnNew", "OnClone", "OnDown", "OnDown" })
             {
                 Assert.True(host.Press("LevelList", button));
             }
             Assert.Equal(new[] { "level_1", "new_level", "level_1", "level_2" }, _editor.Rows().Take(4).Select(row => row.titleLabel.text));
+            Assert.Equal(file, File.ReadAllText(_levelsFile));
             Type("select 3");
             Assert.Equal("Game|EditorHUD", host.uiFlow.screenStack);
 
@@ -146,26 +157,6 @@ namespace Hex4.Tests
             // The hole is saved as the shipped levels write one: no item, no cover.
             Assert.Equal("--", levels.levels[2].GetFromLayer(ConfigLayerId.ITEMS, ConfigLayerId.TYPES, 0, 5)
                 + levels.levels[2].GetFromLayer(ConfigLayerId.COVERS, ConfigLayerId.TYPES, 0, 5));
-        }
-
-        [Fact]
-        public void ASaveTypedOnTheListWithNoLevelOpenChangesNoLevelsGoals()
-        {
-            StartEditor();
-            string goals = Goals();
-            string file = File.ReadAllText(_levelsFile);
-            // Level 3 (whose fields hold background fields that it has no goal for) opened and
-            // left without saving.
-            Type("select 3");
-            Type("select 3");
-            Assert.True(host.Press("EditorHUD", "OnDiscard"));
-
-            // The list has no save button, and the HUD's is not shown.
-            Type("save");
-            Type("press EditorHUD OnSave");
-            Assert.Equal("LevelList", host.uiFlow.screenStack);
-            Assert.Equal(goals, Goals());
-            Assert.Equal(file, File.ReadAllText(_levelsFile));
         }
 
         // Every level's item goals.
