@@ -377,12 +377,12 @@ namespace Hex4.Tests
             Assert.True(host.Press("Gacha", "OnCancel"));
 
             // The avatar screen opens on the fighter's type; the drawn character's tab (the tab
-            // hands itself to OnAvatarTab) shows it with the slots of its two items
-            // (characterinfo.json), the drawn one owned, and Fight makes it the fighter.
+            // hands itself to OnAvatarTab) shows it with a filled slot for each of its items and
+            // no other (characterinfo.json), the drawn one owned, and Fight makes it the fighter.
             host.Event("!ShowAvatar");
             var avatars = (AvatarView)host.FindView("Avatar");
             avatars.OnAvatarTab(avatars.avatarTabBar.Single(tab => tab.name == user.avatarData.GetAvatarType(drawn).ToString()));
-            Assert.Equal(2, avatars.avatarItems.Count(slot => slot.id > 0));
+            Assert.Equal(host.app.GetInstance<ICharacterInfoList>().GetCharacterByID(drawn).getItemsID(), avatars.avatarItems.Where(slot => slot.gameObject.activeSelf).Select(slot => slot.id));
             Assert.Equal(new[] { item }, avatars.avatarItems.Where(slot => slot.isGotItem).Select(slot => slot.id));
             Assert.True(host.Press("Avatar", "OnFight"));
 
