@@ -267,9 +267,11 @@ namespace Alsanor.Hex4
                 {
                     if (mailData.local)
                     {
-                        // Local rewards are granted here right away, but stay in mailList until
-                        // the view is cleared or the list is loaded again.
+                        // Local rewards are granted here right away and leave mailList as the
+                        // single claim's do; the index steps back over the removed mail.
                         OnReceiveAwardWithConfirm(mailData, false);
+                        RemoveMail(mailData);
+                        i--;
                     }
                     else
                     {

@@ -240,6 +240,23 @@ namespace Hex4.Tests
         }
 
         [Fact]
+        public void TheMailboxsClaimAllPaysALocalGiftOnce()
+        {
+            // The operator's AddCoin again, taken by the mailbox's "receive all" button, pressed
+            // twice in the same open mailbox.
+            StartAtHome();
+            host.GMCommand("AddCoin", "50");
+            PastTheStory();
+            int coins = user.coin;
+
+            Assert.True(host.Press("MailView", "OnOpen"));
+            Assert.True(host.Press("MailView", "OnAll"));
+            Assert.Equal(coins + 50, user.coin);
+            Assert.True(host.Press("MailView", "OnAll"));
+            Assert.Equal(coins + 50, user.coin);
+        }
+
+        [Fact]
         public void TheMissionsClaimAllListsTheReadyMissionsAwardsPaysEachOnceAndCloses()
         {
             // A first coin draw makes the daily mission "play the gacha" (mission_config.json 101,
