@@ -258,6 +258,23 @@ namespace Hex4.Tests
         }
 
         [Fact]
+        public void TheMailboxsClaimAllPaysALocalGiftOnce()
+        {
+            // The operator's AddCoin again, taken by the mailbox's "receive all" button, pressed
+            // twice in the same open mailbox.
+            StartAtHome();
+            host.GMCommand("AddCoin", "50");
+            PastTheStory();
+            int coins = user.coin;
+
+            Assert.True(host.Press("MailView", "OnOpen"));
+            Assert.True(host.Press("MailView", "OnAll"));
+            Assert.Equal(coins + 50, user.coin);
+            Assert.True(host.Press("MailView", "OnAll"));
+            Assert.Equal(coins + 50, user.coin);
+        }
+
+        [Fact]
         public void TheMissionsClaimAllListsTheReadyMissionsAwardsPaysEachOnceAndCloses()
         {
             // A first coin draw makes the daily mission "play the gacha" (mission_config.json 101,
@@ -397,12 +414,12 @@ namespace Hex4.Tests
             Assert.True(host.Press("Gacha", "OnCancel"));
 
             // The avatar screen opens on the fighter's type; the drawn character's tab (the tab
-            // hands itself to OnAvatarTab) shows it with the slots of its two items
-            // (characterinfo.json), the drawn one owned, and Fight makes it the fighter.
+            // hands itself to OnAvatarTab) shows it with a filled slot for each of its items and
+            // no other (characterinfo.json), the drawn one owned, and Fight makes it the fighter.
             host.Event("!ShowAvatar");
             var avatars = (AvatarView)host.FindView("Avatar");
             avatars.OnAvatarTab(avatars.avatarTabBar.Single(tab => tab.name == user.avatarData.GetAvatarType(drawn).ToString()));
-            Assert.Equal(2, avatars.avatarItems.Count(slot => slot.id > 0));
+            Assert.Equal(host.app.GetInstance<ICharacterInfoList>().GetCharacterByID(drawn).getItemsID(), avatars.avatarItems.Where(slot => slot.gameObject.activeSelf).Select(slot => slot.id));
             Assert.Equal(new[] { item }, avatars.avatarItems.Where(slot => slot.isGotItem).Select(slot => slot.id));
             Assert.True(host.Press("Avatar", "OnFight"));
 
