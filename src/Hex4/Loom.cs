@@ -99,8 +99,12 @@ namespace Alsanor.Hex4
 		{
 			lock (_lock)
 			{
+				// The app ends with its Loom: what it has not taken yet is dropped with it.
 				if (_instance == this)
+				{
 					_instance = null;
+					_queued.Clear();
+				}
 			}
 		}
 	}

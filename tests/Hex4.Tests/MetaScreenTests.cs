@@ -232,19 +232,21 @@ namespace Hex4.Tests
         }
 
         [Fact]
-        public void AnOperatorsGiftIsAMailRowWithItsTextWhoseClaimPaysItOnceAndRemovesIt()
+        public void AnOperatorsGiftIsAMailRowWithItsTextWhoseClaimPaysItOnceAndRemovesItAndTheClaimAllPaysTheRestOnce()
         {
-            // The operator's AddCoin, taken in by the map past the story: a message for the
-            // player, listed by the bottom bar's mailbox.
+            // The operator's AddCoin and AddCurrency, taken in by the map past the story: a
+            // message each for the player, listed by the bottom bar's mailbox.
             StartAtHome();
             host.GMCommand("AddCoin", "50");
+            host.GMCommand("AddCurrency", "7");
             PastTheStory();
             int coins = user.coin;
+            int currency = user.currency;
 
             Assert.True(host.Press("MailView", "OnOpen"));
             var mailbox = (MailView)host.FindView("MailView");
-            MailItem row = Assert.Single(mailbox.mailGrid.GetComponentsInChildren<MailItem>());
-            Assert.Equal(texts.GetText("mail_desc_AddCoin"), row.desc_label.text);
+            Assert.Equal(2, mailbox.mailGrid.GetComponentsInChildren<MailItem>().Length);
+            MailItem row = Assert.Single(mailbox.mailGrid.GetComponentsInChildren<MailItem>(), mail => mail.desc_label.text == texts.GetText("mail_desc_AddCoin"));
 
             // The row's reward button pays it and shows what it gave; the row is gone, so a second
             // press has nothing to pay.
@@ -252,25 +254,16 @@ namespace Hex4.Tests
             Assert.True(host.Press("MailView", "OnReceiveAward", path));
             Assert.Equal(coins + 50, user.coin);
             Assert.True(host.Press("CommonView", "OnConfirmClick"));
-            Assert.Empty(mailbox.mailGrid.GetComponentsInChildren<MailItem>());
+            Assert.Single(mailbox.mailGrid.GetComponentsInChildren<MailItem>());
             host.Press("MailView", "OnReceiveAward", path);
             Assert.Equal(coins + 50, user.coin);
-        }
 
-        [Fact]
-        public void TheMailboxsClaimAllPaysALocalGiftOnce()
-        {
-            // The operator's AddCoin again, taken by the mailbox's "receive all" button, pressed
-            // twice in the same open mailbox.
-            StartAtHome();
-            host.GMCommand("AddCoin", "50");
-            PastTheStory();
-            int coins = user.coin;
-
-            Assert.True(host.Press("MailView", "OnOpen"));
+            // The "receive all" button pays the other gift, once, pressed twice in the same open
+            // mailbox.
             Assert.True(host.Press("MailView", "OnAll"));
-            Assert.Equal(coins + 50, user.coin);
+            Assert.Equal(currency + 7, user.currency);
             Assert.True(host.Press("MailView", "OnAll"));
+            Assert.Equal(currency + 7, user.currency);
             Assert.Equal(coins + 50, user.coin);
         }
 
