@@ -54,24 +54,28 @@ namespace Hex4.Host
         /// </summary>
         public override void StartLevel(int levelIndex)
         {
-            string stack = uiFlow.screenStack;
-            string top = uiFlow.GetViewState("WorldMap") != UIFlow.ViewState.Visible ? stack.Substring(stack.LastIndexOf(UIFlow.SCREEN_SEPARATOR) + 1)
+            string top = uiFlow.GetViewState("WorldMap") != UIFlow.ViewState.Visible ? topScreen
                 : LoadingHandler.CurrentInstance != null ? "the loading screen" : null;
             if (top != null)
             {
                 throw new InvalidOperationException("the map is not on top: " + top + " is");
             }
             PressLevelNode(levelIndex + 1);
-            stack = uiFlow.screenStack;
-            if (!stack.EndsWith(UIFlow.SCREEN_SEPARATOR + "PreStart"))
+            if (topScreen != "PreStart")
             {
-                throw new InvalidOperationException("level " + (levelIndex + 1) + "'s node opened no PreStart: " + stack.Substring(stack.LastIndexOf(UIFlow.SCREEN_SEPARATOR) + 1) + " is on top");
+                throw new InvalidOperationException("level " + (levelIndex + 1) + "'s node opened no PreStart: " + topScreen + " is on top");
             }
             Press("PreStart", "OnStart");
             for (int i = 0; i < 1000 && !(uiFlow.screenStack == "Game|GameHUD" && phase == PhaseType.ReceivingInput); i++)
             {
                 Frames(1);
             }
+        }
+
+        // The last screen of the UI flow's stack.
+        private string topScreen
+        {
+            get { return uiFlow.screenStack.Substring(uiFlow.screenStack.LastIndexOf(UIFlow.SCREEN_SEPARATOR) + 1); }
         }
 
         /// <summary>

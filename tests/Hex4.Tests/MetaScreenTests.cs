@@ -18,11 +18,6 @@ namespace Hex4.Tests
     /// </summary>
     public class MetaScreenTests : RealRun
     {
-        private IUser user
-        {
-            get { return host.app.GetInstance<IUser>(); }
-        }
-
         private void SetCoins(int coins)
         {
             user.HandleCoin(0, coins - user.coin, 0);
@@ -39,11 +34,6 @@ namespace Hex4.Tests
             Assert.True(host.Press("Gacha", "CurrencyGacha"));
             Assert.True(host.Press("Gacha", "TapSwfMC"));
             FramesUntil(() => user.gachaData.hasGachaData, 200);
-        }
-
-        private ILocalizationService texts
-        {
-            get { return host.app.GetInstance<ILocalizationService>(); }
         }
 
         /// <summary>

@@ -15,16 +15,6 @@ namespace Hex4.Tests
     /// </summary>
     public class ProgressTests : RealRun
     {
-        private IUser user
-        {
-            get { return host.app.GetInstance<IUser>(); }
-        }
-
-        private ILocalizationService texts
-        {
-            get { return host.app.GetInstance<ILocalizationService>(); }
-        }
-
         [Fact]
         public void AReturningPlayersMapAndBarsComeBackPastTheHomeScreenAndTheMapTakesInWhatWaitsForIt()
         {

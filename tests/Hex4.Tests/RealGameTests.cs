@@ -17,22 +17,6 @@ namespace Hex4.Tests
             get { return host.game.GetInstance<IBoard>(); }
         }
 
-        private IUser user
-        {
-            get { return host.app.GetInstance<IUser>(); }
-        }
-
-        private void PlayTheHint()
-        {
-            Move move = host.game.GetInstance<IHint>().suggestedMove.move;
-            host.Drag(move.origin, move.target);
-        }
-
-        private ILocalizationService texts
-        {
-            get { return host.app.GetInstance<ILocalizationService>(); }
-        }
-
         /// <summary>
         /// The row of a mission in the mission screen's list of missions (its name is the
         /// mission's text).

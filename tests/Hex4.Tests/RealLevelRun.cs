@@ -7,16 +7,11 @@ namespace Hex4.Tests
     /// <summary>
     /// The real start for a player who cleared level 1 (the operator's SetStars, which the map
     /// takes in after the home screen and the opening story, restarting the app), back on the map
-    /// past the home screen and the notice that the map shows; a level is started from the map's
-    /// button and the screen before it.
+    /// past the home screen and the notice that the map shows; a level is started from its node
+    /// on the map and the screen before it.
     /// </summary>
     public abstract class RealLevelRun : RealRun
     {
-        protected IUser user
-        {
-            get { return host.app.GetInstance<IUser>(); }
-        }
-
         protected IRound round
         {
             get { return host.game.GetInstance<IRound>(); }
@@ -44,12 +39,6 @@ namespace Hex4.Tests
             var layers = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.IDictionary<string, System.Collections.Generic.IList<string>>>();
             host.game.GetInstance<SerializeBoardSignal>().Dispatch(layers);
             return layers[ConfigLayerId.ITEMS][ConfigLayerId.COLORS].ToList();
-        }
-
-        protected void PlayTheHint()
-        {
-            Move move = host.game.GetInstance<IHint>().suggestedMove.move;
-            host.Drag(move.origin, move.target);
         }
 
         /// <summary>

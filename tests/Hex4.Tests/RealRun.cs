@@ -66,6 +66,25 @@ namespace Hex4.Tests
             Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
         }
 
+        protected IUser user
+        {
+            get { return host.app.GetInstance<IUser>(); }
+        }
+
+        protected ILocalizationService texts
+        {
+            get { return host.app.GetInstance<ILocalizationService>(); }
+        }
+
+        /// <summary>
+        /// The move that the hint suggests, played.
+        /// </summary>
+        protected void PlayTheHint()
+        {
+            Move move = host.game.GetInstance<IHint>().suggestedMove.move;
+            host.Drag(move.origin, move.target);
+        }
+
         /// <summary>
         /// The hint's moves while the board waits for one (at most maxMoves): until the level is
         /// won or lost.
@@ -74,8 +93,7 @@ namespace Hex4.Tests
         {
             for (int i = 0; i < maxMoves && host.uiFlow.screenStack == "Game|GameHUD" && host.phase == PhaseType.ReceivingInput; i++)
             {
-                Move move = host.game.GetInstance<IHint>().suggestedMove.move;
-                host.Drag(move.origin, move.target);
+                PlayTheHint();
             }
         }
 
