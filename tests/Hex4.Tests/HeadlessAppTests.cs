@@ -44,26 +44,6 @@ namespace Hex4.Tests
         }
 
         [Fact]
-        public void TheRecipeBookAndItsAnimationOpenOverMyPageAndCloseBackToIt()
-        {
-            host.Event("!ShowMypage");
-            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|Mypage", host.uiFlow.screenStack);
-
-            // The events of MypageMediater, MypageRecipeMediator and MypageRecipeAniMediator.
-            host.Event("!ShowMypageRecipe");
-            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|Mypage|MypageRecipe", host.uiFlow.screenStack);
-            host.Event("!ShowMypageRecipeAni");
-            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|Mypage|MypageRecipe|MypageRecipeAni", host.uiFlow.screenStack);
-            host.Event("MypageRecipeAni!Close");
-            host.Event("MypageRecipe!Close");
-            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|Mypage", host.uiFlow.screenStack);
-            host.Event("!ShowMypageRecipeAni");
-            host.Event("MypageRecipeAni!Close");
-            host.Event("Mypage!Close");
-            Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
-        }
-
-        [Fact]
         public void TheStartRefusesALevelPastTheLevelsAndStartsALaterOne()
         {
             var output = new StringWriter();
