@@ -157,6 +157,18 @@ namespace Hex4.Tests
             // The hole is saved as the shipped levels write one: no item, no cover.
             Assert.Equal("--", levels.levels[2].GetFromLayer(ConfigLayerId.ITEMS, ConfigLayerId.TYPES, 0, 5)
                 + levels.levels[2].GetFromLayer(ConfigLayerId.COVERS, ConfigLayerId.TYPES, 0, 5));
+
+            // Mini level 1001 (row 9) opened, a spawner on cell 3,3 unsaved, played: the mini's
+            // screen before the level (!MiniRestart), under the home screen of the map's first
+            // showing, with the edited level set.
+            Type("select 9");
+            Type("select 9");
+            Assert.True(host.Press("EditorHUD", "OnAdd"));
+            Type("tap 3 3");
+            Assert.True(host.Press("EditorHUD", "OnPlay"));
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|MiniPreStart|Intro", host.uiFlow.screenStack);
+            Assert.Equal("level_1001", levels.level.name);
+            Assert.Equal("A", levels.level.GetFromLayer(ConfigLayerId.FIELDS, ConfigLayerId.TYPES, 3, 3));
         }
 
         // Every level's item goals.
