@@ -4,7 +4,6 @@ using System.Linq;
 using Alsanor.DeviceInfo;
 using Alsanor.Hex4;
 using Newtonsoft.Json.Linq;
-using Pitaya.Services;
 using Xunit;
 
 namespace Hex4.Tests
@@ -20,8 +19,7 @@ namespace Hex4.Tests
         [Fact]
         public void ACurrencyPurchaseTheStoreLeavesUnpaidAddsNothingAndAPaidOneAddsThePackage()
         {
-            Start();
-            var user = host.app.GetInstance<IUser>();
+            StartOnTheMap();
             var payment = host.app.GetInstance<IPaymentService>();
             CurrencyPackage package = host.app.GetInstance<IPricing>().packages[0];
             PaymentService.PurchaseResult? result = null;
@@ -46,6 +44,18 @@ namespace Hex4.Tests
             }
             Assert.Equal(PaymentService.PurchaseResult.Success, result);
             Assert.Equal(currency + package.amountGained, user.currency);
+
+            // The top bar's coin button, the first coin package: its dialog asks for the price in
+            // gems, and its confirm pays it for the coins.
+            CoinPackage coins = host.app.GetInstance<IPricing>().coinPackages[0];
+            currency = user.currency;
+            int coin = user.coin;
+            Assert.True(host.Press("AppHUD", "OnAddCoin"));
+            Assert.True(host.Press("AddCurrencyListItemView", "OnClick"));
+            Assert.Equal(texts.GetText("code_buycoin_text", coins.price, coins.amountGained + coins.subGained), ((CommonView)host.FindView("CommonView")).descLabels[0].text);
+            Assert.True(host.Press("CommonView", "OnConfirmClick"));
+            Assert.Equal(currency - coins.price, user.currency);
+            Assert.Equal(coin + coins.amountGained + coins.subGained, user.coin);
         }
 
         [Fact]
@@ -72,18 +82,31 @@ namespace Hex4.Tests
         [Fact]
         public void AnotherPlayerWhoAddsThisOneShowsInTheFriendList()
         {
+            // Another player, with more stars than this new one, adds him as a friend.
+            StartOnTheMap();
+            OtherPlayer(SecondDevice, "player/sync", new JObject { { "name", "Second" }, { "total_stars", 9 } });
+            Assert.Equal(200, (int)OtherPlayer(SecondDevice, "friend/add", new JObject { { "fid", DeviceId.uniqueIdentifier } })["status"]);
+
+            // The bottom bar's friend button: the ranking lists him first, with his stars and
+            // the first crown, above the player's own row.
+            Assert.True(host.Press("BottomAppHUD", "OnFriend"));
+            RankItemView[] rows = ((RankView)host.FindView("Rank")).grid.GetComponentsInChildren<RankItemView>();
+            Assert.Equal(new[] { "Second", user.userName }, rows.Select(r => r.UserName.text));
+            Assert.Equal("9", rows[0].StarNum.text);
+            Assert.True(rows[0].crown1.gameObject.activeSelf);
+        }
+
+        /// <summary>
+        /// A new player on the map: past the home screen's start, the opening story and the
+        /// screen before level 1 that the map opens by itself, closed.
+        /// </summary>
+        private void StartOnTheMap()
+        {
             Start();
-            string me = DeviceId.uniqueIdentifier;
-            OtherPlayer(SecondDevice, "player/sync", new JObject { { "name", "Second" }, { "levels", 4 } });
-            Assert.Equal(200, (int)OtherPlayer(SecondDevice, "friend/add", new JObject { { "fid", me } })["status"]);
-
-            string answer = null;
-            host.app.GetInstance<IPitayaService>().getFriendList(FriendType.AllFriend, json => answer = json);
-            FramesUntil(() => answer != null);
-
-            var friend = (JObject)JObject.Parse(answer)["content"].Single();
-            Assert.Equal(SecondDevice, (string)friend["uid"]);
-            Assert.Equal("Second", (string)friend["name"]);
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"));
+            host.Press("Intro", "OnStart");
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|PreStart"), 1000);
+            Assert.True(host.Press("PreStart", "OnCancel"));
         }
 
         [Fact]
