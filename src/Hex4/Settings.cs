@@ -108,8 +108,8 @@ namespace Alsanor.Hex4
 			gacha_pool_ticket = 3;
 			avatar_skill_open_level = 1;
 			companionSkillFlyHeadFlag = 1;
-			friend_send_heart_interval = 86400;
-			friend_request_heart_interval = 86400;
+			friend_send_heart_interval = 24;
+			friend_request_heart_interval = 24;
 
 			minVersion = null;
 			maxVersion = "99.0.0";

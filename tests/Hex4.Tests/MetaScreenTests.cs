@@ -36,29 +36,6 @@ namespace Hex4.Tests
             FramesUntil(() => user.gachaData.hasGachaData, 200);
         }
 
-        /// <summary>
-        /// The real start, until the map has shown the home screen over itself; the screens of
-        /// the tests open over that.
-        /// </summary>
-        private void StartAtHome()
-        {
-            Start();
-            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"), 120);
-        }
-
-        /// <summary>
-        /// A new player past the home screen's start and the opening story: the map, shown, takes
-        /// in the operator's commands waiting in the backend's bucket and opens the screen before
-        /// level 1 by itself, which the player closes.
-        /// </summary>
-        private void PastTheStory()
-        {
-            host.Press("Intro", "OnStart");
-            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|PreStart"), 1000);
-            Assert.True(host.Press("PreStart", "OnCancel"));
-            Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
-        }
-
         [Fact]
         public void AFirstCoinDrawGivesAFirstDrawItemOfThePoolAndTakesThePrice()
         {

@@ -19,7 +19,8 @@ namespace Hex4.Tests
         [Fact]
         public void ACurrencyPurchaseTheStoreLeavesUnpaidAddsNothingAndAPaidOneAddsThePackage()
         {
-            StartOnTheMap();
+            StartAtHome();
+            PastTheStory();
             var payment = host.app.GetInstance<IPaymentService>();
             CurrencyPackage package = host.app.GetInstance<IPricing>().packages[0];
             PaymentService.PurchaseResult? result = null;
@@ -83,30 +84,19 @@ namespace Hex4.Tests
         public void AnotherPlayerWhoAddsThisOneShowsInTheFriendList()
         {
             // Another player, with more stars than this new one, adds him as a friend.
-            StartOnTheMap();
+            StartAtHome();
+            PastTheStory();
             OtherPlayer(SecondDevice, "player/sync", new JObject { { "name", "Second" }, { "total_stars", 9 } });
             Assert.Equal(200, (int)OtherPlayer(SecondDevice, "friend/add", new JObject { { "fid", DeviceId.uniqueIdentifier } })["status"]);
 
-            // The bottom bar's friend button: the ranking lists him first, with his stars and
-            // the first crown, above the player's own row.
+            // The bottom bar's friend button: the ranking lists him first, with his stars, the
+            // first crown and a heart to send him (none sent yet), above the player's own row.
             Assert.True(host.Press("BottomAppHUD", "OnFriend"));
             RankItemView[] rows = ((RankView)host.FindView("Rank")).grid.GetComponentsInChildren<RankItemView>();
             Assert.Equal(new[] { "Second", user.userName }, rows.Select(r => r.UserName.text));
             Assert.Equal("9", rows[0].StarNum.text);
             Assert.True(rows[0].crown1.gameObject.activeSelf);
-        }
-
-        /// <summary>
-        /// A new player on the map: past the home screen's start, the opening story and the
-        /// screen before level 1 that the map opens by itself, closed.
-        /// </summary>
-        private void StartOnTheMap()
-        {
-            Start();
-            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"));
-            host.Press("Intro", "OnStart");
-            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|PreStart"), 1000);
-            Assert.True(host.Press("PreStart", "OnCancel"));
+            Assert.True(rows[0].send_heart_btn.gameObject.activeSelf);
         }
 
         [Fact]
