@@ -517,17 +517,29 @@ namespace Hex4.Tests
         [Fact]
         public void AMiniLevelStartsFromItsScreenIsWonAndItsStarsGoToTheMiniData()
         {
-            Start();
+            // Five levels reached with nine stars; mini 1 (configs/minicharinfo.json) needs ten.
+            // The map's corner of mini 1 (its button, OnMiniLevelClick) tells so and opens nothing.
+            StartPast("3,0,3,3,0");
             var levels = host.app.GetInstance<Alsanor.Hex4.ILevelList>();
+            var corner = (WorldMapMiniLevelView)host.FindView("WorldMapMiniLevelView");
+            Assert.True(host.Press("WorldMapMiniLevelView", "OnMiniLevelClick"));
+            host.Frames(31);
+            Assert.Equal(texts.GetText("mini_board_remain_text", "10"), corner.label.text);
+            Assert.True(corner.tip.activeSelf);
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
 
-            // Past the home screen (its start ends the loading scene's handler) and the story, the
-            // map's corner of mini 1 (WorldMapMediator.OnMiniLevelClick), then the mini level
-            // screen's start: the mini's first run, level 1001 of configs/minicharinfo.json, opens
-            // its pre-start.
-            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Intro"));
-            PastTheStory();
-            user.miniLevelData.currentMiniID = 1;
-            host.Event("WorldMap!ShowMiniLevel");
+            // Level 2 won (the hints' moves) brings them past ten: the corner opens, and two seconds
+            // later shows the mini level screen, whose start opens the pre-start of the mini's
+            // first run, level 1001.
+            Commands.Seed(4);
+            host.StartLevel(1);
+            PlayTheHints();
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Victory|ScoreRank"), 1000);
+            Assert.True(host.Press("Victory", "OnNext"));
+            Assert.True(host.Press("WorldMapMiniLevelView", "OnMiniLevelClick"));
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
+            host.Frames(31);
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|MiniLevel", host.uiFlow.screenStack);
             Assert.True(host.Press("MiniLevel", "OnStart"));
             Assert.Equal("WorldMap|BottomAppHUD|AppHUD|MiniPreStart", host.uiFlow.screenStack);
             Assert.Equal(1000, levels.currentLevelIndex);
