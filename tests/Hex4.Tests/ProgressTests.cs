@@ -10,8 +10,8 @@ namespace Hex4.Tests
 {
     /// <summary>
     /// The player's progress on the real start: the returning player's map, the switch to a
-    /// level's recommended character, a change saved on the device only, and the local
-    /// notifications.
+    /// level's recommended character, the survey after level 5, a change saved on the device only,
+    /// and the local notifications.
     /// </summary>
     public class ProgressTests : RealRun
     {
@@ -58,6 +58,57 @@ namespace Hex4.Tests
             host.PressLevelNode(4);
             Assert.EndsWith("|PreStart", host.uiFlow.screenStack);
             Assert.Equal(texts.GetText("start_talk_recom", "Lizard"), preStart.recommendTalk.text);
+        }
+
+        [Fact]
+        public void LevelFiveWonForTheFirstTimeOffersTheSurveyOnTheMapWhoseConfirmOpensTheRatePageAndMailsItsGiftAndAWinAgainOffersItNoMore()
+        {
+            // A player past level 4 wins level 5 from its node with the hints, then the victory's
+            // next.
+            StartPast("3,3,3,3");
+            Commands.Seed(1);
+            host.StartLevel(4);
+            PlayTheHints();
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Victory|ScoreRank"), 1000);
+            Assert.True(host.Press("Victory", "OnNext"));
+
+            // Back on the map, the avatar walks on to level 6 and the common dialog asks for the
+            // survey (settings.json's showRateUsAfterLevel 5), with its picture.
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|CommonView", host.uiFlow.screenStack);
+            var dialog = (CommonView)host.FindView("CommonView");
+            Assert.Equal(texts.GetText("common_tips_survey_invite"), dialog.descLabels[0].text);
+            Assert.True(dialog.messageView.activeSelf);
+            Assert.Equal("rate_us", dialog.messageSprite.spriteName);
+
+            // Its confirm opens the rate page (settings.json's rateUsURL; the engine stand-in
+            // writes what it opens to the console), closes the dialog without starting level 6
+            // and mails the survey's gift, whose row the mailbox shows.
+            var console = Console.Out;
+            var log = new System.IO.StringWriter();
+            Console.SetOut(log);
+            try
+            {
+                Assert.True(host.Press("CommonView", "OnConfirmClick"));
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            Assert.Contains("Application.OpenURL: " + host.app.GetInstance<ISettings>().rateUsURL, log.ToString());
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
+            Assert.StartsWith("survey_award&", Assert.Single(user.localMail));
+            Assert.True(host.Press("MailView", "OnOpen"));
+            var rows = ((MailView)host.FindView("MailView")).mailGrid.GetComponentsInChildren<MailItem>();
+            Assert.Equal(texts.GetText("mail_desc_survey_award"), Assert.Single(rows).desc_label.text);
+
+            // Level 5 won again: its next opens the screen before level 6, no second survey.
+            host.Event("!ShowWorldMap");
+            host.StartLevel(4);
+            PlayTheHints();
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Victory|ScoreRank"), 1000);
+            Assert.True(host.Press("Victory", "OnNext"));
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|PreStart", host.uiFlow.screenStack);
+            Assert.Single(user.localMail);
         }
 
         [Fact]
