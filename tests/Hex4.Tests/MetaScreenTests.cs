@@ -502,10 +502,7 @@ namespace Hex4.Tests
             // later shows the mini level screen, whose start opens the pre-start of the mini's
             // first run, level 1001.
             Commands.Seed(4);
-            host.StartLevel(1);
-            PlayTheHints();
-            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Victory|ScoreRank"), 1000);
-            Assert.True(host.Press("Victory", "OnNext"));
+            WinLevel(1);
             Assert.True(host.Press("WorldMapMiniLevelView", "OnMiniLevelClick"));
             Assert.Equal("WorldMap|BottomAppHUD|AppHUD", host.uiFlow.screenStack);
             host.Frames(31);

@@ -67,10 +67,7 @@ namespace Hex4.Tests
             // next.
             StartPast("3,3,3,3");
             Commands.Seed(1);
-            host.StartLevel(4);
-            PlayTheHints();
-            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Victory|ScoreRank"), 1000);
-            Assert.True(host.Press("Victory", "OnNext"));
+            WinLevel(4);
 
             // Back on the map, the avatar walks on to level 6 and the common dialog asks for the
             // survey (settings.json's showRateUsAfterLevel 5), with its picture.
@@ -99,10 +96,7 @@ namespace Hex4.Tests
             Assert.StartsWith("survey_award&", Assert.Single(user.localMail));
 
             // Level 5 won again: its next opens the screen before level 6, no second survey.
-            host.StartLevel(4);
-            PlayTheHints();
-            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Victory|ScoreRank"), 1000);
-            Assert.True(host.Press("Victory", "OnNext"));
+            WinLevel(4);
             Assert.Equal("WorldMap|BottomAppHUD|AppHUD|PreStart", host.uiFlow.screenStack);
             Assert.Single(user.localMail);
         }

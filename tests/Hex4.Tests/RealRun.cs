@@ -121,6 +121,18 @@ namespace Hex4.Tests
         }
 
         /// <summary>
+        /// The level (0-based) started from its node on the map, won with the hint's moves, and
+        /// left by the victory's next.
+        /// </summary>
+        protected void WinLevel(int levelIndex)
+        {
+            host.StartLevel(levelIndex);
+            PlayTheHints();
+            FramesUntil(() => host.uiFlow.screenStack.EndsWith("|Victory|ScoreRank"), 1000);
+            Assert.True(host.Press("Victory", "OnNext"));
+        }
+
+        /// <summary>
         /// A request to the game server from another device, as its client would send it.
         /// </summary>
         protected static JObject OtherPlayer(string uid, string route, JObject request)
