@@ -105,6 +105,7 @@ namespace Alsanor.Hex4
 			
 		private void OnEdit()
 		{
+			LoadingHandler.CurrentInstance.CleanUp();
 			managedViewEvent.Dispatch("!ShowLevelList");
 		}
 	}

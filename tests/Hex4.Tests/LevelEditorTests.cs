@@ -150,7 +150,13 @@ namespace Hex4.Tests
             Assert.Equal("level_1", levels.level.name);
             Assert.Equal("A", levels.level.GetFromLayer(ConfigLayerId.FIELDS, ConfigLayerId.TYPES, 3, 3));
 
+            // A player past levels 1 to 3 (on a new save the map starts level 1 first), then the
+            // editor again on that save.
             host.Stop();
+            EditorLoader.isActive = false;
+            StartPast("3,3,3");
+            host.Stop();
+            EditorLoader.isActive = true;
             StartEditor();
             Assert.Equal(new[] { "level_1", "new_level", "level_1", "level_2" }, _editor.Rows().Take(4).Select(row => row.titleLabel.text));
             Assert.Equal("A", levels.levels[2].GetFromLayer(ConfigLayerId.FIELDS, ConfigLayerId.TYPES, 3, 3));
@@ -159,16 +165,20 @@ namespace Hex4.Tests
                 + levels.levels[2].GetFromLayer(ConfigLayerId.COVERS, ConfigLayerId.TYPES, 0, 5));
 
             // Mini level 1001 (row 9) opened, a spawner on cell 3,3 unsaved, played: the mini's
-            // screen before the level (!MiniRestart), under the home screen of the map's first
-            // showing, with the edited level set.
+            // screen before the level (!MiniRestart), whose start plays the edited level.
             Type("select 9");
             Type("select 9");
             Assert.True(host.Press("EditorHUD", "OnAdd"));
             Type("tap 3 3");
             Assert.True(host.Press("EditorHUD", "OnPlay"));
-            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|MiniPreStart|Intro", host.uiFlow.screenStack);
+            // The day's notice over it, closed by its button.
+            Assert.True(host.Press("PopupNotice", "CloseClicked"));
+            Assert.Equal("WorldMap|BottomAppHUD|AppHUD|MiniPreStart", host.uiFlow.screenStack);
+            Assert.True(host.Press("MiniPreStart", "OnStart"));
+            FramesUntil(() => host.uiFlow.screenStack == "Game|GameHUD" && host.phase == PhaseType.ReceivingInput, 1000);
+            Assert.Equal("Game|GameHUD", host.uiFlow.screenStack);
             Assert.Equal("level_1001", levels.level.name);
-            Assert.Equal("A", levels.level.GetFromLayer(ConfigLayerId.FIELDS, ConfigLayerId.TYPES, 3, 3));
+            Assert.Equal('A', BoardFields()[3][3]);
         }
 
         // Every level's item goals.
