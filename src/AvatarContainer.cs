@@ -38,12 +38,12 @@ public class AvatarContainer : MonoBehaviour {
         {
             if (_enable != value)
             {
-                _enable = value;
-                if (!_enable)
+                if (!value)
                 {
                     SetState(AvatarState.Disabled);
                 }
-                else
+                _enable = value;
+                if (_enable)
                 {
                     SetState(AvatarState.Normal);
                 }
