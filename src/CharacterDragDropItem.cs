@@ -49,8 +49,8 @@ public class CharacterDragDropItem : UIDragDropItem {
 			// exactly reaching it.
 			transform.localPosition = Vector3.Lerp(transform.localPosition, targetPosition, Time.deltaTime * CharacterConstants.DROP_SPEED); 
 		} else if(character.GetState () == CharacterConstants.STATE_WALK) {
-			float disY = Mathf.Abs (targetPosition.y - transform.localPosition.y);
-			if (disY <= 0.1f) {
+			float dis = Vector2.Distance ((Vector2)targetPosition, (Vector2)transform.localPosition);
+			if (dis <= 0.1f) {
 				character.SetState (CharacterConstants.STATE_IDLE);
 			}
 			character.SetSortingOrderInLay(grid.CaculateSortingOrderInLayer(transform.localPosition.y));
