@@ -34,8 +34,7 @@ public class CharactersController : MonoBehaviour {
 			for (int m = 0; m < characterDragItems.Length; m++) {
 				CharacterDragDropItem tmpitem = characterDragItems[m];
 				AStartIndex tmpnode = null;
-				// When locations are given, characters with no saved entry keep a null tile, and
-				// setPostion then dereferences it.
+				// When locations are given, characters with no saved entry get a random tile.
 				if (locations.Count > 0) {
 					if (locations.ContainsKey(tmpitem.name)) {
 						string tmpstr = locations[tmpitem.name];
@@ -44,6 +43,8 @@ public class CharactersController : MonoBehaviour {
 						int j = int.Parse(tmparr[1]);
 
 						tmpnode = grid.getGridByIndex(i, j);
+					} else {
+						tmpnode = grid.getRandomIndex(true);
 					}
 				} else {
 					tmpnode = grid.getRandomIndex(true);
