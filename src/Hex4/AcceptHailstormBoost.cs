@@ -82,7 +82,7 @@ namespace Alsanor.Hex4
             for (int i = 0; i < board.count; i++)
             {
                 var item = board.GetItemAt(LayerId.Items, i);
-                if (item.HasComponent(CId.ItemColor))
+                if (item != null && item.HasComponent(CId.ItemColor))
                 {
                     ColorId color = item.GetComponent<ItemColor>(CId.ItemColor).id;
                     IList<int> indices;
@@ -240,7 +240,7 @@ namespace Alsanor.Hex4
 				for (int i = 0; i < board.count; i++)
 				{
 					var item = board.GetItemAt(LayerId.Items, i);
-					if (item.HasComponent(CId.Hitpoints) && !_hitableIndices.Contains(i))
+					if (item != null && item.HasComponent(CId.Hitpoints) && !_hitableIndices.Contains(i))
 					{
 						allIndices.Add(i);
 					}
