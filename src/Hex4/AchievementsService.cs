@@ -45,9 +45,8 @@ namespace Alsanor.Hex4
 			{
 				if(_persistentData != null)
 				{
-					// The setter adds to the stored count instead of replacing it: setting 3 when
-					// the count is 2 stores 5.
-					_persistentData.data.amountAdSpins += value;
+					// The setter replaces the stored count: setting 3 when the count is 2 stores 3.
+					_persistentData.data.amountAdSpins = value;
 				}
 			}
 		}
