@@ -29,7 +29,7 @@ namespace Alsanor.Hex4
                     {
                         // Looping by i assumes the board indices are 0 to Count-1.
                         var item = board.GetItemAt(LayerId.Items, i);
-                        var itemToReplaceColor = item.GetComponent<ItemColor>(CId.ItemColor);
+                        var itemToReplaceColor = item != null ? item.GetComponent<ItemColor>(CId.ItemColor) : null;
                         if (itemToReplaceColor != null && itemToReplaceColor.id == colorToReplace)
                         {
                             itemToReplaceColor.id = companion.currentColor;
