@@ -26,7 +26,7 @@ namespace Alsanor.Hex4
                 for (int i = 0; i < board.count; ++i)
                 {
                     var item = board.GetItemAt(LayerId.Items, i);
-                    if (item.HasComponent(CId.ItemColor))
+                    if (item != null && item.HasComponent(CId.ItemColor))
                     {
                         var itemColor = item.GetComponent<ItemColor>(CId.ItemColor);
                         if (targetColor == itemColor.id)
