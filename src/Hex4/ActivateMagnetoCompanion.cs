@@ -114,8 +114,11 @@ namespace Alsanor.Hex4
         /// </summary>
         private void FindUsableIndices(int maxCount, int startIndex, IList<int> usableIndices)
         {
-            // The start cell is added even if it is already in the list or is not magnetic.
-            usableIndices.Add(startIndex);
+            // The start cell is added unless it is already in the list, even if it is not magnetic.
+            if (!usableIndices.Contains(startIndex))
+            {
+                usableIndices.Add(startIndex);
+            }
             Queue<int> neighborQueue = new Queue<int>();  // For storing magnetic swappables we encounter next
             neighborQueue.Enqueue(startIndex);
             while (neighborQueue.Count > 0 && usableIndices.Count < maxCount)
