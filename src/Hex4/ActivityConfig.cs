@@ -139,7 +139,7 @@ namespace Alsanor.Hex4
                                 string[] args = item.arg.Split(',');
                                 if (args.Length == 2)
                                 {
-                                    toysScoreUpRate = float.Parse(args[0]);
+                                    toysScoreUpRate = float.Parse(args[0], System.Globalization.CultureInfo.InvariantCulture);
                                     toysScoreUpAvatar = int.Parse(args[1]) / 1000;
                                 }
                             }
