@@ -27,9 +27,13 @@ namespace Alsanor.Hex4
 
         public void Update(JSONNode data)
         {
-            // Throws when the key is missing or not an integer, because int.Parse gets the raw
-            // string.
-            currentFightAvatarID = int.Parse(data.GetString(CURRENT_FIGHT_AVATAR, null));
+            // A missing key keeps the current value; throws when the value is not an integer,
+            // because int.Parse gets the raw string.
+            string storedFightAvatar = data.GetString(CURRENT_FIGHT_AVATAR, null);
+            if (storedFightAvatar != null)
+            {
+                currentFightAvatarID = int.Parse(storedFightAvatar);
+            }
         }
 
         public IDictionary<string, string> Export()
