@@ -526,7 +526,7 @@ namespace Alsanor.Hex4
 		}
 
 		 /// <summary>
-		 /// Raises onFight rather than onBack, so Back leads to the same handler as Fight.
+		 /// Raises onBack, so Back leads to the back handler.
 		 /// </summary>
 		 public void OnBack()
         {
@@ -534,7 +534,7 @@ namespace Alsanor.Hex4
 			// The action runs from a coroutine after the UI lock, so a repeated tap cannot fire it
 			// twice.
 			StartCoroutine(DelayInvoke(() => {
-				onFight();
+				onBack();
             }, 0));
         }
 
