@@ -125,11 +125,14 @@ namespace Alsanor.Hex4
 
 		/// <summary>
 		/// Breadth-first search over swappable magnetic neighbours that appends to usableIndices
-		/// until it holds maxCount entries; the start index is added unchecked and may repeat an
-		/// index already in the list.
+		/// until it holds maxCount entries; a start index already in the list adds nothing.
 		/// </summary>
 		private void FindUsableIndices(int maxCount, int startIndex, IList<int> usableIndices)
 		{
+			if (usableIndices.Contains(startIndex))
+			{
+				return;
+			}
 			usableIndices.Add(startIndex);
 			var queue = new Queue<int>();
 			queue.Enqueue(startIndex);
