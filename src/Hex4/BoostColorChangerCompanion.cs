@@ -43,6 +43,8 @@ namespace Alsanor.Hex4
 					for (int i = 0; i < board.allIndices.Count; i++)
 					{
 						Entitas.Entity board_entity = board.GetItemAt(LayerId.Items, i);
+						if (board_entity == null)
+							continue;
 				
 						ItemColor board_itemColor = board_entity.GetComponent<ItemColor>(CId.ItemColor);
 						if (board_itemColor!=null && board_itemColor.id == oldColor)
