@@ -59,6 +59,8 @@ namespace Alsanor.Hex4
 		{
 			set{
                 NGUITools.SetActive(this.gameObject, value );
+                if (!value)
+                    _isAcceptInput = true;
 			}
 		}
 
