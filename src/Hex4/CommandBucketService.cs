@@ -142,6 +142,8 @@ namespace Alsanor.Hex4
 		private void Save()
 		{
 			// Writes only the kept commands, so succeeded ones are gone after a save.
+			if (commands == null) return;
+
 			var json = JSON.Factory.CreateArray();
 
 			foreach (var cmd in commands)
