@@ -63,10 +63,12 @@ namespace Alsanor.Hex4
 
 		public void UpdateLayer (int index, string spriteName, string layerName, int cullingLayer, Vector4<float> color = null)
 		{
-			// Stopping all coroutines cancels any layer update still waiting for end of frame,
-			// including one for a different index.
-			StopAllCoroutines ();
-			StartCoroutine (DelayedUpdateLayerRoutine (index, spriteName, layerName, cullingLayer, color));
+			// Only a layer update for the same index still waiting for end of frame is cancelled.
+			Coroutine pending;
+			if (_pendingLayerUpdates.TryGetValue (index, out pending) && pending != null) {
+				StopCoroutine (pending);
+			}
+			_pendingLayerUpdates [index] = StartCoroutine (DelayedUpdateLayerRoutine (index, spriteName, layerName, cullingLayer, color));
 		}
 
 		public void Remove (float delay = 0)
@@ -124,6 +126,8 @@ namespace Alsanor.Hex4
 		}
 		
 		private IDictionary<int, GameObject> _layers = new Dictionary<int, GameObject> ();
+
+		private IDictionary<int, Coroutine> _pendingLayerUpdates = new Dictionary<int, Coroutine> ();
 		
 		private ComponentEventReceiverBase[] _evenReceivers = new ComponentEventReceiverBase[0];
 		

@@ -21,6 +21,7 @@ namespace UnityEngine
 		}
 
 		public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutines(c => c.m_owner == this && c.m_routine == routine); }
+		public void StopCoroutine(Coroutine routine) { EngineLoop.StopCoroutines(c => c == routine); }
 		public void StopCoroutine(string methodName) { EngineLoop.StopCoroutines(c => c.m_owner == this && c.m_methodName == methodName); }
 		public void StopAllCoroutines() { EngineLoop.StopCoroutines(c => c.m_owner == this); }
 
