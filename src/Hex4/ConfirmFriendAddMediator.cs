@@ -24,6 +24,7 @@ namespace Alsanor.Hex4
 		{
 			view.OnClose -= OnClose;
 			view.OnConfirm -= OnConfirm;
+			showMessage.RemoveListener (OnShowMessage);
 		}
 
 		public override void RefreshView ()
