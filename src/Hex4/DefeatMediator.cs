@@ -108,7 +108,7 @@ namespace Alsanor.Hex4
 					if (starNum == 0 || starNum == 3)
 					{
 						var customLevel = customLevelDic.GetItemByLevel(levelList.currentLevelIndex);
-						var bestId = user.avatarData.GetAvatarType(customLevel.best_char);
+						var bestId = customLevel != null ? user.avatarData.GetAvatarType(customLevel.best_char) : 0;
 						// A best character type of 0 is treated as the current avatar, so the
 						// avatar tip is not shown.
 						if (bestId == 0)
