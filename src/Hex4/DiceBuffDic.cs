@@ -50,15 +50,17 @@ namespace Alsanor.Hex4
 		}
 
 		/// <summary>
-		/// bonusBuffList holds raw weights, not running totals, so this threshold compare is not a
-		/// cumulative draw.
+		/// bonusBuffList holds raw weights, not running totals, so they are summed during the walk
+		/// to make a cumulative draw.
 		/// </summary>
 		public IDiceBuff GetBonusBuff(int percent)
 		{
+			int totalPercent=0;
 			for(int i=0;i<bonusBuffList.Count;i++)
 			{
 				IDiceBuff diceBuff=bonusBuffList[i];
-				if(diceBuff.percent>=percent)
+				totalPercent+=diceBuff.percent;
+				if(totalPercent>=percent)
 				{
 					return diceBuff;
 				}
