@@ -127,13 +127,13 @@ namespace Alsanor.Hex4
 		}
 
 		/// <summary>
-		/// Hides the HUD and delays editor input by half a second, e.g. refreshed at 10.0s, input
+		/// Shows the HUD and delays editor input by half a second, e.g. refreshed at 10.0s, input
 		/// turns on once Time.time passes 10.5s.
 		/// </summary>
 		public override void RefreshView ()
 		{
 			view.SetBrush(levelEditor.currentBrush.spriteId);	
-			view.isVisible = false;
+			view.isVisible = true;
 			_activateTime = Time.time + 0.5f;
 			// A step of zero keeps the brush but pulls an out-of-range brushIndex back into the
 			// current category and redraws the brush sprite.

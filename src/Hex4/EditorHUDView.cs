@@ -94,7 +94,7 @@ namespace Alsanor.Hex4
 
 
 		/// <summary>
-		/// Keys are read only while isVisible, which the mediator turns off during RefreshView.
+		/// Keys are read only while isVisible, which the mediator turns on in WireUp and RefreshView.
 		/// </summary>
 		void Update()
 		{
