@@ -563,7 +563,7 @@ namespace Alsanor.Hex4
 
             OnRefreshAvatar("idle");
 
-            avatarItem.item_des = localizationService.GetText(avatarItem.item_name);
+            avatarItem.item_des = localizationService.GetText(avatarItem.item_des_key);
             isNewAvatar = IsGachaNewAvatar(avatarItem.GetAvatarID());
             string itemName = localizationService.GetText("gacha_get_new", avatarItem.item_name);
 
