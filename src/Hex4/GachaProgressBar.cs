@@ -40,6 +40,7 @@ namespace Alsanor.Hex4
             else
             {
                 if(gameObject.activeInHierarchy) {
+                    StopAllCoroutines();
                     StartCoroutine(AnimateProgress(currentValue, delta, max));
                 }else{
                     progressBar.fillAmount = Mathf.Min((float)(currentValue + delta) / max, 1);
@@ -67,16 +68,17 @@ namespace Alsanor.Hex4
 
 
             // Lerp's t grows by elapsed seconds, so the fill reaches its target after about one
-            // second. The loop stops only when the fill exactly equals the target, which Lerp
-            // clamps to at t ≥ 1.
+            // second. The loop stops once that second has passed, and the fill is then set to the
+            // target.
             float from = System.Math.Max(0, start / max);
             float to = Mathf.Min((start + delta) / max, 1f);
 
-            while(progressBar.fillAmount != to)
+            while(Time.time - startTime < 1f)
             {
                 progressBar.fillAmount = Mathf.Lerp(from, to , Time.time - startTime);
                 yield return new WaitForEndOfFrame();
             }
+            progressBar.fillAmount = to;
             if(deltaLabel != null)
             {
                 deltaLabel.gameObject.SetActive(false);
