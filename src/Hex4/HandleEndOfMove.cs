@@ -113,11 +113,16 @@ namespace Alsanor.Hex4
 					round.createPossibleMove = false;
 
 					// A loss for no possible move happens only when none could be created.
-					// Otherwise the round continues without a loss dispatch.
+					// Otherwise the loss is for running out of moves.
 					if(possibleCount.value == 0)
 					{
 						handleLoss.Dispatch(LossReasonId.NoMovePossible);
 						uiState.defeatViewState.lossReason = LossReasonId.NoMovePossible;
+					}
+					else
+					{
+						handleLoss.Dispatch(LossReasonId.OutOfMoves);
+						uiState.defeatViewState.lossReason = LossReasonId.OutOfMoves;
 					}
 				}else
 				{

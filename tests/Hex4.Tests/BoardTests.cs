@@ -82,5 +82,27 @@ namespace Hex4.Tests
             Assert.Equal(0, host.game.GetInstance<IScore>().amount);
             Assert.Equal(before, Items()[ConfigLayerId.COLORS]);
         }
+
+        [Fact]
+        public void TheLastMoveLeavingNoMoveOnTheBoardLosesTheRoundForRunningOutOfMoves()
+        {
+            host.StartLevel(1);
+            var board = host.game.GetInstance<IBoard>();
+            var round = host.game.GetInstance<IRound>();
+            // Along each of the three axes the colour steps by 1 or 2 of 5, so no swap lines up three.
+            foreach (int index in board.allNormalGemIndices)
+            {
+                int x = board.GetGridX(index), y = board.GetGridY(index);
+                board.GetItemAt(LayerId.Items, index).GetComponent<ItemColor>(CId.ItemColor).id = (ColorId)(((x + 2 * (y - (x + 1) / 2)) % 5 + 5) % 5);
+            }
+            var moves = new List<PossibleMove>();
+            host.game.GetInstance<IFindPossibleMovesHelper>().Execute(moves, board.allIndices, false);
+            Assert.Empty(moves);
+            round.maxMoves = round.moves;
+
+            host.game.GetInstance<HandleEndOfMoveSignal>().Dispatch();
+
+            Assert.Equal(LossReasonId.OutOfMoves, host.app.GetInstance<IUIState>().defeatViewState.lossReason);
+        }
     }
 }
