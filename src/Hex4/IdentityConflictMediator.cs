@@ -205,7 +205,13 @@ namespace Alsanor.Hex4
 
 		void OnChooseNewId_OW_Client()
 		{
-			// This path only has no null check, so it assumes a conflict is still pending.
+			// With no pending conflict the screen just closes.
+			if( uiState.identityConflictState.identityConflict == null) {
+				NoConflictAvailable ();
+				view.Hide();
+				return;
+			}
+			
 			if(uiState.identityConflictState.identityConflict.ConflictType == ConflictType.OldIdStateVsNewId) {
 				view.ShowWaitView ();
 				
