@@ -133,6 +133,7 @@ namespace Alsanor.Hex4
             // Stops a pending DelayHide so the start-up or wait-view timer cannot hide the pane
             // just shown.
             StopAllCoroutines();
+            gameObject.transform.localPosition = Vector3.zero;
             conflictView.gameObject.SetActive(true);
             firstVerifiedView.gameObject.SetActive(false);
             waitView.gameObject.SetActive(false);
@@ -142,6 +143,7 @@ namespace Alsanor.Hex4
         {
             gameObject.SetActive(true);
             StopAllCoroutines();
+            gameObject.transform.localPosition = Vector3.zero;
             conflictView.gameObject.SetActive(false);
             firstVerifiedView.gameObject.SetActive(true);
             waitView.gameObject.SetActive(false);
@@ -164,6 +166,7 @@ namespace Alsanor.Hex4
         {
             gameObject.SetActive(true);
             StopAllCoroutines();
+            gameObject.transform.localPosition = Vector3.zero;
             conflictView.gameObject.SetActive(false);
             firstVerifiedView.gameObject.SetActive(false);
             waitView.gameObject.SetActive(true);
