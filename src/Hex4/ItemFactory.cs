@@ -807,7 +807,7 @@ namespace Alsanor.Hex4
 				InitTutorialBlocker(item, index);
 				break;
 			case "-":
-				InitNoneItem(item, index, LayerId.Covers);
+				InitNoneItem(item, index, LayerId.Tutorial);
 				break;
 			}
 		}
