@@ -148,6 +148,10 @@ namespace Alsanor.Hex4
 		
 		void OnDelete()
 		{
+			if (editor.selectedIndex < 0)
+			{
+				return;
+			}
 			levels.Delete(editor.selectedIndex);
 			ShowList();
 		}
@@ -177,6 +181,10 @@ namespace Alsanor.Hex4
 
 		void MoveLevel(int dir)
 		{
+			if (editor.selectedIndex < 0)
+			{
+				return;
+			}
 			// MoveBy returns the level's new index so the selection follows the moved level.
 			editor.selectedIndex = levels.MoveBy(editor.selectedIndex, dir);
 			ShowList();
