@@ -46,7 +46,7 @@ namespace Alsanor.Hex4 {
                     return levelUnlock;
                 }
             }
-            return levelUnlock;
+            return null;
         }
     }
 }
