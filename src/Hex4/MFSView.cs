@@ -120,8 +120,8 @@ namespace Alsanor.Hex4
         {
             if (isInited == false && friendList != null)
             {
-                // Clears only the tracked views, not the grid children, so the old row objects
-                // stay under the grid.
+                // Removes the old row objects from the grid and clears the tracked views.
+                NGUITools.DestroyChildren(grid.transform);
                 displayedItems.Clear();
 				foreach (FriendData item in friendList)
                 {
