@@ -188,6 +188,7 @@ namespace Alsanor.Hex4 {
 			view.buttonText = localizationService.GetText("button_play");
 
 
+			InitCustomLevel ();
 			view.energyButtonText = localizationService.GetText("button_play");
 			view.energyAmountText = localizationService.GetText("ui_energy_prefix",GetRequiredEnergy());
 
@@ -978,8 +979,8 @@ namespace Alsanor.Hex4 {
 			if(custom_level!= null)
 			{
 				// Overwrites the level's energy with the custom level value, so GetRequiredEnergy
-				// sees the new cost only after this runs; RefreshView calls it last, after the
-				// energy text was set.
+				// sees the new cost only after this runs; RefreshView calls it before the
+				// energy text is set.
 				level.energy =custom_level.energy;
 			}
 		}
