@@ -143,10 +143,10 @@ namespace Alsanor.Hex4
 				// Clear runs after the reverse animation starts; the background is hidden half a
 				// second later so it stays visible while the panel slides out.
 				Clear();
-				DelayInvoke(delegate
+				StartCoroutine(DelayInvoke(delegate
 				{
 					bg.SetActive(false);
-				},0.5f);
+				},0.5f));
 			}
 			else
 			{

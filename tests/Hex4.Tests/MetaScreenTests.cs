@@ -257,6 +257,9 @@ namespace Hex4.Tests
             Assert.True(host.Press("MissionAward", "Close"));
             FramesUntil(() => host.uiFlow.screenStack == "WorldMap|BottomAppHUD|AppHUD", 60);
             Assert.Null(host.FindView("MissionAward"));
+            // The panel closed by its button hides its background half a second later.
+            Assert.True(host.Press("MissionView", "OnMission"));
+            Assert.False(missions.bg.activeSelf);
         }
 
         [Fact]
