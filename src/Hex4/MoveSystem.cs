@@ -59,8 +59,10 @@ namespace Alsanor.Hex4 {
 			if (currentStep == null) {
 				// Snaps to the last target so tween rounding never leaves the item short of its
 				// cell.
-				Vector2 position = movePath.previousStep.targetPosition;
-				UpdatePosition(item, position.x, position.y);
+				MoveStep lastStep = movePath.previousStep;
+				if (lastStep != null) {
+					UpdatePosition(item, lastStep.targetPosition.x, lastStep.targetPosition.y);
+				}
 
 				Bounce(item);
 
