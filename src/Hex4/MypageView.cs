@@ -254,9 +254,12 @@ namespace Alsanor.Hex4 {
                 AddAvatar(avatar_id, items, animation, index, recipeID, reward);
             } else {
                 AStartIndex p = GetPositionOfCurrentBg(forbiddenPos, animation.space);
-                // Remembers the slot so the avatar comes back there next time. p.gameObject is
-                // read without a null check, so this needs a free slot to exist.
-                last_avatar_pos_map.Add(avatar_id, p.gameObject.name); //  forbit again
+                // Remembers the slot so the avatar comes back there next time, when a free slot
+                // was found.
+                if (p != null)
+                {
+                    last_avatar_pos_map.Add(avatar_id, p.gameObject.name); //  forbit again
+                }
                 AddAvatar(avatar_id, items, animation, p, recipeID, reward);
             }
         }
@@ -895,6 +898,7 @@ namespace Alsanor.Hex4 {
             }
             ani.Stop();
             CancelInvoke("RandomTalk");
+            CancelInvoke("HideTantouTip");
             RandomTalk();
         }
 
