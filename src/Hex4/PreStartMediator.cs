@@ -280,9 +280,10 @@ namespace Alsanor.Hex4
 				}
 			}
 			// Energy is overwritten from the custom level here, after energyAmountText and
-			// energyAmount were already computed above, so the shown cost reflects the value from
-			// before this call.
+			// energyAmount were already computed above, so both are set again after this call.
 			InitCustomLevel();
+			view.energyAmountText = localizationService.GetText("ui_energy_prefix", GetRequiredEnergy());
+			view.energyAmount = GetRequiredEnergy();
 			view.Refresh();
 			uiState.victoryView.Reset();
 			// Reset on every showing, because initPassiveSkillData only ever adds to this count.
