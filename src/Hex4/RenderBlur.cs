@@ -56,6 +56,7 @@ namespace Alsanor.Hex4
             }
 
             Graphics.Blit(rt, destination);
+            RenderTexture.ReleaseTemporary(rt);
         }
     }
 }
