@@ -268,6 +268,8 @@ namespace Alsanor.Hex4
             // Facebook login is never started from here; the button only shows a message that it
             // is unavailable.
             commonConfirmContext.descLabel = localizationService.GetText("common_tips_facebook_unavaliable");
+            commonConfirmContext.callback = () =>{
+            };
             commonConfirmContext.state = CommonConfirmState.ConfirmOnly;
             managedViewEvent.Dispatch("!ShowCommonView");
         }
