@@ -478,7 +478,7 @@ namespace Alsanor.Hex4 {
 
         public void OnPrivacyPolicy() {
 			NGUIMask.CurrentInstance.LockUI(1f);
-			Application.OpenURL("www.studio.example/policy/policy.html");
+			Application.OpenURL("https://www.studio.example/policy/policy.html");
 		}
 
 		public void OnTermsOfService() {
