@@ -155,6 +155,10 @@ namespace Alsanor.Hex4
 
 			int rowIndex = ++_refillCounter[x];
 
+			if(refillColors == null)
+			{
+				return null;
+			}
 			// rowIndex starts at 1, so the first refill uses the last row.
 			int refillIndex = refillColors.Count - rowIndex;
 
