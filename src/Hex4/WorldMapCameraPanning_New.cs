@@ -57,21 +57,19 @@ namespace Alsanor.Hex4
         {}
 
         /// <summary>
-        /// This sets x to 0 even though this class pans horizontally, so TeleportTo always lands at
-        /// x = 0.
+        /// This clamps x to the horizontal limits and leaves y as it is.
         /// </summary>
         public Vector3 ConstrainToMoveArea(Vector3 p)
         {
-            p.x = 0;
-            p.y = Mathf.Clamp(p.y, _lowerMinPosition, _upperMaxPosition);
+            p.x = Mathf.Clamp(p.x, _lowerMinPosition, _upperMaxPosition);
             p.z = _fixedZPosition;
             return p;
         }
 
         void Update()
         {
-            // x is not clamped, so horizontal panning has no bound here.
-            _idealPos.x = transform.localPosition.x - _force;
+            // x is clamped to the horizontal limits.
+            _idealPos.x = Mathf.Clamp(transform.localPosition.x - _force, _lowerMinPosition, _upperMaxPosition);
             _idealPos.y = transform.localPosition.y;
 
             transform.localPosition = Vector3.Lerp(transform.localPosition, _idealPos, Time.deltaTime * 20f);
