@@ -165,8 +165,11 @@ namespace Alsanor.Hex4
 			{
 				payUnlock.Invoke(diffStar, miniID, () =>
 				{
-					HideTip();
-					preMiniLockAnimator.SetInteger("state", 1);
+					Loom.QueueOnMainThread(()=>
+					{
+						HideTip();
+						preMiniLockAnimator.SetInteger("state", 1);
+					}, 0f);
 					// The unlock steps are queued through Loom because the payment callback may
 					// come back off the main thread, and Unity objects must only be touched on the
 					// main thread.
