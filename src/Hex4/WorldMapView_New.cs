@@ -355,7 +355,7 @@ namespace Alsanor.Hex4
 			}
 			else if(dir < 0)
 			{
-				if (mapList.CanMovePre())
+				if (mapList.CanMoveNext())
 				{
 					return true;
 				}
@@ -619,6 +619,16 @@ namespace Alsanor.Hex4
 			if (movie == null)
 			{
 				UnityEngine.Object.Destroy(gafObj);
+				blackTochNode.SetActive(false);
+				if (onForceSetWorldMapDrag != null)
+				{
+					onForceSetWorldMapDrag(true, "CORNER_ANIM");
+				}
+				if (callback != null)
+				{
+					callback();
+				}
+				return;
 			}
 
 			TriggerAnimation(animNode, ANIMATION_STATE_TRIGGER_SHOW);
