@@ -97,8 +97,8 @@ public class PositionGrid : MonoBehaviour {
             name_index_map[pos] = index;
             index_keys.Add(pos);
         }
-        // Ordinal string sort, so "10" comes before "2"; IsContainForbiddenPos walks keys by this
-        // order, not by grid column.
+        // Ordinal string sort, so "10" comes before "2"; IsContainForbiddenPos walks grid columns
+        // from the start key, not this order.
         index_keys.Sort();
     }
 
@@ -126,18 +126,19 @@ public class PositionGrid : MonoBehaviour {
 
 
     /// <summary>
-    /// Checks the num keys that follow start in index_keys order; keys past the end are skipped
-    /// rather than treated as forbidden.
+    /// Checks the num grid cells to the right of the cell named by index_keys[start]; cells past
+    /// the row end or already freed are skipped rather than treated as forbidden.
     /// </summary>
     private bool IsContainForbiddenPos(int start, int num, List<int> forbiddenPos)
     {
+        AStartIndex first = GetPositionByName(index_keys[start]);
         for (int i = 0; i < num; i++)
         {
-            int cur = start + i;
+            int cur = first.j + i;
 
-            if (cur < index_keys.Count)
+            if (cur < column && grid[first.i, cur] != null)
             {
-                int value = int.Parse(index_keys[cur].Trim());
+                int value = int.Parse(grid[first.i, cur].gameObject.name.Trim());
 
                 if (forbiddenPos != null && forbiddenPos.Contains(value))
                 {
