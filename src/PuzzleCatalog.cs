@@ -13,17 +13,19 @@ public class PuzzleCatalog : MonoBehaviour {
     public void SetCurrLevel(bool isLock, int minLevel, int currBook, Alsanor.Hex4.ILocalizationService localizationService, bool hasNew)
     {
         newNode.SetActive(hasNew);
-        // Sprite and title are rebuilt only when the book changes, but a lock replaces the title
-        // and it is not restored for the same book.
+        // Sprite is rebuilt only when the book changes; the title follows the lock state on every call.
         if (this.currBook != currBook)
         {    
             this.currBook = currBook;
             cornerSprite.spriteName = "corner_" + (currBook * 10 + pageIndex);
-            themeTitle.text = localizationService.GetText(string.Format("mapcorner{0}_{1}", currBook, pageIndex));
         }
         if (isLock)
         {
             themeTitle.text = localizationService.GetText("puzzle_mission_page_unlock_label", minLevel);
+        }
+        else
+        {
+            themeTitle.text = localizationService.GetText(string.Format("mapcorner{0}_{1}", currBook, pageIndex));
         }
     }
 
