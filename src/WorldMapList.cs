@@ -48,9 +48,9 @@ public class WorldMapList : MonoBehaviour
 		for (int i = 1; i <= num3; i++)
 		{
 			int num4 = this.currentMapIndex + i;
-			// Neighbours are skipped if past maxLevel / 12; e.g. maxLevel 30 gives 2, so map 4 is
+			// Neighbours are skipped if past maxLevel / 12 + 1; e.g. maxLevel 30 gives 3, so map 4 is
 			// not loaded for map 3.
-			if (num4 <= num)
+			if (num4 <= num + 1)
 			{
 				list.Add(this.currentMapIndex + i);
 			}
