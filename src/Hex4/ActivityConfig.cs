@@ -168,7 +168,7 @@ namespace Alsanor.Hex4
                                 {
                                     themeScoreUpLevel = int.Parse(args[0]);
                                     themeScoreUpAvatar = int.Parse(args[1]) / 1000;
-                                    themeScoreUpRate = float.Parse(args[2]);
+                                    themeScoreUpRate = float.Parse(args[2], System.Globalization.CultureInfo.InvariantCulture);
                                 }
                             }
                             break;
