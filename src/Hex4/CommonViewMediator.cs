@@ -25,6 +25,7 @@ namespace Alsanor.Hex4
 		{
 			view.OnClose -= OnClose;
 			view.OnConfirm -= OnConfirm;
+			showMessage.RemoveListener (OnShowMessage);
 		}
 
 		protected override void OnShow ()
