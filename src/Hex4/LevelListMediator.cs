@@ -165,6 +165,10 @@ namespace Alsanor.Hex4
 		
 		void OnClone()
 		{	
+			if (editor.selectedIndex < 0)
+			{
+				return;
+			}
 			cloneLevel.Dispatch(editor.selectedIndex);
 			ShowList();
 		}
