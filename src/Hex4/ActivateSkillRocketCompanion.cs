@@ -103,7 +103,7 @@ namespace Alsanor.Hex4
             for (int i = 0; i < board.count; i++)
             {
                 Entitas.Entity item = board.GetItemAt(LayerId.Items, i);
-                if (item.HasComponent(CId.ItemColor))
+                if (item != null && item.HasComponent(CId.ItemColor))
                     ownIndices.Add(i);
             }
             return ownIndices;
@@ -116,7 +116,7 @@ namespace Alsanor.Hex4
             for (int i = 0; i < board.count; i++)
             {
                 Entitas.Entity item = board.GetItemAt(LayerId.Items, i);
-                if (item.HasComponent(CId.ItemColor))
+                if (item != null && item.HasComponent(CId.ItemColor))
                 {
                     ColorId color = item.GetComponent<ItemColor>(CId.ItemColor).id;
                     IList<int> colorIndices;
@@ -288,7 +288,7 @@ namespace Alsanor.Hex4
                 for (int i = 0; i < board.count; i++)
                 {
                     var item = board.GetItemAt(LayerId.Items, i);
-                    if (item.HasComponent (CId.Hitpoints) && !_hitableIndices.Contains (i)) {
+                    if (item != null && item.HasComponent (CId.Hitpoints) && !_hitableIndices.Contains (i)) {
                             otherValidIndices.Add(i);
                         }
                 }

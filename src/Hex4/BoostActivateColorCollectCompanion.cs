@@ -31,7 +31,7 @@ namespace Alsanor.Hex4
                 for (int i = 0; i < board.count; i++)
                 {
                     Entity item = board.GetItemAt(LayerId.Items, i);
-                    if (item.HasComponent(CId.ItemColor))
+                    if (item != null && item.HasComponent(CId.ItemColor))
                     {
                         ItemColor itemColor = item.GetComponent<ItemColor>(CId.ItemColor);
                         if (colorToCollect == itemColor.id)

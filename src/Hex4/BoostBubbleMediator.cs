@@ -159,7 +159,7 @@ namespace Alsanor.Hex4
             for ( int i = 0; i < board.count; i++ )
             {
                 Entitas.Entity item = board.GetItemAt(LayerId.Items, i);
-                if ( item.HasComponent(CId.ItemColor) )
+                if ( item != null && item.HasComponent(CId.ItemColor) )
                 {
                     ColorId itemColorId = item.GetComponent<ItemColor>(CId.ItemColor).id;
 

@@ -502,7 +502,7 @@ namespace Alsanor.Hex4
             for (int i = 0; i < board.count; i++)
             {
                 Entity item = board.GetItemAt(LayerId.Items, i) as Entity;
-                if (item.HasComponent(CId.ItemColor))
+                if (item != null && item.HasComponent(CId.ItemColor))
                 {
                     ColorId colorId = ((ItemColor)item.GetComponent(CId.ItemColor)).id;
                     if (result.ContainsKey(colorId) == false)
