@@ -37,47 +37,47 @@ public class WorldMapList : MonoBehaviour
 	/// </summary>
 	public void UpdateShowMap(int level, int maxLevel)
 	{
-		int num = maxLevel / 12;
-		int num2 = level / 12;
+		int maxMapSlot = maxLevel / LEVEL_NUM_PER_MAP;
+		int mapSlot = level / LEVEL_NUM_PER_MAP;
 		// Clamp keeps the index within 1..MAX_MAP_NUM before the +1.
-		num2 = Mathf.Clamp(num2, 0, this.MAX_MAP_NUM - 1);
-		this.currentMapIndex = num2 + 1;
-		int num3 = 1;
-		List<int> list = new List<int>();
-		list.Add(this.currentMapIndex);
-		for (int i = 1; i <= num3; i++)
+		mapSlot = Mathf.Clamp(mapSlot, 0, this.MAX_MAP_NUM - 1);
+		this.currentMapIndex = mapSlot + 1;
+		int range = 1;
+		List<int> showIndices = new List<int>();
+		showIndices.Add(this.currentMapIndex);
+		for (int i = 1; i <= range; i++)
 		{
-			int num4 = this.currentMapIndex + i;
+			int neighborIndex = this.currentMapIndex + i;
 			// Neighbours are skipped if past maxLevel / 12 + 1; e.g. maxLevel 30 gives 3, so map 4 is
 			// not loaded for map 3.
-			if (num4 <= num + 1)
+			if (neighborIndex <= maxMapSlot + 1)
 			{
-				list.Add(this.currentMapIndex + i);
+				showIndices.Add(this.currentMapIndex + i);
 			}
-			num4 = this.currentMapIndex - i;
-			if (num4 <= num)
+			neighborIndex = this.currentMapIndex - i;
+			if (neighborIndex <= maxMapSlot)
 			{
-				list.Add(this.currentMapIndex - i);
+				showIndices.Add(this.currentMapIndex - i);
 			}
 		}
-		int num5;
+		int mapIndex;
 		GameObject map;
 		// A first load creates and places all requested maps; later calls reuse loaded ones and
 		// re-place them all around the new centre.
 		if (this.currentMapList.Count == 0)
 		{
-			for (int j = 0; j < list.Count; j++)
+			for (int j = 0; j < showIndices.Count; j++)
 			{
-				num5 = list[j];
-				map = this.CreateMap(num5);
+				mapIndex = showIndices[j];
+				map = this.CreateMap(mapIndex);
 				if (map != null)
 				{
-					this.AddMap(num5, map);
-					if (num5 == this.currentMapIndex)
+					this.AddMap(mapIndex, map);
+					if (mapIndex == this.currentMapIndex)
 					{
 						this.PlaceMiddle(map);
 					}
-					else if (num5 > this.currentMapIndex)
+					else if (mapIndex > this.currentMapIndex)
 					{
 						this.PlaceRight(map);
 					}
@@ -90,28 +90,28 @@ public class WorldMapList : MonoBehaviour
 		}
 		else
 		{
-			for (int k = 0; k < list.Count; k++)
+			for (int k = 0; k < showIndices.Count; k++)
 			{
-				num5 = list[k];
-				if (!this.currentMapList.ContainsKey(num5))
+				mapIndex = showIndices[k];
+				if (!this.currentMapList.ContainsKey(mapIndex))
 				{
-					map = this.CreateMap(num5);
+					map = this.CreateMap(mapIndex);
 					if (map != null)
 					{
-						this.AddMap(num5, map);
+						this.AddMap(mapIndex, map);
 					}
 				}
 				else
 				{
-					map = this.currentMapList[num5];
+					map = this.currentMapList[mapIndex];
 				}
 				if (map != null)
 				{
-					if (num5 == this.currentMapIndex)
+					if (mapIndex == this.currentMapIndex)
 					{
 						this.PlaceMiddle(map);
 					}
-					else if (num5 > this.currentMapIndex)
+					else if (mapIndex > this.currentMapIndex)
 					{
 						this.PlaceRight(map);
 					}
@@ -123,14 +123,14 @@ public class WorldMapList : MonoBehaviour
 			}
 			// Keys are copied since RemoveMap could otherwise change the dictionary during
 			// iteration.
-			List<int> list2 = new List<int>();
-			list2.AddRange(this.currentMapList.Keys);
-			for (int k = 0; k < list2.Count; k++)
+			List<int> loadedIndices = new List<int>();
+			loadedIndices.AddRange(this.currentMapList.Keys);
+			for (int k = 0; k < loadedIndices.Count; k++)
 			{
-				int num6 = list2[k];
-				if (!list.Contains(num6))
+				int loadedIndex = loadedIndices[k];
+				if (!showIndices.Contains(loadedIndex))
 				{
-					this.RemoveMap(num6);
+					this.RemoveMap(loadedIndex);
 				}
 			}
 		}
@@ -146,14 +146,14 @@ public class WorldMapList : MonoBehaviour
 	public void PlaceRight(GameObject map)
 	{
 		map.SetActive(true);
-		map.transform.localPosition = new Vector3(2048f, 0f, 0f);
+		map.transform.localPosition = new Vector3(WORLD_MPA_POS_RIGHT, 0f, 0f);
 		map.transform.localScale = Vector3.one;
 	}
 
 	public void PlaceLeft(GameObject map)
 	{
 		map.SetActive(true);
-		map.transform.localPosition = new Vector3(-2048f, 0f, 0f);
+		map.transform.localPosition = new Vector3(WORLD_MPA_POS_LEFT, 0f, 0f);
 		map.transform.localScale = Vector3.one;
 	}
 
