@@ -363,24 +363,24 @@ namespace Alsanor.Hex4
 		/// </summary>
 		private int GetBestChar(int char_id)
 		{
-			List<int> list = user.avatarData.GetAvatarIDOfType(char_id);
-			int num = 0;
-			int num2 = char_id;
-			foreach (int num3 in list)
+			List<int> allAvatars = user.avatarData.GetAvatarIDOfType(char_id);
+			int useItemNum = 0;
+			int bestAvatarID = char_id;
+			foreach (int avatarID in allAvatars)
 			{
-				List<int> itemIDOfAvatar = user.avatarData.GetItemIDOfAvatar(num3);
+				List<int> itemIDOfAvatar = user.avatarData.GetItemIDOfAvatar(avatarID);
 				ICharacterInfo character = characterInfoList.GetCharacterByID(char_id);
 				// This adds to the list returned by GetItemIDOfAvatar, using the mini of the
-				// type's character and not of num3.
+				// type's character and not of avatarID.
 				AddMiniToItems(character,itemIDOfAvatar);
 
-				if (num <= itemIDOfAvatar.Count)
+				if (useItemNum <= itemIDOfAvatar.Count)
 				{
-					num2 = num3;
-					num = itemIDOfAvatar.Count;
+					bestAvatarID = avatarID;
+					useItemNum = itemIDOfAvatar.Count;
 				}
 			}
-			return num2;
+			return bestAvatarID;
 		}
 
 		private void AddMiniToItems(ICharacterInfo avatar, List<int> items)
