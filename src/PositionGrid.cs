@@ -11,11 +11,11 @@ public class CompareTransformName : IComparer<HidePositionField>
 {
     public int Compare(HidePositionField a, HidePositionField b)
     {
-        int  nix = int.Parse(a.name);
-        int niy = int.Parse(b.name);
+        int  numberA = int.Parse(a.name);
+        int numberB = int.Parse(b.name);
         // Sign of the difference keeps the result in -1..1; names far apart in value could
         // overflow the subtraction.
-        return Math.Sign(nix - niy);
+        return Math.Sign(numberA - numberB);
     }
 }
 

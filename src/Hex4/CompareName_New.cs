@@ -11,9 +11,9 @@ namespace Alsanor.Hex4
 	{
 		public int Compare(WorldMapLevelView_New a, WorldMapLevelView_New b)
 		{
-			double num = double.Parse(a.name);
-			double num2 = double.Parse(b.name);
-			return Math.Sign(num - num2);
+			double numberA = double.Parse(a.name);
+			double numberB = double.Parse(b.name);
+			return Math.Sign(numberA - numberB);
 		}
 	}
 }
