@@ -377,14 +377,14 @@ namespace Alsanor.Hex4
 			if (skill.selection > 0)
 			{
 				var items = board.GetItemsAt(index);
-				bool containsBHBL = false;
+				bool containsSwapBlocker = false;
 				bool containsColoredItem = false;
 				foreach (var item in items)
 				{
-					containsBHBL = containsBHBL || (item.HasComponent(CId.SwapBlocking));
+					containsSwapBlocker = containsSwapBlocker || (item.HasComponent(CId.SwapBlocking));
 					containsColoredItem = containsColoredItem || (item.HasComponent(CId.ItemColor) && !item.HasComponent(CId.Climbing));
 				}
-				if (containsBHBL)
+				if (containsSwapBlocker)
 					return false;
 				return containsColoredItem;
 			}
