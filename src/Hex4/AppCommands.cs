@@ -98,7 +98,7 @@ namespace Alsanor.Hex4
 				user.lives = settings.maxLives;
 				user.energy = settings.maxEnergy;
 			}
-			// QA-1530 we need to double-check if initial "extra" bits like currency, energy, etc. shall be applied
+			// We need to double-check if initial "extra" bits like currency, energy, etc. shall be applied
 			// this used to happen before InitUser was called. that's why it had to be split into its own command
 			
 			// check if hard currencies have been issued for the first time (FTUE)
@@ -234,7 +234,7 @@ namespace Alsanor.Hex4
 		}
 	}
 	
-	//QA-1817: According to SBS we have to handle "Identity Conflict" during "startSessionAsync" callback
+	//According to SBS we have to handle "Identity Conflict" during "startSessionAsync" callback
 	//The conflict ornly exists when a 200 user switch their account while being offline
 	public class ResolveIdentityConflict : Command 
 	{
