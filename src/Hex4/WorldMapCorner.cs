@@ -45,7 +45,7 @@ namespace Alsanor.Hex4
 			int integer = this.cornerAnimator.GetInteger("state");
 			// States 1 and 2 are the opened corner; any other state plays the click feedback, then
 			// DelayReset sets -1 after 0.5 s.
-			if (integer == 2 || integer == 1)
+			if (integer == CORNER_STATE_OPEN || integer == CORNER_STATE_ACTIVATE)
 			{
 				if (this.open_threshold == 1000)
 				{
@@ -56,7 +56,7 @@ namespace Alsanor.Hex4
 			else
 			{
 				DefaultButton.audioService.Play(AudioId.GachaStart, true);
-				this.cornerAnimator.SetInteger("state", 3);
+				this.cornerAnimator.SetInteger("state", CORNER_STATE_CLICK);
 				base.Invoke("DelayReset", 0.5f);
 			}
 		}
@@ -77,11 +77,11 @@ namespace Alsanor.Hex4
 				this.isInit = false;
 				if (levelNum >= this.open_threshold)
 				{
-					this.cornerAnimator.SetInteger("state", 2);
+					this.cornerAnimator.SetInteger("state", CORNER_STATE_OPEN);
 				}
 				else
 				{
-					this.cornerAnimator.SetInteger("state", 0);
+					this.cornerAnimator.SetInteger("state", CORNER_STATE_IDLE);
 				}
 			}
 			else if (levelNum == this.open_threshold)
@@ -90,11 +90,11 @@ namespace Alsanor.Hex4
 				// without replaying activation.
 				if (this.lastLevelNum >= levelNum)
 				{
-					this.cornerAnimator.SetInteger("state", 2);
+					this.cornerAnimator.SetInteger("state", CORNER_STATE_OPEN);
 				}
 				else
 				{
-					this.cornerAnimator.SetInteger("state", 1);
+					this.cornerAnimator.SetInteger("state", CORNER_STATE_ACTIVATE);
 					if (callback != null)
 					{
 						callback(levelNum);
@@ -103,11 +103,11 @@ namespace Alsanor.Hex4
 			}
 			else if (levelNum > this.open_threshold)
 			{
-				this.cornerAnimator.SetInteger("state", 2);
+				this.cornerAnimator.SetInteger("state", CORNER_STATE_OPEN);
 			}
 			else
 			{
-				this.cornerAnimator.SetInteger("state", 0);
+				this.cornerAnimator.SetInteger("state", CORNER_STATE_IDLE);
 			}
 			// Remembered so the next call can tell a fresh arrival at the threshold from a
 			// revisit.

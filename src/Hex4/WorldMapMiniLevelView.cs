@@ -82,10 +82,10 @@ namespace Alsanor.Hex4
 
 			DefaultButton.audioService.Play(AudioId.GachaStart, true);
 
-			if(state == 1)
+			if(state == CORNER_STATE_ACTIVATE)
 			{
-				preMiniLockAnimator.SetInteger("state", 2);
-				preMiniLockState = 2;
+				preMiniLockAnimator.SetInteger("state", CORNER_STATE_OPEN);
+				preMiniLockState = CORNER_STATE_OPEN;
 				worldMapView.OnMiniLockClick(miniID);
 
 				// The delay lets the unlock animation play before the mini level view is shown.
@@ -93,7 +93,7 @@ namespace Alsanor.Hex4
 			}
 			else
 			{
-				preMiniLockAnimator.SetInteger("state", 3);
+				preMiniLockAnimator.SetInteger("state", CORNER_STATE_CLICK);
 				ShowTip();
 				
 				// Setting state -1 after half a second lets the denied animation be triggered
@@ -137,21 +137,21 @@ namespace Alsanor.Hex4
 		{
 			// preMiniLockState 2 means already opened, so the click goes straight to the mini
 			// level; 1 opens it now, like OnPreMiniLevelClick.
-			if(preMiniLockState == 2)
+			if(preMiniLockState == CORNER_STATE_OPEN)
 			{
 				worldMapView.OnMiniLevelClick(this);
 			}
-			else if(preMiniLockState == 1)
+			else if(preMiniLockState == CORNER_STATE_ACTIVATE)
 			{
-				preMiniLockAnimator.SetInteger("state", 2);
-				preMiniLockState = 2;
+				preMiniLockAnimator.SetInteger("state", CORNER_STATE_OPEN);
+				preMiniLockState = CORNER_STATE_OPEN;
 				worldMapView.OnMiniLockClick(miniID);
 				
 				Invoke("OnDelayShowMiniLevelView", 2f);				
 			}
 			else
 			{
-				preMiniLockAnimator.SetInteger("state", 3);
+				preMiniLockAnimator.SetInteger("state", CORNER_STATE_CLICK);
 				ShowTip();
 				
 				Invoke("DelayReset", 0.5f);
@@ -168,15 +168,15 @@ namespace Alsanor.Hex4
 					Loom.QueueOnMainThread(()=>
 					{
 						HideTip();
-						preMiniLockAnimator.SetInteger("state", 1);
+						preMiniLockAnimator.SetInteger("state", CORNER_STATE_ACTIVATE);
 					}, 0f);
 					// The unlock steps are queued through Loom because the payment callback may
 					// come back off the main thread, and Unity objects must only be touched on the
 					// main thread.
 					Loom.QueueOnMainThread(()=>
 					{
-						preMiniLockAnimator.SetInteger("state", 2);
-						preMiniLockState = 2;
+						preMiniLockAnimator.SetInteger("state", CORNER_STATE_OPEN);
+						preMiniLockState = CORNER_STATE_OPEN;
 						worldMapView.OnMiniLockClick(miniID);
 						
 						Invoke("OnDelayShowMiniLevelView", 2f);				
@@ -204,13 +204,13 @@ namespace Alsanor.Hex4
 			{
 			 	if(isUnlock)
 				{
-					preMiniLockState = 2;
-					preMiniLockAnimator.SetInteger("state", 2);
+					preMiniLockState = CORNER_STATE_OPEN;
+					preMiniLockAnimator.SetInteger("state", CORNER_STATE_OPEN);
 				}
 			 	else
 				{
-					preMiniLockState = 1;
-					preMiniLockAnimator.SetInteger("state", 1);
+					preMiniLockState = CORNER_STATE_ACTIVATE;
+					preMiniLockAnimator.SetInteger("state", CORNER_STATE_ACTIVATE);
 				}
 			}
 		}
