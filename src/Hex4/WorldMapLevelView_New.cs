@@ -107,7 +107,7 @@ namespace Alsanor.Hex4
 				// The animator is enabled one frame before state 5 is set, so the Flying value
 				// reaches an active animator.
 				yield return new WaitForEndOfFrame();
-				this.animator.SetInteger("state", 5);
+				this.animator.SetInteger("state", Flying);
 			}
 			yield break;
 		}
