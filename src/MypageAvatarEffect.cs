@@ -18,7 +18,7 @@ public class MypageAvatarEffect : MonoBehaviour {
 		acceptInput = false;
 
 		// Loads the flower prefab from Resources and plays it as a child of this object.
-		GameObject recipeResPrefab = (GameObject)Resources.Load(FLOWER) as GameObject;
+		GameObject recipeResPrefab = (GameObject)Resources.Load(FLOWER);
 		GameObject obj = (GameObject)Instantiate(recipeResPrefab);
 		obj.transform.SetParent(transform);
 		obj.SetActive(true);

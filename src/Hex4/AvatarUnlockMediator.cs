@@ -46,7 +46,7 @@ namespace Alsanor.Hex4 {
 			// The unlock animation prefab name is the avatar type followed by "_unlock".
 			view.avatarName = user.avatarData.GetAvatarType(avatarID) + "_unlock";
 			var language = Alsanor.Tracking.Parameters.Language.SystemLanguageISOCode ();
-			bool isJp = language.Equals ("jp") ? true : false;
+			bool isJp = language.Equals ("jp");
 			view.SetLabel (isJp);
 			view.Refresh();
 

@@ -431,7 +431,7 @@ namespace Alsanor.Hex4
             {
                 int skillID = companion.skillID;
                 ISkill skill = skillDic.getSkillByID(skillID);
-                bool activable = skill.selection > 0 ? false : true;
+                bool activable = skill.selection <= 0;
                 view.ShowBubble(visible, text, isCancelable, skill.icon , activable);
             }
 

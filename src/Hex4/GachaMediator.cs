@@ -469,7 +469,7 @@ namespace Alsanor.Hex4
             List<int> items = user.avatarData.GetItemIDOfAvatar(avatarID);
             bool isAvatarGotFully = user.miniLevelData.isMapMiniGot(character.miniChar) && character.getItemsID().Count == items.Count;
             // 100 credit is the same exchange threshold used in CheckGachaProgress.
-            bool hasEnoughCredits = user.gachaData.gachaCredit >= 100 ? true : false;
+            bool hasEnoughCredits = user.gachaData.gachaCredit >= 100;
             view.RefreshAvatarScorePanel(isNewItem, isNewAvatar, hasEnoughCredits, isAvatarGotFully);
         }
 

@@ -306,7 +306,7 @@ namespace Alsanor.Hex4 {
 	
 		private GameObject GetMypageAniPrefab(string name) {
 			string path = "Prefabs/MyPage/Animation/" + name;
-			GameObject obj = (GameObject)Resources.Load(path) as GameObject;
+			GameObject obj = (GameObject)Resources.Load(path);
 			// Resources.Load returns null for a missing path and Instantiate then throws, so every
 			// animation name must have a prefab under this folder.
 			GameObject avatar = (GameObject)Instantiate(obj);
@@ -914,7 +914,7 @@ namespace Alsanor.Hex4 {
 		private GameObject GetAvatarByID(int id) {
 			
 			string path = "Prefabs/Avatar/" + id.ToString();
-			GameObject obj = (GameObject)Resources.Load(path) as GameObject;
+			GameObject obj = (GameObject)Resources.Load(path);
 			GameObject avatar = (GameObject)Instantiate(obj);
 			return avatar;
 		}

@@ -67,7 +67,7 @@ namespace Alsanor.Hex4
 			// never called here.
 			Retain();	//keep injection alive
 			
-			this.syncUser.Dispatch ((float)2, () => 
+			this.syncUser.Dispatch (2f, () => 
 			{
 				// The first callback to arrive only records success. The second sees the other's
 				// flag and finishes init, so the finishing path runs only once when both callbacks
@@ -83,7 +83,7 @@ namespace Alsanor.Hex4
 				}
 			});
 			
-			this.syncConfig.Dispatch((float)2, () => 
+			this.syncConfig.Dispatch(2f, () => 
 			{
 				if(!this.syncUserSuccess)
 				{

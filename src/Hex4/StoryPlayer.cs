@@ -28,7 +28,7 @@ namespace Alsanor.Hex4
             string curLanguage = Alsanor.Utils.Language.SystemLanguageISOCode(Application.systemLanguage);
             // Only the "jp" code selects the Japanese clip; every other language gets the English
             // one.
-            bool isJP = (curLanguage.Equals("jp") ? true : false);
+            bool isJP = curLanguage.Equals("jp");
 
             if (isJP)
             {

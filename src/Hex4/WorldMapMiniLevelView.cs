@@ -122,12 +122,12 @@ namespace Alsanor.Hex4
 			{
 				// Only one of the two tips is visible at a time, and a repeated click toggles the
 				// chosen tip off again.
-				if(tipAct != null) tipAct.SetActive(tipAct.activeSelf ? false : true);
+				if(tipAct != null) tipAct.SetActive(!tipAct.activeSelf);
 				tip.SetActive(false);
 			}
 			else
 			{
-				tip.SetActive(tip.activeSelf ? false : true);
+				tip.SetActive(!tip.activeSelf);
 				if(tipAct != null) tipAct.SetActive(false);
 				
 			}
