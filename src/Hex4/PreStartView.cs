@@ -520,11 +520,9 @@ namespace Alsanor.Hex4
 			var avatarPrefab = GetAvatarByID (avatarID);
 			FrameAnimation avatarAnimation = avatarPrefab.GetComponent<FrameAnimation>();
 
-			IAvatarAnimation animation1 = animation;
-
-				var layerList1 = animation1.GetFrameAnimation (itemIds,miniID);
+				var layerList = animation.GetFrameAnimation (itemIds,miniID);
 				// 70 and true are passed straight to SetAnimationLayer.
-				avatarAnimation.SetAnimationLayer (layerList1, 70, true);
+				avatarAnimation.SetAnimationLayer (layerList, 70, true);
 			
 			avatarPrefab.transform.SetParent (parent);
 			avatarPrefab.transform.localPosition = Vector3.zero;
