@@ -83,13 +83,7 @@ namespace Alsanor.Hex4 {
 
 
 		protected override void OnShow() {
-			var title1 = localizationService.GetText("ui_boostshop_title");
-
-			var boosts = new List<BoostVO>();
-
-			var askForHelp = localizationService.GetText("ui_boostshop_ask_for_help");
-
-			view.title = title1;
+			view.title = localizationService.GetText("ui_boostshop_title");
 
 			base.OnShow();
 		}
