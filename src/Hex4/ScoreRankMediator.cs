@@ -133,43 +133,43 @@ namespace Alsanor.Hex4
 						return ;
 					}
 					
-					SortedDictionary<int, PlayerScore> l = new SortedDictionary<int, PlayerScore> ();
-					JSONArray cs = obj.GetCollection ("content");
-					PlayerScore ps = null;
+					SortedDictionary<int, PlayerScore> rankedScores = new SortedDictionary<int, PlayerScore> ();
+					JSONArray entries = obj.GetCollection ("content");
+					PlayerScore playerScore = null;
 					int current_level = -1;
 					int score = 0;
 					
-					Dictionary<int, int> s_c = new Dictionary<int, int>();
-					foreach (JSONNode c in cs) {
+					Dictionary<int, int> sameScoreCount = new Dictionary<int, int>();
+					foreach (JSONNode c in entries) {
 						score = c.GetInt ("score");
 						if (score == 0) {
 							continue;
 						}
-						ps = new PlayerScore ();
-						ps.fb_id = c.GetString ("fb_id");
-						if (string.IsNullOrEmpty(ps.fb_id)) {
-							ps.fb_id = c.GetString ("uid");
+						playerScore = new PlayerScore ();
+						playerScore.fb_id = c.GetString ("fb_id");
+						if (string.IsNullOrEmpty(playerScore.fb_id)) {
+							playerScore.fb_id = c.GetString ("uid");
 						}
-						ps.name = c.GetString ("name");
-						ps.score = score;
-						ps.avatar = c.GetString ("avatar");
-						if (string.IsNullOrEmpty(ps.avatar)) {
-							ps.avatar = "1";
+						playerScore.name = c.GetString ("name");
+						playerScore.score = score;
+						playerScore.avatar = c.GetString ("avatar");
+						if (string.IsNullOrEmpty(playerScore.avatar)) {
+							playerScore.avatar = "1";
 						}
 						// The level is taken from the first entry and converted to a 0-based
 						// index.
 						if (current_level == -1) {
 							current_level = c.GetInt ("level") - 1;
 						}
-						if(!s_c.ContainsKey(ps.score)){
-							s_c[ps.score] = 0;
+						if(!sameScoreCount.ContainsKey(playerScore.score)){
+							sameScoreCount[playerScore.score] = 0;
 						}else {
-							s_c[ps.score] += 1;
+							sameScoreCount[playerScore.score] += 1;
 						}
-						ps.self = false;
+						playerScore.self = false;
 						// Ascending keys give descending scores. Equal scores get a counter: two
 						// 500s map to 8995000 and 8994999.
-						l [9000000 - (ps.score * 10 + s_c[ps.score])] = ps;
+						rankedScores [9000000 - (playerScore.score * 10 + sameScoreCount[playerScore.score])] = playerScore;
 					}
 					
 					if (current_level == -1) {
@@ -177,10 +177,10 @@ namespace Alsanor.Hex4
 					}
 
 					// An empty result, with zero scores dropped, falls back to generated rivals.
-					if (l.Count == 0) {
+					if (rankedScores.Count == 0) {
 						AddNPCScoreRank (current_level);
 					} else {
-						scoreList [current_level] = l;
+						scoreList [current_level] = rankedScores;
 						UpdateSelfScore(current_level);
 					}
 					
@@ -213,7 +213,7 @@ namespace Alsanor.Hex4
 		}
 
 		private void AddNPCScoreRank(int level){
-			SortedDictionary<int, PlayerScore> l = new SortedDictionary<int, PlayerScore> ();
+			SortedDictionary<int, PlayerScore> rankedScores = new SortedDictionary<int, PlayerScore> ();
 			int[] score = GetNPCScores(level);
 			int[] rindex = GetRandomIndex(level);
 			
@@ -221,17 +221,17 @@ namespace Alsanor.Hex4
 			// Always five rivals, matching the length of npcNames and npcHeads.
 			for(int i = 0; i < 5; i++){
 				ri = rindex[i];
-				PlayerScore ps = new PlayerScore ();
-				ps.name = localizationService.GetText(npcNames[ri]);
-				ps.score = score[i];
-				ps.avatar = npcHeads[ri] + "";
-				ps.self = false;
-				l [9000000 - (ps.score * 10)] = ps;
+				PlayerScore playerScore = new PlayerScore ();
+				playerScore.name = localizationService.GetText(npcNames[ri]);
+				playerScore.score = score[i];
+				playerScore.avatar = npcHeads[ri] + "";
+				playerScore.self = false;
+				rankedScores [9000000 - (playerScore.score * 10)] = playerScore;
 			}			
 			// The null entry under key 0 flags this list as generated. Readers skip null values.
-			l [0] = null;
+			rankedScores [0] = null;
 			
-			scoreList [level] = l;
+			scoreList [level] = rankedScores;
 			UpdateSelfScore (level);
 		}
 		
@@ -239,12 +239,12 @@ namespace Alsanor.Hex4
 			if (!scoreList.ContainsKey(level)) {
 				return;
 			}
-			IDictionary<int, PlayerScore> l = scoreList [level];
+			IDictionary<int, PlayerScore> rankedScores = scoreList [level];
 			int score = user.GetScore (level);
-			if(l == null || l.Count == 0 || score == 0){
+			if(rankedScores == null || rankedScores.Count == 0 || score == 0){
 				return;
 			}
-			foreach (KeyValuePair<int,PlayerScore> kvp in l) {
+			foreach (KeyValuePair<int,PlayerScore> kvp in rankedScores) {
 				if (kvp.Value == null || !kvp.Value.self) {
 					continue;
 				}
@@ -255,8 +255,8 @@ namespace Alsanor.Hex4
 				kvp.Value.score = score;
 				// Re-keys the self entry under its new score. The immediate return keeps the
 				// changed dictionary from being enumerated again.
-				l [9000000 - (score * 10)] = kvp.Value;
-				l.Remove (kvp);
+				rankedScores [9000000 - (score * 10)] = kvp.Value;
+				rankedScores.Remove (kvp);
 				return ;
 			}
 
@@ -267,7 +267,7 @@ namespace Alsanor.Hex4
 			if (!String.IsNullOrEmpty(facebook.facebookId)) {
 				s.fb_id = facebook.facebookId;
 			}
-			l [9000000 - (s.score * 10)] = s;			
+			rankedScores [9000000 - (s.score * 10)] = s;			
 		}
 
 		/// <summary>
@@ -277,13 +277,13 @@ namespace Alsanor.Hex4
 		private int[] GetRandomIndex(int levelNum){
 			int r = (levelNum + 1) * 99;
 			int[] numbers = new int[]{0,1,2,3,4};
-			int n1 = numbers[0];
-			int n2 = numbers[0];
+			int swapIndex = numbers[0];
+			int swapped = numbers[0];
 			for(int i = 4; i > 0; i--){
-				n1 = r % i;
-				n2 = numbers[n1];
-				numbers[n1] = numbers[i];
-				numbers[i] = n2;
+				swapIndex = r % i;
+				swapped = numbers[swapIndex];
+				numbers[swapIndex] = numbers[i];
+				numbers[i] = swapped;
 			}
 			return numbers;
 		}
