@@ -261,8 +261,6 @@ namespace Alsanor.Hex4 {
 				}
 			}
 
-			InitCustomLevel ();
-			 
 			view.Refresh ();
 			uiState.victoryView.Reset();
 		}

@@ -217,6 +217,9 @@ namespace Alsanor.Hex4
 			view.titleText = localizationService.GetText("ui_defeat_title", levelList.currentLevelIndex + 1);
 			view.buttonText = localizationService.GetText("button_play");
 			view.energyButtonText = localizationService.GetText("button_play");
+			// Energy is overwritten from the custom level here, before energyAmountText and
+			// energyAmount are computed from it.
+			InitCustomLevel();
 			view.energyAmountText = localizationService.GetText("ui_energy_prefix", GetRequiredEnergy());
 			view.energyAmount = GetRequiredEnergy();
 
@@ -279,11 +282,6 @@ namespace Alsanor.Hex4
 					RefreshLevelProgress ();
 				}
 			}
-			// Energy is overwritten from the custom level here, after energyAmountText and
-			// energyAmount were already computed above, so both are set again after this call.
-			InitCustomLevel();
-			view.energyAmountText = localizationService.GetText("ui_energy_prefix", GetRequiredEnergy());
-			view.energyAmount = GetRequiredEnergy();
 			view.Refresh();
 			uiState.victoryView.Reset();
 			// Reset on every showing, because initPassiveSkillData only ever adds to this count.
