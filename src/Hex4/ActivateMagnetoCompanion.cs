@@ -114,11 +114,13 @@ namespace Alsanor.Hex4
         /// </summary>
         private void FindUsableIndices(int maxCount, int startIndex, IList<int> usableIndices)
         {
-            // The start cell is added unless it is already in the list, even if it is not magnetic.
-            if (!usableIndices.Contains(startIndex))
+            // A start cell already in the list adds nothing; otherwise it is added even if it is
+            // not magnetic.
+            if (usableIndices.Contains(startIndex))
             {
-                usableIndices.Add(startIndex);
+                return;
             }
+            usableIndices.Add(startIndex);
             Queue<int> neighborQueue = new Queue<int>();  // For storing magnetic swappables we encounter next
             neighborQueue.Enqueue(startIndex);
             while (neighborQueue.Count > 0 && usableIndices.Count < maxCount)
