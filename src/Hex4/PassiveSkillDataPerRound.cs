@@ -242,20 +242,17 @@ namespace Alsanor.Hex4
                         paramNum = buff.param_1;
                         if (paramNum > 0)
                         {
-                            // chargeNum is overwritten, so each later matching buff scales the
-                            // already raised value, and each one adds its whole result to
-                            // currentCharge: 10 with one 50 percent buff adds 15; a second 50
-                            // percent buff then adds another 22.5.
-                            chargeNum = chargeNum + (chargeNum * paramNum / 100.0f);
-                            companion.currentCharge = companion.currentCharge + chargeNum;
+                            // Only the bonus is added here, as Charge adds the charge itself; each
+                            // buff's bonus is taken from the same charge: 10 with two 50 percent
+                            // buffs adds 5 and 5.
+                            companion.currentCharge = companion.currentCharge + chargeNum * paramNum / 100.0f;
                         }
                         break;
                     case BuffTypeID.INIT_ADD_SKILL_CHARGE:
                         paramNum = buff.param_2;
                         if (paramNum > 0)
                         {
-                            chargeNum = chargeNum + (chargeNum * paramNum / 100.0f);
-                            companion.currentCharge = companion.currentCharge + chargeNum;
+                            companion.currentCharge = companion.currentCharge + chargeNum * paramNum / 100.0f;
                         }
                         break;
                 }

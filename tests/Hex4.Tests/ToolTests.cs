@@ -95,6 +95,24 @@ namespace Hex4.Tests
         }
 
         [Fact]
+        public void ASkillChargeBuffAddsItsShareOfAMovesChargeOnce()
+        {
+            StartLevel(5);
+            IBuff buff = host.app.GetInstance<IBuffDic>().getBuffById(10005);
+            Assert.Equal(BuffTypeID.ADD_SKILL_CHARGE, (BuffTypeID)buff.buff_type);
+            host.app.GetInstance<IPassiveSkillDataPerRound>().passiveSkillID.Add(buff.id);
+            float charge = companion.currentCharge;
+            float total = companion.totalCharge;
+
+            Move move = host.game.GetInstance<IHint>().suggestedMove.move;
+            host.Drag(move.origin, move.target);
+
+            float gained = companion.totalCharge - total;
+            Assert.True(gained > 0 && companion.currentCharge < companion.requiredCharge);
+            Assert.Equal(gained * (100 + buff.param_1) / 100f, companion.currentCharge - charge, 3);
+        }
+
+        [Fact]
         public void AnUnchargedCompanionAndARefusedTargetChangeNothing()
         {
             StartLevel(5);
