@@ -32,13 +32,13 @@ namespace Alsanor.Hex4
 		{
 			timeTicker.Update(deltaTime);
 			if(settings.useEnergySystem)
-				checkToRefillBoosts.Dispatch();
+				checkToAddEnergy.Dispatch();
 			else
 				checkToAddLife.Dispatch();
 
 
 			// Runs every frame whichever mode is active.
-			checkToAddEnergy.Dispatch();
+			checkToRefillBoosts.Dispatch();
 		}
 	}
 }

@@ -5,8 +5,8 @@ using Xunit;
 namespace Hex4.Tests
 {
     /// <summary>
-    /// The player's progress outside the board, from the headless start: lives that come back with
-    /// time, and missions.
+    /// The player's progress outside the board, from the headless start: lives and energy that
+    /// come back with time, and missions.
     /// </summary>
     public class MetaTests : BoardRun
     {
@@ -28,6 +28,22 @@ namespace Hex4.Tests
             host.Frames(1);
 
             Assert.Equal(settings.maxLives, user.lives);
+        }
+
+        [Fact]
+        public void EnergyComesBackOnlyWhileTheEnergySystemIsOn()
+        {
+            var settings = host.app.GetInstance<ISettings>();
+            int maxEnergy = host.app.GetInstance<IEnergy>().maxEnergy;
+            Assert.False(settings.useEnergySystem);
+            user.energy = maxEnergy - 1;
+            user.nextEnergyAt = Alsanor.ThreadSafe.Time.EpochTime() - 1;
+            host.Frames(1);
+            Assert.Equal(maxEnergy - 1, user.energy);
+
+            settings.useEnergySystem = true;
+            host.Frames(1);
+            Assert.Equal(maxEnergy, user.energy);
         }
 
         [Fact]
